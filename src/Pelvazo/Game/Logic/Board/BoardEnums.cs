@@ -1,0 +1,44 @@
+using UnityEngine;
+
+namespace Pelvazo.Game.Logic.Board
+{
+	/// <summary>
+	/// The kind of board object to be revived; None means nothing to revive.
+	/// </summary>
+	public enum ReviveObjType
+	{
+		None,
+		Entity,
+		Tile,
+		Effect
+	}
+
+	/// <summary>
+	/// Four directions, listed clockwise starting from Up.
+	/// </summary>
+	public enum Direction
+	{
+		Up,
+		Right,
+		Down,
+		Left
+	}
+
+	/// <summary>
+	/// The three phases of a tile change, which match the start, change and finish events of
+	/// IChangeTile.
+	/// </summary>
+	public enum TileChangeType
+	{
+		OnStart,
+		OnChange,
+		OnFinish
+	}
+
+	public enum Feel
+	{
+		Normal,
+		Happy,
+		FallDown
+	}
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+using Pelvazo.Common.Ui;
+
+namespace Pelvazo.Shop.Ui
+{
+    public class ShopBuyItemConfirmDialog : UiDialog
+    {
+        public static ShopBuyItemConfirmDialog Create()
+        {
+            var prefab = Resources.Load<ShopBuyItemConfirmDialog>("ShopBuyItemConfirmDialog");
+            var dialog = Instantiate(prefab);
+            return dialog;
+        }
+
+        /// <summary>
+        /// Confirming only shows the complete dialog; no purchase is made here.
+        /// </summary>
+        public void OnYes()
+        {
+            Dismiss();
+            ShopBuyItemCompleteDialog.Create().Show();
+        }
+
+        public void OnNo()
+        {
+            Dismiss();
+        }
+    }
+}
