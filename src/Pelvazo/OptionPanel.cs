@@ -20,7 +20,7 @@ namespace Pelvazo
                 /// Create this instance.
                 /// </summary>
                 /// <returns>The create.</returns>
-                public static Pelvazo.Common.Ui.UiPanel Create()
+                public static OptionPanel Create()
                 {
                     // Each call loads the "OptionPanel" prefab from Resources and makes a new
                     // copy. The prefab must carry this component for the load to return it.

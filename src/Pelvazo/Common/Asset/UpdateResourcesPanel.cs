@@ -228,7 +228,7 @@ namespace Pelvazo.Common.Asset {
             AdjustManager.Instance.addEventAtDisplayName("UpdateScene", "download fail");
             manager.StopAllCoroutines();
             UiAlertDialog alert = UiAlertDialog.Create(string.Empty, "ダウンロードに失敗しました\n" + per.text, "もういちど");
-            alert.OnPositive += () => StartCoroutine(StartDownload());
+            alert.OnPositive += () => StartCoroutine(bundleInfos == null ? requestAssetBundle() : StartDownload());
             Screen.sleepTimeout = SleepTimeout.SystemSetting;
             alert.Show();
 

@@ -527,7 +527,7 @@ namespace Pelvazo.Map.Ui
 
 		public void OnWorldMapClick()
 		{
-			UiScene<WorldMapScene>.LoadScene(null, null);
+			UiScene<WorldMapScene>.LoadScene();
 		}
 
 		public void OnNaviClick()

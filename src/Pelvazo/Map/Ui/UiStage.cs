@@ -209,9 +209,6 @@ namespace Pelvazo.Map.Ui
 				stageInfo = info;
 				if (monoImage != null) {
 					monoImage.SetMono (!info.open);
-				} else {
-					// This branch runs only when monoImage is null, so enabling it would throw.
-					monoImage.enabled = info.cleared;
 				}
 				if (info.cleared) {
 					if((info.type == StageInfo.StageType.S || info.type == StageInfo.StageType.P) && !tutorial){

@@ -53,15 +53,13 @@ namespace Pelvazo.Map.Ui
 		}
 		
 		/// <summary>
-		/// Unlocks locally on a server result and always opens the rhythm dialog, whatever the
-		/// stage type.
+		/// Unlocks locally on a server result and opens the focused (unlocked) stage's own dialog.
 		/// </summary>
 		void OnResult(object o)
 		{
 			stageInfo.locked = false;
 			
-			var dialog = RhythmInfoDialog.Create(stageInfo);
-			dialog.Show();
+			SingletonMonoBehaviour<UiStageSelect>.Instance.FocusStage.ShowDialog();
 			
 			if (OnUnlock != null) {
 				OnUnlock();

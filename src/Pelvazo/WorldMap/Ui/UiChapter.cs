@@ -71,7 +71,7 @@ namespace Pelvazo.WorldMap.Ui {
         }
 
         private void OnMoveChapter(IDictionary dic){
-            MapScene.LoadScene(chapterId, -1, -1, param:null, ignoreChecking:true);
+            MapScene.LoadScene(chapterId, -1, -1, param:null, showLoadingView:true);
         }
 
         private void Reflesh(){

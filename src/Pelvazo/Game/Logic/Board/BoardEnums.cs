@@ -25,14 +25,17 @@ namespace Pelvazo.Game.Logic.Board
 	}
 
 	/// <summary>
-	/// The three phases of a tile change, which match the start, change and finish events of
-	/// IChangeTile.
+	/// The phases of a tile change, which match the start, change and finish events of
+	/// IChangeTile. Leave checks at the start that the destination is still there; Enter then runs
+	/// while the mover still stands on TileFrom.
 	/// </summary>
 	public enum TileChangeType
 	{
 		OnStart,
 		OnChange,
-		OnFinish
+		OnFinish,
+		Enter,
+		Leave
 	}
 
 	public enum Feel

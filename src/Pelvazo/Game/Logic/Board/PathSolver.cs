@@ -75,9 +75,8 @@ namespace Pelvazo.Game.Logic.Board
             
             Floors.Floor boardObject = currentTile.Floor;
 
-            // Caps the walk at the height upper bound, one less than the height, whatever the
-            // direction; on a wide board a horizontal path can end early.
-            int limitLoop = boardObject.BoardTiles.GetUpperBound(1);
+            // Caps the walk at the upper bound of the axis moved along, one less than its size.
+            int limitLoop = boardObject.BoardTiles.GetUpperBound(movement.GetXModifier() != 0 ? 0 : 1);
 
             TileBase nextTile = currentTile;
             for (int o = 0; o < limitLoop; o++)

@@ -1,4 +1,5 @@
 using System;
+using Pelvazo.Game.Logic.Board;
 using System.Collections.Generic;
 
 using Pelvazo.Game.Logic.Board.Entities;

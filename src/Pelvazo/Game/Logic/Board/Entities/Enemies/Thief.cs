@@ -58,7 +58,7 @@ namespace Pelvazo.Game.Logic.Board.Entities.Enemies
         {
             // Always asks for a Star; Stealed is raised after Stole returns, even when there was
             // nothing to take.
-            stealable.Stole(this, Constants.EntityType.Star);
+            stealable.Stole(this, EntityType.Star);
 
             if (Stealed != null)
                 Stealed(this, EventArgs.Empty);

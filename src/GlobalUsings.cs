@@ -1,0 +1,1 @@
+global using Objective = Pelvazo.Game.Logic.Objectives.Objective;

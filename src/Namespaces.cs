@@ -1,0 +1,11 @@
+// Namespaces that files only name in a `using` line; nothing in them is used.
+namespace Weltanix { }
+namespace Messaging { }
+namespace Pelvazo.Common.Message { }
+namespace Pelvazo.Data { }
+namespace Pelvazo.LoadScene.Ui { }
+namespace Pelvazo.Master { }
+namespace Pelvazo.TryMoveDevice.Ui { }
+namespace Pelvazo.Utils { }
+namespace UnityEngine.UI.Extensions { }
+namespace UniRx.Triggers { }

@@ -1,0 +1,128 @@
+// Stand-in for the Unity player: does the host's part (the data folder, the game server stand-in, the
+// game's [RuntimeInitializeOnLoadMethod] methods, which load the first scene) and then runs frames and
+// typed commands from stdin or a file (one a line, '#' comments), printing one line per result:
+//   run [N] | call Type.Method [args...] | tap X Y | swipe up|down|left|right | key K | click LABEL
+//   pause | resume | scene | objects [filter] | texts | quit
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+static class Program
+{
+	static Assembly game;
+
+	static int Main(string[] args)
+	{
+		Application.persistentDataPath = Environment.GetEnvironmentVariable("PELVAZO_DATA") ?? Path.Combine(Environment.CurrentDirectory, ".playerdata");
+		Directory.CreateDirectory(Application.persistentDataPath);
+		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_URL")))
+			Environment.SetEnvironmentVariable("GAME_SERVER_URL", GameServer.StandInServer.Start(5080));
+		Console.WriteLine("server " + Environment.GetEnvironmentVariable("GAME_SERVER_URL") + ", data " + Application.persistentDataPath);
+
+		game = Assembly.Load("Pelvazo");
+		foreach (var m in game.GetTypes().SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)))
+			if (m.IsDefined(typeof(RuntimeInitializeOnLoadMethodAttribute), false)) { Console.WriteLine("start " + m.DeclaringType.Name + "." + m.Name); m.Invoke(null, null); }
+
+		var input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
+		string line;
+		while ((line = input.ReadLine()) != null)
+		{
+			line = line.Trim();
+			if (line == "" || line.StartsWith("#")) continue;
+			Console.WriteLine("> " + line);
+			try { if (!Command(line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))) return 0; }
+			catch (Exception e) { Console.WriteLine("error: " + (e is TargetInvocationException ? e.InnerException : e).ToString().Replace("\n", "\\n")); }
+		}
+		Quit();
+		return 0;
+	}
+
+	static void Frames(int n) { for (var i = 0; i < n; i++) EngineLoop.RunFrame(); }
+
+	static void Quit()
+	{
+		EngineLoop.SendToAll("OnApplicationQuit");
+		Console.WriteLine("quit at frame " + EngineLoop.frameCount);
+	}
+
+	static bool Command(string[] w)
+	{
+		var rest = string.Join(" ", w.Skip(1));
+		switch (w[0])
+		{
+			case "run":
+				Frames(w.Length > 1 ? int.Parse(w[1]) : 1);
+				Console.WriteLine("frame " + EngineLoop.frameCount + ", scene " + Application.loadedLevelName);
+				break;
+			case "call": Call(w[1], w.Skip(2).ToArray()); break;
+			case "tap":
+				var p = new Vector2(float.Parse(w[1]), float.Parse(w[2]));
+				Input.SetPointer(p, true); Frames(1);
+				Input.SetPointer(p, false); Frames(1);
+				Console.WriteLine("tapped " + p + " at frame " + EngineLoop.frameCount);
+				break;
+			case "swipe":
+				var dir = w[1] == "up" ? new Vector2(0, 1) : w[1] == "down" ? new Vector2(0, -1) : w[1] == "left" ? new Vector2(-1, 0) : w[1] == "right" ? new Vector2(1, 0) : throw new ArgumentException("swipe up|down|left|right");
+				var centre = new Vector2(Screen.width / 2, Screen.height / 2);
+				Input.SetPointer(centre, true); Frames(1);
+				Input.SetPointer(centre + dir * 75, true); Frames(1);
+				Input.SetPointer(centre + dir * 150, true); Frames(1);
+				Input.SetPointer(centre + dir * 150, false); Frames(1);
+				Console.WriteLine("swiped " + w[1] + " at frame " + EngineLoop.frameCount);
+				break;
+			case "key":
+				var key = (KeyCode)Enum.Parse(typeof(KeyCode), w[1], true);
+				Input.SetKey(key, true); Frames(1);
+				Input.SetKey(key, false); Frames(1);
+				Console.WriteLine("key " + key + " at frame " + EngineLoop.frameCount);
+				break;
+			case "click":
+				GUI.clicked = rest; Frames(1);
+				Console.WriteLine("clicked \"" + rest + "\" at frame " + EngineLoop.frameCount);
+				break;
+			case "pause":
+			case "resume":
+				EngineLoop.SendToAll("OnApplicationPause", w[0] == "pause");
+				Console.WriteLine(w[0] + "d");
+				break;
+			case "scene": Console.WriteLine("scene " + Application.loadedLevelName); break;
+			case "objects":
+				foreach (var t in UnityEngine.Object.FindObjectsOfType<Transform>())
+					if (PathOf(t).IndexOf(rest, StringComparison.OrdinalIgnoreCase) >= 0) Console.WriteLine(PathOf(t));
+				break;
+			case "texts":
+				foreach (var t in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>()) Console.WriteLine(PathOf(t.transform) + ": " + t.text.Replace("\n", "\\n"));
+				break;
+			case "quit": Quit(); return false;
+			default: Console.WriteLine("unknown command " + w[0]); break;
+		}
+		return true;
+	}
+
+	static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
+
+	/// <summary>A public method (or a non-public one when none is public) of the live component of that type, or a static one, with the string arguments converted.</summary>
+	static void Call(string target, string[] args)
+	{
+		var dot = target.LastIndexOf('.');
+		var typeName = target.Substring(0, dot);
+		var type = game.GetTypes().FirstOrDefault(t => t.FullName == typeName) ?? game.GetTypes().First(t => t.Name == typeName);
+		var all = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy)
+			.Where(m => m.Name == target.Substring(dot + 1) && m.GetParameters().Count(x => !x.IsOptional) <= args.Length && m.GetParameters().Length >= args.Length).ToList();
+		var method = all.FirstOrDefault(m => m.IsPublic) ?? all.First();
+		object self = null;
+		if (!method.IsStatic && (self = UnityEngine.Object.FindObjectOfType(type)) == null) { Console.WriteLine("no live " + type.Name); return; }
+		var ps = method.GetParameters();
+		var values = ps.Select((x, i) => i >= args.Length ? x.DefaultValue : Convert(args[i], x.ParameterType)).ToArray();
+		var result = method.Invoke(self, values);
+		Console.WriteLine("called " + type.Name + "." + method.Name + (method.ReturnType == typeof(void) ? "" : " -> " + result));
+	}
+
+	static object Convert(string s, Type t)
+	{
+		if (t.IsEnum) return Enum.Parse(t, s, true);
+		return t == typeof(string) ? s : System.Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);
+	}
+}

@@ -1,0 +1,144 @@
+// Stand-in only (engine internals): what Unity's serializer and the missing scene/prefab data would give.
+// THE rule, in one place: an asset with no file is a blank placeholder of the asked type named after the
+// asset; a prefab is a detached GameObject carrying the asked component, cached per path, built from the
+// description beside the content when there is one: <asset>.prefab.json = {"components":["PopupDefault",
+// "UnityEngine.CanvasGroup"],"fields":{"stageId":3},"children":{"Box":{"components":[...],"children":{...}}}}
+// (type names full or short, searched in the loaded assemblies; "fields" set on the node's components by
+// JsonUtility). A placeholder and a scene root get their null serialized fields (public or [SerializeField],
+// also in base classes) filled: a GameObject/Component field gets the nearest descendant named after the
+// field (breadth-first, any case; a blank new child when none) with that component added if
+// absent (a field whose name says "prefab" gets a detached prefab instead), down to Depth levels;
+// strings "", arrays and lists empty, [Serializable] classes new instances.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+	internal static class Placeholders
+	{
+		internal const int Depth = 3;
+		static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
+
+		internal static void Clear() { assets.Clear(); }
+
+		/// <summary>Unity's serialized fields of the type and its bases below the engine's Object/Component classes.</summary>
+		internal static IEnumerable<FieldInfo> SerializedFields(Type type)
+		{
+			for (var t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
+				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly) yield return f;
+		}
+
+		internal static object New(Type type)
+		{
+			return type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+				? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
+		}
+
+		/// <summary>The placeholder for an asset path (kept per path): a prefab GameObject, its component, or a blank T.</summary>
+		internal static Object Asset(string path, Type type, string prefabJson = null)
+		{
+			Object o;
+			var isPrefab = type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
+			var key = isPrefab ? path : path + ":" + type.FullName;
+			if (!assets.TryGetValue(key, out o) || o == null)
+			{
+				var name = path.Substring(path.LastIndexOf('/') + 1);
+				if (isPrefab)
+				{
+					o = new GameObject(name, false);
+					if (prefabJson != null) using (var doc = JsonDocument.Parse(prefabJson)) Build((GameObject)o, doc.RootElement);
+				}
+				else if (typeof(ScriptableObject).IsAssignableFrom(type)) { o = ScriptableObject.CreateInstance(type); o.name = name; Fill(o, null, Depth); }
+				else if (type.IsAbstract) return null;
+				else { o = (Object)New(type); o.name = name; }
+				assets[key] = o;
+			}
+			var go = o as GameObject;
+			if (go == null) return o;
+			if (type != typeof(GameObject) && go.GetComponent(type) == null && !type.IsAbstract) { go.AddRaw(type); go.filled = false; }
+			if (!go.filled) foreach (var t in go.transform.SelfAndDescendants().ToList()) FillAll(t.gameObject, Depth);
+			go.filled = true;
+			return type == typeof(GameObject) ? go : go.GetComponent(type);
+		}
+
+		/// <summary>The nearest descendant (breadth-first) with that name, any case.</summary>
+		static Transform Descendant(Transform root, string name)
+		{
+			var queue = new Queue<Transform>(root.children);
+			while (queue.Count > 0)
+			{
+				var t = queue.Dequeue();
+				if (string.Equals(t.name, name, StringComparison.OrdinalIgnoreCase)) return t;
+				foreach (var c in t.children) queue.Enqueue(c);
+			}
+			return null;
+		}
+
+		static void Build(GameObject go, JsonElement spec)
+		{
+			JsonElement e;
+			if (spec.TryGetProperty("components", out e))
+				foreach (var n in e.EnumerateArray()) { var t = ComponentType(n.GetString()); if (t != null && go.GetComponent(t) == null) go.AddRaw(t); }
+			if (spec.TryGetProperty("fields", out e))
+				foreach (var c in go.components.ToArray()) if (!(c is Transform)) JsonUtility.FromJsonOverwrite(e.GetRawText(), c);
+			if (spec.TryGetProperty("children", out e))
+				foreach (var child in e.EnumerateObject())
+				{
+					var c = new GameObject(child.Name, false);
+					c.transform.m_parent = go.transform;
+					go.transform.children.Add(c.transform);
+					Build(c, child.Value);
+				}
+		}
+
+		static Type ComponentType(string name)
+		{
+			var types = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
+				.Where(t => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract).ToList();
+			var type = types.FirstOrDefault(t => t.FullName == name) ?? types.FirstOrDefault(t => t.Name == name);
+			if (type == null) Debug.LogError("prefab description: no component " + name);
+			return type;
+		}
+
+		internal static void FillAll(GameObject go, int depth) { foreach (var c in go.components.ToArray()) Fill(c, go, depth); }
+
+		/// <summary>Fills the null serialized fields of a component (of a placeholder or a scene root) as a scene would have wired them.</summary>
+		internal static void Fill(object target, GameObject owner, int depth)
+		{
+			foreach (var f in SerializedFields(target.GetType()))
+			{
+				var ft = f.FieldType;
+				if (f.GetValue(target) != null) continue;
+				if (ft == typeof(string)) f.SetValue(target, "");
+				else if (ft.IsArray) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
+				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(ft));
+				else if (depth <= 0 || ft.IsAbstract || ft.ContainsGenericParameters) continue;
+				else if ((ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft)) && owner != null)
+				{
+					var detached = f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
+					var found = detached ? null : Descendant(owner.transform, f.Name);
+					var child = found != null ? found.gameObject : new GameObject(f.Name, false);
+					if (!detached && found == null)
+					{
+						child.transform.m_parent = owner.transform;
+						owner.transform.children.Add(child.transform);
+					}
+					Object value = child;
+					if (ft != typeof(GameObject)) { value = child.GetComponent(ft) ?? child.AddRaw(ft); FillAll(child, depth - 1); }
+					f.SetValue(target, value);
+				}
+				else if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft) && ft.Assembly != typeof(object).Assembly)
+				{
+					var o = New(ft);
+					Fill(o, owner, depth - 1);
+					f.SetValue(target, o);
+				}
+			}
+		}
+	}
+}
