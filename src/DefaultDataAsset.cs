@@ -20,17 +20,33 @@ public class DefaultDataAsset<T> : MonoBehaviour where T : Object
 		enabledAssets.Remove(this);
 	}
 
-	/// <summary>The first enabled asset of type A named name, or null.</summary>
+	A Get<A>(string name) where A : Object
+	{
+		foreach (T asset in assets)
+		{
+			if (asset is A && asset.name == name)
+			{
+				return asset as A;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>This asset's own sprite named name, or null.</summary>
+	public Sprite LoadSprite(string name)
+	{
+		return Get<Sprite>(name);
+	}
+
+	/// <summary>The first asset of type A named name in the enabled instances, or null.</summary>
 	public static A Find<A>(string name) where A : Object
 	{
 		foreach (DefaultDataAsset<T> data in enabledAssets)
 		{
-			foreach (T asset in data.assets)
+			A asset = data.Get<A>(name);
+			if (asset != null)
 			{
-				if (asset is A && asset.name == name)
-				{
-					return asset as A;
-				}
+				return asset;
 			}
 		}
 		return null;

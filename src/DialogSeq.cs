@@ -154,14 +154,12 @@ public class DialogSeq : MonoBehaviour
       SingletonMonoBehaviour<AudioManager>.Instance.SetMasterVolumeBGM (volume);
     }
 
-    // A numeric id below 0 stops music; otherwise the manager's current music is resumed, not a
-    // track chosen by id.
+    // As in SetEnvironment: a clip name, or "stop".
     if (bgmData != null) {
-      var id = (int)bgmData.i;
-      if (id < 0) {
+      if (bgmData.str.Equals ("stop")) {
         AudioManager.StopBGM ();
       } else {
-        SingletonMonoBehaviour<AudioManager>.Instance.PlayBGM ();
+        PlayBGM (DefaultDataAsset<UnityEngine.Object>.GetAudioClip (bgmData.str + "_intro"), DefaultDataAsset<UnityEngine.Object>.GetAudioClip (bgmData.str + "_loop"));
       }
     }
 

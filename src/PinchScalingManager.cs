@@ -19,7 +19,7 @@ public class PinchScalingManager : MonoBehaviour
 	{
 		if (Input.touchCount == 2)
 		{
-			float pinch = Vector2.Distance(Input.GetTouch(0).position, Input.GetTouch(1).position);
+			float pinch = (Input.GetTouch(0).position - Input.GetTouch(1).position).magnitude;
 			if (0 < lastPinch)
 			{
 				float scale = Mathf.Clamp(transform.localScale.x * pinch / lastPinch, minScale, maxScale);

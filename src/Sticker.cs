@@ -11,7 +11,7 @@ public partial class Sticker : DialogItem {
             // clamped to at most twice the canvas width.
             return Mathf.Clamp(data["size"] == null ? -1 : (int)data["size"].n, -1, DialogSeq.DefaultCanvasWidth * 2);
         } else {
-            if (0 < data.Count) {
+            if (0 < data["sticker"].Count) {
                 return Mathf.Clamp(data["sticker"][0]["size"] == null ? -1 : (int)data["sticker"][0]["size"].n, -1, DialogSeq.DefaultCanvasWidth * 2);
             }
         }

@@ -1,8 +1,9 @@
 // Stand-in for the Unity player: does the host's part (the data folder, the game server stand-in, the
-// game's [RuntimeInitializeOnLoadMethod] methods, which load the first scene) and then runs frames and
+// game's [RuntimeInitializeOnLoadMethod] methods, then the first build scene) and then runs frames and
 // typed commands from stdin or a file (one a line, '#' comments), printing one line per result:
-//   run [N] | call Type.Method [args...] | tap X Y | swipe up|down|left|right | key K | click LABEL
+//   run [N] | call Type.Method [args...] | tap X Y | hold X Y N | swipe up|down|left|right | key K | click LABEL
 //   pause | resume | scene | objects [filter] | texts | quit
+// (a Component-typed call argument names the object, or a Text the component's object shows)
 using System;
 using System.IO;
 using System.Linq;
@@ -11,6 +12,7 @@ using UnityEngine;
 
 static class Program
 {
+	const string FirstScene = "SplashScene";  // build scene 0, which the Unity player loads itself
 	static Assembly game;
 
 	static int Main(string[] args)
@@ -24,6 +26,7 @@ static class Program
 		game = Assembly.Load("Pelvazo");
 		foreach (var m in game.GetTypes().SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)))
 			if (m.IsDefined(typeof(RuntimeInitializeOnLoadMethodAttribute), false)) { Console.WriteLine("start " + m.DeclaringType.Name + "." + m.Name); m.Invoke(null, null); }
+		UnityEngine.SceneManagement.SceneManager.LoadScene(FirstScene);
 
 		var input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
 		string line;
@@ -58,10 +61,11 @@ static class Program
 				break;
 			case "call": Call(w[1], w.Skip(2).ToArray()); break;
 			case "tap":
+			case "hold":
 				var p = new Vector2(float.Parse(w[1]), float.Parse(w[2]));
-				Input.SetPointer(p, true); Frames(1);
+				Input.SetPointer(p, true); Frames(w[0] == "hold" ? int.Parse(w[3]) : 1);
 				Input.SetPointer(p, false); Frames(1);
-				Console.WriteLine("tapped " + p + " at frame " + EngineLoop.frameCount);
+				Console.WriteLine((w[0] == "hold" ? "held " : "tapped ") + p + " at frame " + EngineLoop.frameCount);
 				break;
 			case "swipe":
 				var dir = w[1] == "up" ? new Vector2(0, 1) : w[1] == "down" ? new Vector2(0, -1) : w[1] == "left" ? new Vector2(-1, 0) : w[1] == "right" ? new Vector2(1, 0) : throw new ArgumentException("swipe up|down|left|right");
@@ -120,8 +124,14 @@ static class Program
 		Console.WriteLine("called " + type.Name + "." + method.Name + (method.ReturnType == typeof(void) ? "" : " -> " + result));
 	}
 
+	/// <summary>A Component-typed argument names the live component of that type: on the active object of that name, else the one whose object or a descendant shows a Text containing it.</summary>
 	static object Convert(string s, Type t)
 	{
+		if (typeof(Component).IsAssignableFrom(t))
+		{
+			var live = UnityEngine.Object.FindObjectsOfType(t).Cast<Component>().ToList();
+			return live.FirstOrDefault(c => c.name == s) ?? live.FirstOrDefault(c => c.GetComponentsInChildren<UnityEngine.UI.Text>().Any(x => x.text.Contains(s)));
+		}
 		if (t.IsEnum) return Enum.Parse(t, s, true);
 		return t == typeof(string) ? s : System.Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);
 	}

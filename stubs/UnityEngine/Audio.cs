@@ -9,6 +9,7 @@ namespace UnityEngine
 		public int samples { get; set; }
 		public int frequency { get; set; } = 44100;
 		public float length { get { return (float)samples / frequency; } set { samples = (int)System.Math.Round(value * frequency); } }
+		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) { return new AudioClip { name = name, samples = lengthSamples, frequency = frequency }; }
 	}
 
 	public class AudioSource : Behaviour

@@ -1,7 +1,8 @@
 // Stand-in only (engine internals): Instantiate. A GameObject tree is cloned with its components; a game
 // component gets its serialized fields copied (Unity's rule, Placeholders.SerializedFields), an engine
 // component all its fields; references to objects inside the tree (also in arrays and List<T>) point at
-// the clones; [Serializable] values are deep-copied; other references keep the new object's own value.
+// the clones; [Serializable] values are deep-copied; a UnityEvent is a fresh one (runtime listeners are not
+// copied); other references keep the new object's own value.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -79,6 +80,7 @@ namespace UnityEngine
 			result = v;
 			if (v == null || v is string || v.GetType().IsValueType) return true;
 			if (v is Object) { object m; if (map.TryGetValue(v, out m)) result = m; return true; }
+			if (v is Events.UnityEventBase) { result = Placeholders.New(v.GetType()); return true; }
 			if (v is Delegate || depth > 7) return false;
 			var t = v.GetType();
 			if (t.IsArray)

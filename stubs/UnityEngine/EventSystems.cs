@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.EventSystems: UIBehaviour and the EventSystem (no pointer is ever over the UI).
+// Stand-in for UnityEngine.EventSystems: UIBehaviour, the EventSystem (no pointer is ever over the UI) and
+// the drag handler interfaces with their PointerEventData.
 namespace UnityEngine.EventSystems
 {
 	public abstract class UIBehaviour : MonoBehaviour
@@ -23,4 +24,12 @@ namespace UnityEngine.EventSystems
 		/// <summary>UI hit tests are not modelled: taps always reach the game world.</summary>
 		public bool IsPointerOverGameObject(int pointerId) { return false; }
 	}
+
+	public class PointerEventData
+	{
+		public Vector2 delta { get; set; }
+	}
+
+	public interface IBeginDragHandler { void OnBeginDrag(PointerEventData eventData); }
+	public interface IEndDragHandler { void OnEndDrag(PointerEventData eventData); }
 }

@@ -192,10 +192,7 @@ namespace UnityEngine
 			sceneName = name;
 			var type = SceneType(name);
 			if (type == null) { Debug.LogError("Scene '" + name + "' couldn't be loaded: no component for it."); return; }
-			var root = new GameObject(name, false);
-			root.AddRaw(type);
-			Placeholders.FillAll(root, Placeholders.Depth);
-			Enter(root);
+			Enter(Placeholders.SceneRoot(name, type));
 		}
 
 		/// <summary>The component class that carries [Scene(name = ...)] with this name, else the class named so.</summary>

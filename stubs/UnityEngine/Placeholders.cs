@@ -4,13 +4,16 @@
 // description beside the content when there is one: <asset>.prefab.json = {"components":["PopupDefault",
 // "UnityEngine.CanvasGroup"],"fields":{"stageId":3},"children":{"Box":{"components":[...],"children":{...}}}}
 // (type names full or short, searched in the loaded assemblies; "fields" set on the node's components by
-// JsonUtility). A placeholder and a scene root get their null serialized fields (public or [SerializeField],
-// also in base classes) filled: a GameObject/Component field gets the nearest descendant named after the
-// field (breadth-first, any case; a blank new child when none) with that component added if
-// absent (a field whose name says "prefab" gets a detached prefab instead), down to Depth levels;
-// strings "", arrays and lists empty, [Serializable] classes new instances.
+// JsonUtility). A scene root is built the same way from src/Resources/Scenes/<scene>.prefab.json when there
+// is one, and carries the scene's component. A placeholder and a scene root get their null serialized fields
+// (public or [SerializeField], also in base classes) filled: a GameObject/Component field gets the nearest
+// descendant named after the field (breadth-first, any case; a blank new child when none) with that
+// component added if absent; a field whose name says "prefab" takes that descendant out of the tree, kept
+// detached as a prefab asset (a blank detached object when none); down to Depth levels; strings "",
+// arrays and lists empty, [Serializable] classes new instances.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -64,6 +67,17 @@ namespace UnityEngine
 			if (!go.filled) foreach (var t in go.transform.SelfAndDescendants().ToList()) FillAll(t.gameObject, Depth);
 			go.filled = true;
 			return type == typeof(GameObject) ? go : go.GetComponent(type);
+		}
+
+		/// <summary>The scene's root object with the scene's component, built from its description when there is one, each node filled.</summary>
+		internal static GameObject SceneRoot(string name, Type type)
+		{
+			var root = new GameObject(name, false);
+			var file = Resources.SrcDir == null ? null : Path.Combine(Resources.SrcDir, "Resources", "Scenes", name + ".prefab.json");
+			if (File.Exists(file)) using (var doc = JsonDocument.Parse(File.ReadAllText(file))) Build(root, doc.RootElement);
+			if (root.GetComponent(type) == null) root.AddRaw(type);
+			foreach (var t in root.transform.SelfAndDescendants().ToList()) FillAll(t.gameObject, Depth);
+			return root;
 		}
 
 		/// <summary>The nearest descendant (breadth-first) with that name, any case.</summary>
@@ -121,9 +135,14 @@ namespace UnityEngine
 				else if ((ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft)) && owner != null)
 				{
 					var detached = f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
-					var found = detached ? null : Descendant(owner.transform, f.Name);
+					var found = Descendant(owner.transform, f.Name);
 					var child = found != null ? found.gameObject : new GameObject(f.Name, false);
-					if (!detached && found == null)
+					if (detached && found != null)
+					{
+						found.parent.children.Remove(found);
+						found.m_parent = null;
+					}
+					else if (found == null && !detached)
 					{
 						child.transform.m_parent = owner.transform;
 						owner.transform.children.Add(child.transform);

@@ -94,6 +94,8 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+		public Material() { }
+		public Material(Material source) { floats = new Dictionary<string, float>(source.floats); name = source.name; }
 		public void SetFloat(string name, float value) { floats[name] = value; }
 		public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0; }
 	}

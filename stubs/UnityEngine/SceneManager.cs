@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.SceneManagement: a scene is the root object made for its component
-// (the class carrying [Scene(name = ...)] or named after the scene); loading happens at the next frame's start.
+// (the class carrying [Scene(name = ...)] or named after the scene), built from its description when there
+// is one (see Placeholders); loading happens at the next frame's start.
 namespace UnityEngine.SceneManagement
 {
 	public struct Scene

@@ -108,6 +108,7 @@ namespace Pelvazo.Common.Asset
             } else if (File.Exists(CachePath(bundleName))) {
                 ab = AssetBundle.LoadFromFile(CachePath(bundleName));
                 if (ab != null) {
+                    ab.name = bundleName;
                     loaded[bundleName] = ab;
                 }
                 callback(ab, ab != null ? null : "cannot load " + bundleName);

@@ -33,7 +33,7 @@ namespace Pelvazo.Common.Ui
 		const float FADE_LATE = 1.0f;
 
 		[SerializeField] Image veil;
-		[SerializeField] UiLoading sceneLoading;
+		[SerializeField] UiSceneLoading sceneLoading;
 		[SerializeField] GameObject nowLoading;
 		[SerializeField] GameObject image;
 		[SerializeField] GameObject white;

@@ -99,14 +99,12 @@ namespace Pelvazo.Map.Ui
 		
 		public void OnPasswordValueChanged( InputField sender )
 		{
-			// Trim only removes the character at either end of the text, so a disallowed character
-			// in the middle stays.
 			foreach( char c in sender.text.ToCharArray() )
 			{
 				if( 'a' <= c && c <= 'z' ) continue;
 				if( 'A' <= c && c <= 'Z' ) continue;
 				if( '0' <= c && c <= '9' ) continue;
-				else sender.text = sender.text.Trim( c );
+				else sender.text = sender.text.Replace( c.ToString(), string.Empty );
 			}
 		}
 	}

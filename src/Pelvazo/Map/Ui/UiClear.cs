@@ -1,14 +1,13 @@
 using System;
-using Pelvazo.Common.Ui;
 using UnityEngine;
 using UnityEngine.UI;
 
 namespace Pelvazo.Map.Ui {
 	/// <summary>
-	/// Chapter-clear panel (prefab "ClearPanel"); its next button hands the panel to the caller, which
-	/// loads the next chapter or shows coming soon and hides it.
+	/// Chapter-clear screen (prefab "ClearPanel"), part of the scene that shows it; its next button
+	/// hands it to the caller, which loads the next chapter or shows coming soon and hides it.
 	/// </summary>
-	public class UiClear : UiPanel {
+	public class UiClear : MonoBehaviour {
 
 		public Image title;
 
@@ -21,7 +20,6 @@ namespace Pelvazo.Map.Ui {
 
 		public void Show( int chapterId, int nextChapterId, Action<UiClear> onNext )
 		{
-			Show();
 			this.onNext = onNext;
 			var sprite = Resources.Load<Sprite>( "Images/Ui/chap_title_" + chapterId.ToString( "00" ) );
 			if( sprite != null )
@@ -29,6 +27,7 @@ namespace Pelvazo.Map.Ui {
 				title.sprite = sprite;
 				title.SetNativeSize();
 			}
+			gameObject.SetActive( true );
 		}
 
 		public void OnNext()
@@ -38,7 +37,7 @@ namespace Pelvazo.Map.Ui {
 
 		public void Hide()
 		{
-			OnBack();
+			Destroy( gameObject );
 		}
 	}
 

@@ -189,7 +189,7 @@ namespace Pelvazo.Scenario.Ui
 			if (stage != null) {
 				if (stage.type == StageInfo.StageType.S) {
 					LoadScene(stage, opening: false, moveChapter: moveChapter);
-				} else if (stage.type == StageInfo.StageType.A) {
+				} else if (stage.type == StageInfo.StageType.P) {
 					AudioManager.StopBGM();
 					var mate = stage.mateList.FirstOrDefault();
 					// Puzzle stages start with the first mate's move; a stage with an empty mate

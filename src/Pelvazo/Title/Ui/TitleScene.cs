@@ -6,6 +6,7 @@ using UnityEngine.UI;
 using DG.Tweening;
 using SolnoTec;
 using Pelvazo.Common.Audio;
+using AudioManager = Pelvazo.Common.Audio.AudioManager;
 using Pelvazo.Common.Ui;
 using Pelvazo.Common.Asset;
 using Pelvazo.Common.Message;
