@@ -10,7 +10,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
-static class Program
+public static class Program
 {
 	const string FirstScene = "SplashScene";  // build scene 0, which the Unity player loads itself
 	static Assembly game;
@@ -23,10 +23,7 @@ static class Program
 			Environment.SetEnvironmentVariable("GAME_SERVER_URL", GameServer.StandInServer.Start(5080));
 		Console.WriteLine("server " + Environment.GetEnvironmentVariable("GAME_SERVER_URL") + ", data " + Application.persistentDataPath);
 
-		game = Assembly.Load("Pelvazo");
-		foreach (var m in game.GetTypes().SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)))
-			if (m.IsDefined(typeof(RuntimeInitializeOnLoadMethodAttribute), false)) { Console.WriteLine("start " + m.DeclaringType.Name + "." + m.Name); m.Invoke(null, null); }
-		UnityEngine.SceneManagement.SceneManager.LoadScene(FirstScene);
+		Boot();
 
 		var input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
 		string line;
@@ -40,6 +37,15 @@ static class Program
 		}
 		Quit();
 		return 0;
+	}
+
+	/// <summary>The game's [RuntimeInitializeOnLoadMethod] methods, then the first build scene.</summary>
+	public static void Boot()
+	{
+		game = Assembly.Load("Pelvazo");
+		foreach (var m in game.GetTypes().SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)))
+			if (m.IsDefined(typeof(RuntimeInitializeOnLoadMethodAttribute), false)) { Console.WriteLine("start " + m.DeclaringType.Name + "." + m.Name); m.Invoke(null, null); }
+		UnityEngine.SceneManagement.SceneManager.LoadScene(FirstScene);
 	}
 
 	static void Frames(int n) { for (var i = 0; i < n; i++) EngineLoop.RunFrame(); }

@@ -68,7 +68,7 @@ namespace BestHTTP
 				if (msg.Content == null) msg.Content = new ByteArrayContent(new byte[0]);
 				msg.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
 			}
-			Task.Run(() => Run(msg, cancel.Token));
+			EngineLoop.Track(Task.Run(() => Run(msg, cancel.Token)));
 			return this;
 		}
 

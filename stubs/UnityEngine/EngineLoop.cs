@@ -2,6 +2,8 @@
 // Plug-in replacements hook in here: DOTween and UniRx advance on Tick, HTTP callbacks arrive through Post.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -17,6 +19,21 @@ namespace UnityEngine
 
 		/// <summary>Thread-safe: runs the action on the game's thread at the start of the next frame.</summary>
 		public static void Post(Action action) { posted.Enqueue(action); }
+
+		static readonly List<Task> inFlight = new List<Task>();
+
+		/// <summary>
+		/// Network work in flight (HTTP, WWW): the next frame waits for it, so its answer arrives on that frame
+		/// and runs are repeatable whatever the machine's speed.
+		/// </summary>
+		public static void Track(Task task) { lock (inFlight) inFlight.Add(task); }
+
+		static void WaitInFlight()
+		{
+			Task[] tasks;
+			lock (inFlight) { tasks = inFlight.ToArray(); inFlight.Clear(); }
+			try { Task.WaitAll(tasks, 30000); } catch (AggregateException) { }
+		}
 
 		/// <summary>
 		/// GAME_SERVER_URL (e.g. http://127.0.0.1:5080) points every request for the hosts the game names at
@@ -41,6 +58,7 @@ namespace UnityEngine
 		{
 			frameCount++;
 			Time.time = (frameCount - 1) * Time.deltaTime;
+			WaitInFlight();
 			RunPosted();
 			Lifecycle.LoadPending();
 			Input.BeginFrame();
@@ -62,6 +80,7 @@ namespace UnityEngine
 			Lifecycle.Reset();
 			Coroutines.Clear();
 			RaiseResetting();
+			WaitInFlight();
 			Action a;
 			while (posted.TryDequeue(out a)) { }
 			frameCount = 0;

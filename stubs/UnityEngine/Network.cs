@@ -25,7 +25,7 @@ namespace UnityEngine
 		public WWW(string url)
 		{
 			this.url = url;
-			Task.Run(async () =>
+			EngineLoop.Track(Task.Run(async () =>
 			{
 				try
 				{
@@ -37,7 +37,7 @@ namespace UnityEngine
 				}
 				catch (Exception e) { err = e.Message; }
 				done = true;
-			});
+			}));
 		}
 
 		public string url { get; private set; }

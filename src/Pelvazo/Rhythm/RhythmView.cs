@@ -4,6 +4,7 @@ using SolnoTec.UI;
 using Pelvazo.Common.Asset;
 using Pelvazo.Popups;
 using Pelvazo.Rhythm.Logic;
+using Pelvazo.Tutorial.Ui;
 
 namespace Pelvazo.Rhythm
 {

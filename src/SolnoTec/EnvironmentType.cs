@@ -1,0 +1,10 @@
+namespace SolnoTec
+{
+	/// <summary>The server environment a build talks to.</summary>
+	public enum EnvironmentType
+	{
+		Development,
+		Staging,
+		Production
+	}
+}

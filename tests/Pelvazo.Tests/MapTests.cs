@@ -1,0 +1,126 @@
+using System;
+using System.Linq;
+using System.Threading;
+using Pelvazo.Common.Ui;
+using Pelvazo.Map.Ui;
+using Pelvazo.WorldMap.Ui;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The chapter map and the world map against the server stand-in: the player logs in, the chapter
+/// list is fetched and the bundle host set (as the title and update scenes do), then the scenes run
+/// on the engine loop.
+/// </summary>
+public class MapTests : IDisposable
+{
+	public MapTests()
+	{
+		EngineLoop.Reset();
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", GameServer.StandInServer.Start());
+		bool done = false;
+		var login = new LoginRequest();
+		login.OnResult = (user) => done = true;
+		login.Send();
+		RunUntil(() => done);
+		done = false;
+		var chapters = new GetChapterListRequest();
+		chapters.OnResult = (list) => done = true;
+		chapters.Send();
+		RunUntil(() => done);
+		Pelvazo.Common.Asset.AssetBundleManager.Instance.Initialize(AppManager.GetAssetBundleUrl(""), 1);
+		// Chapter 91 seen already: no first-visit overlay.
+		PlayerPrefs.SetInt("map_91", 1);
+	}
+
+	public void Dispose()
+	{
+		GameServer.StandInServer.Stop();
+		EngineLoop.Reset();
+	}
+
+	static void RunUntil(Func<bool> done)
+	{
+		for (int i = 0; i < 1000 && !done(); i++)
+		{
+			EngineLoop.RunFrame();
+			Thread.Sleep(2);
+		}
+		Assert.True(done());
+	}
+
+	static GameServer.User Player { get { return GameServer.Api.tokens.Values.Single(); } }
+
+	static void OpenChapter91()
+	{
+		MapScene.LoadScene(91);
+		RunUntil(() => UnityEngine.Object.FindObjectOfType<UiMap>() != null);
+	}
+
+	static UiStage Stage(int id) { return UnityEngine.Object.FindObjectOfType<UiMap>().GetStage(id); }
+
+	static bool Mono(UiStage stage) { return stage.GetComponent<MonoImage>().material.GetFloat("_Amount") == 1; }
+
+	[Fact]
+	public void StageStateFollowsTheServerFlags()
+	{
+		Player.stages[101] = new GameServer.StageState { open = true, cleared = true, stars = 2 };
+		Player.stages[102] = new GameServer.StageState { open = true };
+		OpenChapter91();
+
+		Assert.False(Mono(Stage(101)));
+		Assert.Equal(new[] { "img_star_on", "img_star_on", "img_star_off" },
+			Stage(101).GetComponentsInChildren<Image>().Where(i => i.name.StartsWith("star")).Select(i => i.sprite.name));
+		Assert.False(Mono(Stage(102)));
+		Assert.True(Mono(Stage(103)));
+		// 105 is locked and not open: a grey lock.
+		var locked = Stage(105).transform.Find("locked");
+		Assert.True(Mono(Stage(105)));
+		Assert.Equal(1, locked.GetComponent<MonoImage>().material.GetFloat("_Amount"));
+		// The latest stage is the one after the last cleared: the focus and the player stand there.
+		Assert.Equal(102, UnityEngine.Object.FindObjectOfType<UiMap>().GetLatestStageId());
+		Assert.Equal(102, SingletonMonoBehaviour<UiStageSelect>.Instance.FocusStage.stageId);
+	}
+
+	[Fact]
+	public void UnlockByStarsNeedsEnoughStars()
+	{
+		Player.stages[105] = new GameServer.StageState { open = true, locked = true };
+		OpenChapter91();
+
+		Stage(105).ShowDialog();
+		RunUntil(() => UnityEngine.Object.FindObjectOfType<StageUnlockDialog>() != null);
+		var dialog = UnityEngine.Object.FindObjectOfType<StageUnlockDialog>();
+		dialog.OnUnlockFromStar();
+		// The shortfall: 3 stars wanted, none had.
+		RunUntil(() => UnityEngine.Object.FindObjectOfType<UnlockFromStarDialog>() != null
+			&& UnityEngine.Object.FindObjectOfType<UnlockFromStarDialog>().GetComponentsInChildren<Text>().Any(t => t.text.Contains("あと<size=45>3</size>")));
+		Assert.True(Player.stages[105].locked);
+
+		// Three stars from stage 101, seen by the game on the next status.
+		Player.stages[101] = new GameServer.StageState { open = true, cleared = true, stars = 3 };
+		bool done = false;
+		var status = new GetStatusRequest();
+		status.OnResult = (user) => done = true;
+		status.Send();
+		RunUntil(() => done);
+		dialog.OnUnlockFromStar();
+		RunUntil(() => !Player.stages[105].locked && !Stage(105).transform.Find("locked").gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void WorldMapMovesToAnOpenChapter()
+	{
+		UiScene<WorldMapScene>.LoadScene();
+		RunUntil(() => UnityEngine.Object.FindObjectsOfType<UiChapter>().Length == 4);
+		var chapters = UnityEngine.Object.FindObjectsOfType<UiChapter>();
+		RunUntil(() => !chapters.First(c => c.chapterId == 92).GetComponent<Button>().interactable);
+		Assert.True(chapters.First(c => c.chapterId == 91).GetComponent<Button>().interactable);
+
+		chapters.First(c => c.chapterId == 91).GetComponent<Button>().onClick.Invoke();
+		RunUntil(() => UnityEngine.Object.FindObjectOfType<UiMap>() != null);
+		Assert.Equal(91, Player.chapterId);
+		Assert.Equal(91, AppManager.Instance.GetUserInfo().chapterId);
+	}
+}
