@@ -40,6 +40,7 @@ namespace SolnoTec
 
         IEnumerator CallWrapper()
         {
+            yield return null;
             while (Running)
             {
                 if (Paused)

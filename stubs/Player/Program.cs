@@ -2,8 +2,9 @@
 // game's [RuntimeInitializeOnLoadMethod] methods, then the first build scene) and then runs frames and
 // typed commands from stdin or a file (one a line, '#' comments), printing one line per result:
 //   run [N] | call Type.Method [args...] | tap X Y | hold X Y N | swipe up|down|left|right | key K | click LABEL
-//   pause | resume | scene | objects [filter] | texts | quit
-// (a Component-typed call argument names the object, or a Text the component's object shows)
+//   type NAME TEXT | pause | resume | scene | objects [filter] | texts | quit
+// (a Component-typed call argument names the object, or a Text the component's object shows; `call Type.Method @NAME ...`
+// calls the component on the active object NAME)
 using System;
 using System.IO;
 using System.Linq;
@@ -20,7 +21,7 @@ public static class Program
 		Application.persistentDataPath = Environment.GetEnvironmentVariable("PELVAZO_DATA") ?? Path.Combine(Environment.CurrentDirectory, ".playerdata");
 		Directory.CreateDirectory(Application.persistentDataPath);
 		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_URL")))
-			Environment.SetEnvironmentVariable("GAME_SERVER_URL", GameServer.StandInServer.Start(5080));
+			Environment.SetEnvironmentVariable("GAME_SERVER_URL", GameServer.StandInServer.Start(int.Parse(Environment.GetEnvironmentVariable("PELVAZO_PORT") ?? "5080")));
 		Console.WriteLine("server " + Environment.GetEnvironmentVariable("GAME_SERVER_URL") + ", data " + Application.persistentDataPath);
 
 		Boot();
@@ -97,6 +98,11 @@ public static class Program
 				EngineLoop.SendToAll("OnApplicationPause", w[0] == "pause");
 				Console.WriteLine(w[0] + "d");
 				break;
+			case "type":
+				var field = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.InputField>().First(x => x.name == w[1]);
+				field.text = string.Join(" ", w.Skip(2));
+				Console.WriteLine("typed into " + PathOf(field.transform));
+				break;
 			case "scene": Console.WriteLine("scene " + Application.loadedLevelName); break;
 			case "objects":
 				foreach (var t in UnityEngine.Object.FindObjectsOfType<Transform>())
@@ -113,17 +119,19 @@ public static class Program
 
 	static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
 
-	/// <summary>A public method (or a non-public one when none is public) of the live component of that type, or a static one, with the string arguments converted.</summary>
+	/// <summary>A public method (or a non-public one when none is public) of the live component of that type (on the object named by a leading @NAME argument), or a static one, with the string arguments converted.</summary>
 	static void Call(string target, string[] args)
 	{
 		var dot = target.LastIndexOf('.');
 		var typeName = target.Substring(0, dot);
+		var at = args.Length > 0 && args[0].StartsWith("@") ? args[0].Substring(1) : null;  // @NAME: the component on the active object of that name
+		if (at != null) args = args.Skip(1).ToArray();
 		var type = game.GetTypes().FirstOrDefault(t => t.FullName == typeName) ?? game.GetTypes().First(t => t.Name == typeName);
 		var all = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy)
 			.Where(m => m.Name == target.Substring(dot + 1) && m.GetParameters().Count(x => !x.IsOptional) <= args.Length && m.GetParameters().Length >= args.Length).ToList();
 		var method = all.FirstOrDefault(m => m.IsPublic) ?? all.First();
 		object self = null;
-		if (!method.IsStatic && (self = UnityEngine.Object.FindObjectOfType(type)) == null) { Console.WriteLine("no live " + type.Name); return; }
+		if (!method.IsStatic && (self = at != null ? UnityEngine.Object.FindObjectsOfType(type).Cast<Component>().FirstOrDefault(c => c.name == at) : UnityEngine.Object.FindObjectOfType(type)) == null) { Console.WriteLine("no live " + type.Name); return; }
 		var ps = method.GetParameters();
 		var values = ps.Select((x, i) => i >= args.Length ? x.DefaultValue : Convert(args[i], x.ParameterType)).ToArray();
 		var result = method.Invoke(self, values);

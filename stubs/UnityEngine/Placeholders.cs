@@ -9,8 +9,9 @@
 // (public or [SerializeField], also in base classes) filled: a GameObject/Component field gets the nearest
 // descendant named after the field (breadth-first, any case; a blank new child when none) with that
 // component added if absent; a field whose name says "prefab" takes that descendant out of the tree, kept
-// detached as a prefab asset (a blank detached object when none); down to Depth levels; strings "",
-// arrays and lists empty, [Serializable] classes new instances.
+// detached as a prefab asset (a blank detached object when none); a GameObject/Component array or list
+// takes the children of the descendant named after it, in order (component added if absent); down to Depth
+// levels; strings "", other arrays and lists empty, [Serializable] classes new instances.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -119,6 +120,15 @@ namespace UnityEngine
 			return type;
 		}
 
+		/// <summary>The object, or its component of that type (added if absent, the object then filled a level down).</summary>
+		static Object Bind(GameObject go, Type type, int depth)
+		{
+			if (type == typeof(GameObject)) return go;
+			var c = go.GetComponent(type) ?? (type.IsAbstract ? null : go.AddRaw(type));
+			FillAll(go, depth - 1);
+			return c;
+		}
+
 		internal static void FillAll(GameObject go, int depth) { foreach (var c in go.components.ToArray()) Fill(c, go, depth); }
 
 		/// <summary>Fills the null serialized fields of a component (of a placeholder or a scene root) as a scene would have wired them.</summary>
@@ -129,8 +139,15 @@ namespace UnityEngine
 				var ft = f.FieldType;
 				if (f.GetValue(target) != null) continue;
 				if (ft == typeof(string)) f.SetValue(target, "");
-				else if (ft.IsArray) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
-				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(ft));
+				else if (ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+				{
+					var et = ft.IsArray ? ft.GetElementType() : ft.GetGenericArguments()[0];
+					var node = depth > 0 && owner != null && (et == typeof(GameObject) || typeof(Component).IsAssignableFrom(et)) ? Descendant(owner.transform, f.Name) : null;
+					var items = node == null ? new List<Object>() : node.children.Select(c => Bind(c.gameObject, et, depth)).ToList();
+					var a = Array.CreateInstance(et, items.Count);
+					for (var i = 0; i < a.Length; i++) a.SetValue(items[i], i);
+					f.SetValue(target, ft.IsArray ? a : Activator.CreateInstance(ft, a));
+				}
 				else if (depth <= 0 || ft.IsAbstract || ft.ContainsGenericParameters) continue;
 				else if ((ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft)) && owner != null)
 				{
@@ -147,9 +164,7 @@ namespace UnityEngine
 						child.transform.m_parent = owner.transform;
 						owner.transform.children.Add(child.transform);
 					}
-					Object value = child;
-					if (ft != typeof(GameObject)) { value = child.GetComponent(ft) ?? child.AddRaw(ft); FillAll(child, depth - 1); }
-					f.SetValue(target, value);
+					f.SetValue(target, Bind(child, ft, depth));
 				}
 				else if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft) && ft.Assembly != typeof(object).Assembly)
 				{

@@ -121,6 +121,8 @@ public class RhythmTests : IDisposable
 		Assert.Equal(3, view.resultPopup.NbStars);
 		Assert.True(Player.stages[104].cleared);
 		Assert.Equal(3, Player.stages[104].stars);
+		// Three stars make the new player "いちにんまえ": the rank-up's coin reward reaches the map's dialog.
+		Assert.Equal(5, AppManager.Instance.GetUserInfo().GetRankUpInfo().incentiveCoin);
 	}
 
 	[Fact]

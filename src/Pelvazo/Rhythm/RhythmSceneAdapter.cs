@@ -23,7 +23,11 @@ public class RhythmSceneAdapter : SingletonMonoBehaviour<RhythmSceneAdapter>
 	{
 		result.stageId = StageInfo.id;
 		var request = new GameResultRequest(result);
-		request.OnResult = (res) => MapScene.LoadScene(StageInfo.chapterId, -1, result.stageCleard ? StageInfo.id : -1, null, true);
+		request.OnResult = (res) => {
+			// A rank-up's coin reward comes only in this reply; the map's RankUpDialog shows it.
+			AppManager.Instance.GetUserInfo().GetRankUpInfo().incentiveCoin = res.GetDictionary(GameResultRequest.RUNK_UP).GetInt("incentive_coin");
+			MapScene.LoadScene(StageInfo.chapterId, -1, result.stageCleard ? StageInfo.id : -1, null, true);
+		};
 		request.Send();
 	}
 }

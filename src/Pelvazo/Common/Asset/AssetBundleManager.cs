@@ -98,9 +98,21 @@ namespace Pelvazo.Common.Asset
 
         /// <summary>
         /// Gives the bundle from memory or the cache; one not cached yet is downloaded first. On
-        /// failure the callback gets null and the error.
+        /// failure the callback gets null and the error. As with Unity's bundle loads, the callback
+        /// comes on a later frame, never inside this call.
         /// </summary>
         public static void LoadAssetBundle(string bundleName, Action<AssetBundle, string> callback)
+        {
+            Instance.StartCoroutine(Instance.LoadNextFrame(bundleName, callback));
+        }
+
+        IEnumerator LoadNextFrame(string bundleName, Action<AssetBundle, string> callback)
+        {
+            yield return null;
+            LoadNow(bundleName, callback);
+        }
+
+        static void LoadNow(string bundleName, Action<AssetBundle, string> callback)
         {
             AssetBundle ab;
             if (loaded.TryGetValue(bundleName, out ab)) {
@@ -124,7 +136,7 @@ namespace Pelvazo.Common.Asset
             if (error != null) {
                 callback(null, error);
             } else {
-                LoadAssetBundle(bundleName, callback);
+                LoadNow(bundleName, callback);
             }
         }
 

@@ -21,7 +21,12 @@ namespace Pelvazo.Game.Logic.Board
 		Up,
 		Right,
 		Down,
-		Left
+		Left,
+		// The compass names of the board seen at an angle, as the witch AI uses them.
+		NORTH_WEST = Up,
+		NORTH_EAST = Right,
+		SOUTH_EAST = Down,
+		SOUTH_WEST = Left
 	}
 
 	/// <summary>

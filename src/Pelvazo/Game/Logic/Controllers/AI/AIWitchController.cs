@@ -58,14 +58,14 @@ public class AIWitchController : AIController
         int selfX = Entity.Tile.X;
         int mainX = mainEntity.Tile.X;
 
-        // Equal X still yields Left, but WitchMoveTiles then returns an empty list, so this
+        // Equal X still yields SOUTH_WEST, but WitchMoveTiles then returns an empty list, so this
         // axis counts as 0 tiles.
-        var xDirection = (selfX >= mainX) ? Direction.Left : Direction.Right;
+        var xDirection = (selfX >= mainX) ? Direction.SOUTH_WEST : Direction.NORTH_EAST;
         var xMoveTiles = WitchMoveTiles(xDirection);
 
         int selfY = Entity.Tile.Y;
         int mainY = mainEntity.Tile.Y;
-        var yDirection = (selfY >= mainY) ? Direction.Down : Direction.Up;
+        var yDirection = (selfY >= mainY) ? Direction.SOUTH_EAST : Direction.NORTH_WEST;
         var yMoveTiles = WitchMoveTiles(yDirection);
 
         // Ties go to the Y axis. Otherwise the axis with more reachable tiles wins, e.g. 2 on X

@@ -28,9 +28,8 @@ namespace Pelvazo.Game.Ui.Tile.Tiles
         {
             base.RegisterInterfaces();
 
-            // The pit sound is wired only when the logic tile is a Spring; any other tile type
-            // leaves this view silent.
-            var spring = this.Tile as Logic.Board.Tiles.Spring;
+            // The pit sound follows the logic Pitfall's interaction.
+            var spring = this.Tile as Logic.Board.Tiles.Pitfall;
             if (spring != null)
             {
                 // The sound uses the default audio type of AudioPlay, which is SFX.
@@ -45,7 +44,7 @@ namespace Pelvazo.Game.Ui.Tile.Tiles
         {
             base.DeregisterInterfaces();
 
-            var spring = this.Tile as Logic.Board.Tiles.Spring;
+            var spring = this.Tile as Logic.Board.Tiles.Pitfall;
             if (spring != null)
             {
                 spring.Interacted -= this.OnInteract;
