@@ -2,7 +2,7 @@
 // game's [RuntimeInitializeOnLoadMethod] methods, then the first build scene) and then runs frames and
 // typed commands from stdin or a file (one a line, '#' comments), printing one line per result:
 //   run [N] | call Type.Method [args...] | tap X Y | hold X Y N | swipe up|down|left|right | key K | click LABEL
-//   type NAME TEXT | pause | resume | scene | objects [filter] | texts | quit
+//   type NAME|PATH TEXT | pause | resume | scene | objects [filter] | texts | quit
 // (a Component-typed call argument names the object, or a Text the component's object shows; `call Type.Method @NAME ...`
 // calls the component on the active object NAME)
 using System;
@@ -99,7 +99,7 @@ public static class Program
 				Console.WriteLine(w[0] + "d");
 				break;
 			case "type":
-				var field = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.InputField>().First(x => x.name == w[1]);
+				var field = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.InputField>().First(x => x.name == w[1] || PathOf(x.transform).EndsWith("/" + w[1]));
 				field.text = string.Join(" ", w.Skip(2));
 				Console.WriteLine("typed into " + PathOf(field.transform));
 				break;

@@ -8,7 +8,7 @@
 // is one, and carries the scene's component. A placeholder and a scene root get their null serialized fields
 // (public or [SerializeField], also in base classes) filled: a GameObject/Component field gets the nearest
 // descendant named after the field (breadth-first, any case; a blank new child when none) with that
-// component added if absent; a field whose name says "prefab" takes that descendant out of the tree, kept
+// component added if absent; a field whose name ends in "prefab" takes that descendant out of the tree, kept
 // detached as a prefab asset (a blank detached object when none); a GameObject/Component array or list
 // takes the children of the descendant named after it, in order (component added if absent); down to Depth
 // levels; strings "", other arrays and lists empty, [Serializable] classes new instances.
@@ -151,7 +151,7 @@ namespace UnityEngine
 				else if (depth <= 0 || ft.IsAbstract || ft.ContainsGenericParameters) continue;
 				else if ((ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft)) && owner != null)
 				{
-					var detached = f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
+					var detached = f.Name.EndsWith("prefab", StringComparison.OrdinalIgnoreCase);
 					var found = Descendant(owner.transform, f.Name);
 					var child = found != null ? found.gameObject : new GameObject(f.Name, false);
 					if (detached && found != null)
