@@ -62,6 +62,8 @@ namespace Pelvazo.Common.Ui
 			var request = new GameResultRequest(result);
 			request.OnResult = (res) =>
 			{
+				// A rank-up's coin reward comes only in this reply; the map's RankUpDialog shows it.
+				AppManager.Instance.GetUserInfo().GetRankUpInfo().incentiveCoin = res.GetDictionary(GameResultRequest.RUNK_UP).GetInt("incentive_coin");
 				callback(true);
 				if (result.stageRetry)
 					StartPuzzle(StageInfo, 0, StageInfo.mateList.First().move);
