@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Net.Http;
-using System.Threading;
 using Pelvazo.Common.Asset;
 using Pelvazo.Common.Ui;
 using Pelvazo.Title.Ui;
@@ -13,39 +12,14 @@ using Xunit;
 /// The resource update (UpdateResourcesPanel → AssetBundleManager) against the server stand-in's
 /// assets.json and bundles, into a fresh data folder.
 /// </summary>
-public class AssetUpdateTests : IDisposable
+public class AssetUpdateTests : GameWorld
 {
-	readonly string server;
 	readonly IDictionary assetsJson;
 
 	public AssetUpdateTests()
 	{
-		EngineLoop.Reset();
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "pelvazo-assets-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(Application.persistentDataPath);
-		server = GameServer.StandInServer.Start();
-		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server);
 		assetsJson = MiniJSON.Json.Deserialize(new HttpClient().GetStringAsync(server + "/assetbundle/1_0_0/Android/assets.json").Result) as IDictionary;
-		var app = AppManager.Instance;
-		EngineLoop.RunFrame();
-	}
-
-	public void Dispose()
-	{
-		GameServer.StandInServer.Stop();
-		EngineLoop.Reset();
-		AssetBundleManager.Unload(true);
-		Directory.Delete(Application.persistentDataPath, true);
-	}
-
-	static void RunUntil(Func<bool> done)
-	{
-		for (int i = 0; i < 1000 && !done(); i++)
-		{
-			EngineLoop.RunFrame();
-			Thread.Sleep(2);
-		}
-		Assert.True(done());
+		StartApp();
 	}
 
 	/// <summary>The panel for target "assets", up to the size confirmation.</summary>

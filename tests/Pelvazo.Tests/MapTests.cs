@@ -1,6 +1,4 @@
-using System;
 using System.Linq;
-using System.Threading;
 using Pelvazo.Common.Ui;
 using Pelvazo.Map.Ui;
 using Pelvazo.WorldMap.Ui;
@@ -13,44 +11,9 @@ using Xunit;
 /// list is fetched and the bundle host set (as the title and update scenes do), then the scenes run
 /// on the engine loop.
 /// </summary>
-public class MapTests : IDisposable
+public class MapTests : GameWorld
 {
-	public MapTests()
-	{
-		EngineLoop.Reset();
-		Environment.SetEnvironmentVariable("GAME_SERVER_URL", GameServer.StandInServer.Start());
-		bool done = false;
-		var login = new LoginRequest();
-		login.OnResult = (user) => done = true;
-		login.Send();
-		RunUntil(() => done);
-		done = false;
-		var chapters = new GetChapterListRequest();
-		chapters.OnResult = (list) => done = true;
-		chapters.Send();
-		RunUntil(() => done);
-		Pelvazo.Common.Asset.AssetBundleManager.Instance.Initialize(AppManager.GetAssetBundleUrl(""), 1);
-		// Chapter 91 seen already: no first-visit overlay.
-		PlayerPrefs.SetInt("map_91", 1);
-	}
-
-	public void Dispose()
-	{
-		GameServer.StandInServer.Stop();
-		EngineLoop.Reset();
-	}
-
-	static void RunUntil(Func<bool> done)
-	{
-		for (int i = 0; i < 1000 && !done(); i++)
-		{
-			EngineLoop.RunFrame();
-			Thread.Sleep(2);
-		}
-		Assert.True(done());
-	}
-
-	static GameServer.User Player { get { return GameServer.Api.tokens.Values.Single(); } }
+	public MapTests() { AtChapter91(); }
 
 	static void OpenChapter91()
 	{
@@ -100,11 +63,7 @@ public class MapTests : IDisposable
 
 		// Three stars from stage 101, seen by the game on the next status.
 		Player.stages[101] = new GameServer.StageState { open = true, cleared = true, stars = 3 };
-		bool done = false;
-		var status = new GetStatusRequest();
-		status.OnResult = (user) => done = true;
-		status.Send();
-		RunUntil(() => done);
+		Send(new GetStatusRequest());
 		dialog.OnUnlockFromStar();
 		RunUntil(() => !Player.stages[105].locked && !Stage(105).transform.Find("locked").gameObject.activeSelf);
 	}

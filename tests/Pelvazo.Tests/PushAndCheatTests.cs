@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -9,20 +8,9 @@ using Xunit;
 /// Local pushes on pause/resume (AppManager → AlertManager, src/Resources/local_push.json) and the
 /// cheat key sequences, as the player sends them.
 /// </summary>
-public class PushAndCheatTests : IDisposable
+public class PushAndCheatTests : GameWorld
 {
-	public PushAndCheatTests()
-	{
-		EngineLoop.Reset();
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "pelvazo-push-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(Application.persistentDataPath);
-	}
-
-	public void Dispose()
-	{
-		EngineLoop.Reset();
-		Directory.Delete(Application.persistentDataPath, true);
-	}
+	public PushAndCheatTests() : base(false) { }
 
 	[Fact]
 	public void PauseSchedulesTheHpPushAtFullRecoveryAndResumeClearsIt()

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -26,15 +25,13 @@ using Xunit;
 /// them. The board view's part (walking each move tile by tile, then Stop; destroying what is
 /// collected or broken; finishing undo, jumps and teleports) is played by BoardViewStandIn.
 /// </summary>
-public class PuzzleRulesTests : IDisposable
+public class PuzzleRulesTests : GameWorld
 {
 	GameManager game;
 	BoardManager board;
 	ObjectivesEventArgs failed, completed;
 
-	public PuzzleRulesTests() { EngineLoop.Reset(); }
-
-	public void Dispose() { EngineLoop.Reset(); }
+	public PuzzleRulesTests() : base(false) { }
 
 	/// <summary>The stage file as GameView reads it: bundle assets/game/data, text asset puzzle_N.</summary>
 	static GameBoard LoadStage(int level, [CallerFilePath] string here = null)

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using System.Threading;
 using Pelvazo.Common.Ui;
 using Pelvazo.Game.Logic;
 using Pelvazo.Game.Ui.Hud;
@@ -16,49 +14,17 @@ using Xunit;
 /// (bundle assets/game/data puzzle_102), the view loads its bundles, and its requests go to the
 /// server through the adapter.
 /// </summary>
-public class PuzzleScreenTests : IDisposable
+public class PuzzleScreenTests : GameWorld
 {
 	public PuzzleScreenTests()
 	{
-		EngineLoop.Reset();
-		// A data folder of its own: no bundle cached from an earlier run.
-		Application.persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "pelvazo-puzzle-" + Guid.NewGuid().ToString("N"));
-		Environment.SetEnvironmentVariable("GAME_SERVER_URL", GameServer.StandInServer.Start());
-		bool done = false;
-		var login = new LoginRequest();
-		login.OnResult = (user) => done = true;
-		login.Send();
-		RunUntil(() => done);
-		done = false;
-		var chapters = new GetChapterListRequest();
-		chapters.OnResult = (list) => done = true;
-		chapters.Send();
-		RunUntil(() => done);
-		Pelvazo.Common.Asset.AssetBundleManager.Instance.Initialize(AppManager.GetAssetBundleUrl(""), 1);
+		AtChapter91();
 		// Stage 102 of chapter 91, opened, is a puzzle with one mate of 20 moves.
 		Player.stages[102] = new GameServer.StageState { open = true };
 		var stage = new StageInfo { id = 102, chapterId = 91, type = StageInfo.StageType.P, keyNum = 1, freeMementoCount = 1,
 			mateList = new List<Mate> { new Mate { id = 1, move = 20, have = true } } };
 		SingletonMonoBehaviour<PuzzleSceneAdapter>.Instance.StartPuzzle(stage, 0, 20);
 	}
-
-	public void Dispose()
-	{
-		GameServer.StandInServer.Stop();
-		EngineLoop.Reset();
-	}
-
-	static void RunUntil(Func<bool> done)
-	{
-		for (int i = 0; i < 1000 && !done(); i++)
-		{
-			EngineLoop.RunFrame();
-			Thread.Sleep(2);
-		}
-		Assert.True(done(), View == null ? Application.loadedLevelName : View.State.ToString());
-	}
-
-	static GameServer.User Player { get { return GameServer.Api.tokens.Values.Single(); } }
 
 	static GameView View { get { return UnityEngine.Object.FindObjectOfType<GameView>(); } }
 

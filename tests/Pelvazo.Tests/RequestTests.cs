@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Threading;
 using Pelvazo.Common.Ui;
 using UnityEngine;
 using Xunit;
@@ -10,47 +8,9 @@ using Xunit;
 /// The game's requests (DefaultRequest envelope, login token, error codes, retry) against the server
 /// stand-in, in-process, on the engine's frame loop.
 /// </summary>
-public class RequestTests : IDisposable
+public class RequestTests : GameWorld
 {
-	readonly string server;
-
-	public RequestTests()
-	{
-		EngineLoop.Reset();
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "pelvazo-requests-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(Application.persistentDataPath);
-		server = GameServer.StandInServer.Start();
-		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server);
-		var app = AppManager.Instance;
-		EngineLoop.RunFrame();
-	}
-
-	public void Dispose()
-	{
-		GameServer.StandInServer.Stop();
-		EngineLoop.Reset();
-		Directory.Delete(Application.persistentDataPath, true);
-	}
-
-	static void RunUntil(Func<bool> done)
-	{
-		for (int i = 0; i < 1000 && !done(); i++)
-		{
-			EngineLoop.RunFrame();
-			Thread.Sleep(2);
-		}
-		Assert.True(done());
-	}
-
-	static T Send<T>(DefaultRequest<T> request)
-	{
-		bool done = false;
-		T result = default(T);
-		request.OnResult = r => { result = r; done = true; };
-		request.Send();
-		RunUntil(() => done);
-		return result;
-	}
+	public RequestTests() { StartApp(); }
 
 	static string Texts(Component dialog)
 	{

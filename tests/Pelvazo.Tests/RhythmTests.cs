@@ -1,8 +1,4 @@
-using System;
-using System.IO;
 using System.Linq;
-using System.Threading;
-using Pelvazo.Common.Asset;
 using Pelvazo.Common.Scene;
 using Pelvazo.Map.Ui;
 using Pelvazo.Rhythm;
@@ -18,49 +14,13 @@ using Xunit;
 /// on lanes 0 and 1, a long note on lane 2, a toy of two taps on lane 1) played by RhythmView and
 /// RhythmManager against the server stand-in, with taps as the player gives them.
 /// </summary>
-public class RhythmTests : IDisposable
+public class RhythmTests : GameWorld
 {
 	public RhythmTests()
 	{
-		EngineLoop.Reset();
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "pelvazo-rhythm-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(Application.persistentDataPath);
-		Environment.SetEnvironmentVariable("GAME_SERVER_URL", GameServer.StandInServer.Start(0));
-		Send(new LoginRequest());
-		Send(new GetChapterListRequest());
+		AtChapter91();
 		Send(new GetStageListRequest(91));
 		Player.stages[104] = new GameServer.StageState { open = true };
-		PlayerPrefs.SetInt("map_91", 1);
-		// The bundles' address, as the title's resource update sets it.
-		AssetBundleManager.Instance.Initialize(AppManager.GetAssetBundleUrl(), 1);
-	}
-
-	public void Dispose()
-	{
-		GameServer.StandInServer.Stop();
-		AssetBundleManager.Unload(true);
-		EngineLoop.Reset();
-		Directory.Delete(Application.persistentDataPath, true);
-	}
-
-	static GameServer.User Player { get { return GameServer.Api.tokens.Values.Single(); } }
-
-	static void RunUntil(Func<bool> done)
-	{
-		for (int i = 0; i < 2000 && !done(); i++)
-		{
-			EngineLoop.RunFrame();
-			Thread.Sleep(1);
-		}
-		Assert.True(done());
-	}
-
-	static void Send<T>(DefaultRequest<T> request)
-	{
-		bool done = false;
-		request.OnResult = r => done = true;
-		request.Send();
-		RunUntil(() => done);
 	}
 
 	static RhythmView Running()

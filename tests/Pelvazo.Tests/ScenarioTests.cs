@@ -1,8 +1,4 @@
-using System;
-using System.IO;
 using System.Linq;
-using System.Threading;
-using Pelvazo.Common.Asset;
 using Pelvazo.Scenario.Ui;
 using UnityEngine;
 using Xunit;
@@ -11,49 +7,15 @@ using Xunit;
 /// A story stage of chapter 91 (bundle story_chapter_91, story_103) played by ScenarioScene and
 /// DialogSeq against the server stand-in, on the engine's frame loop.
 /// </summary>
-public class ScenarioTests : IDisposable
+public class ScenarioTests : GameWorld
 {
 	public ScenarioTests()
 	{
-		EngineLoop.Reset();
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "pelvazo-scenario-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(Application.persistentDataPath);
-		Environment.SetEnvironmentVariable("GAME_SERVER_URL", GameServer.StandInServer.Start(0));
-		Send(new LoginRequest());
-		Send(new GetChapterListRequest());
+		AtChapter91();
 		Send(new GetStageListRequest(91));
-		// As the title's resource update leaves it.
-		AssetBundleManager.Instance.Initialize(AppManager.GetAssetBundleUrl(), 1);
-		GameServer.Api.tokens.Values.Single().stages[103] = new GameServer.StageState { open = true };
-		// Chapter 91 seen already (no first-view title); auto play advances on its own.
-		PlayerPrefs.SetInt("map_91", 1);
+		Player.stages[103] = new GameServer.StageState { open = true };
+		// Auto play advances on its own.
 		PlayerPrefs.SetInt("AUTO_PLAY", 1);
-	}
-
-	public void Dispose()
-	{
-		GameServer.StandInServer.Stop();
-		AssetBundleManager.Unload(true);
-		EngineLoop.Reset();
-		Directory.Delete(Application.persistentDataPath, true);
-	}
-
-	static void RunUntil(Func<bool> done)
-	{
-		for (int i = 0; i < 3000 && !done(); i++)
-		{
-			EngineLoop.RunFrame();
-			Thread.Sleep(1);
-		}
-		Assert.True(done());
-	}
-
-	static void Send<T>(DefaultRequest<T> request)
-	{
-		bool done = false;
-		request.OnResult = r => done = true;
-		request.Send();
-		RunUntil(() => done);
 	}
 
 	static string[] Lines()
@@ -73,7 +35,7 @@ public class ScenarioTests : IDisposable
 		Assert.Equal("次へ", end.GetComponentInChildren<UnityEngine.UI.Text>().text);
 		end.ButtonNext();
 		RunUntil(() => Application.loadedLevelName == "MapScene");
-		Assert.True(GameServer.Api.tokens.Values.Single().stages[103].cleared);
+		Assert.True(Player.stages[103].cleared);
 	}
 
 	[Fact]

@@ -1,7 +1,4 @@
-using System;
-using System.IO;
 using System.Linq;
-using System.Threading;
 using Pelvazo.Common.Ui;
 using Pelvazo.Shop.Ui;
 using UnityEngine;
@@ -11,46 +8,14 @@ using Xunit;
 /// The coin shop: ShopAgeConfirmDialog → CoinListDialog → confirm → OpenIABManager → the store
 /// stand-in (unpaid unless the test says paid) → ChargeCoinRequest against the server stand-in.
 /// </summary>
-public class ShopTests : IDisposable
+public class ShopTests : GameWorld
 {
 	readonly UserInfo user;
 
 	public ShopTests()
 	{
-		EngineLoop.Reset();
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "pelvazo-shop-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(Application.persistentDataPath);
-		Environment.SetEnvironmentVariable("GAME_SERVER_URL", GameServer.StandInServer.Start(0));
-		var app = AppManager.Instance;
-		EngineLoop.RunFrame();
+		StartApp();
 		user = Send(new LoginRequest());
-	}
-
-	public void Dispose()
-	{
-		GameServer.StandInServer.Stop();
-		EngineLoop.Reset();
-		Directory.Delete(Application.persistentDataPath, true);
-	}
-
-	static void RunUntil(Func<bool> done)
-	{
-		for (int i = 0; i < 1000 && !done(); i++)
-		{
-			EngineLoop.RunFrame();
-			Thread.Sleep(2);
-		}
-		Assert.True(done());
-	}
-
-	static T Send<T>(DefaultRequest<T> request)
-	{
-		bool done = false;
-		T result = default(T);
-		request.OnResult = r => { result = r; done = true; };
-		request.Send();
-		RunUntil(() => done);
-		return result;
 	}
 
 	/// <summary>Opens the shop as the map's heart icon does and returns the listed pack of that item.</summary>

@@ -1,24 +1,11 @@
-using System;
-using System.IO;
 using Pelvazo.Title.Ui;
 using UnityEngine;
 using Xunit;
 
 /// <summary>The start of the game as the player runs it: AppManager.StartUp, the splash, then the title.</summary>
-public class StartTests : IDisposable
+public class StartTests : GameWorld
 {
-	public StartTests()
-	{
-		EngineLoop.Reset();
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "pelvazo-start-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(Application.persistentDataPath);
-	}
-
-	public void Dispose()
-	{
-		EngineLoop.Reset();
-		Directory.Delete(Application.persistentDataPath, true);
-	}
+	public StartTests() : base(false) { }
 
 	[Fact]
 	public void StartReachesTheTitleWithItsTermsDialog()
