@@ -8,7 +8,7 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public float orthographicSize { get; set; } = 5;
+		public float orthographicSize = 5;  // a field, so a scene description can set it
 		public float nearClipPlane { get; set; } = 0.3f;
 
 		/// <summary>The first enabled camera tagged MainCamera, else the first enabled camera.</summary>

@@ -21,7 +21,8 @@ namespace Pelvazo.Common.Scene
 				Child(transform, layer.ToString());
 			foreach (UILayer layer in Enum.GetValues(typeof(UILayer)))
 				Child(transform.Find("Interface"), layer.ToString());
-			Camera = Child(transform, "Camera").AddComponent<Camera>();
+			var camera = Child(transform, "Camera");
+			Camera = camera.GetComponent<Camera>() ?? camera.AddComponent<Camera>();
 			Loading = Child(GetLayer(UILayer.Fade).transform, "Loading").AddComponent<GameLoading>();
 			Loading.Visible = false;
 			Error = Child(GetLayer(UILayer.Fade).transform, "Error").AddComponent<GameError>();
