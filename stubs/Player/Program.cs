@@ -3,7 +3,8 @@
 // typed commands from stdin or a file (one a line, '#' comments), printing one line per result:
 //   run [N] | call Type.Method [args...] | tap X Y | hold X Y N | swipe up|down|left|right | key K | click LABEL
 //   type NAME|PATH TEXT | pause | resume | scene | objects [filter] | texts | quit
-// (a Component-typed call argument names the object, or a Text the component's object shows; `call Type.Method @NAME ...`
+// (call reaches the newest live component of the type, the one on top that a tap would reach; a Component-typed
+// call argument names the object, or a Text the component's object shows; `call Type.Method @NAME ...`
 // calls the component on the active object NAME)
 using System;
 using System.IO;
@@ -131,7 +132,7 @@ public static class Program
 			.Where(m => m.Name == target.Substring(dot + 1) && m.GetParameters().Count(x => !x.IsOptional) <= args.Length && m.GetParameters().Length >= args.Length).ToList();
 		var method = all.FirstOrDefault(m => m.IsPublic) ?? all.First();
 		object self = null;
-		if (!method.IsStatic && (self = at != null ? UnityEngine.Object.FindObjectsOfType(type).Cast<Component>().FirstOrDefault(c => c.name == at) : UnityEngine.Object.FindObjectOfType(type)) == null) { Console.WriteLine("no live " + type.Name); return; }
+		if (!method.IsStatic && (self = at != null ? UnityEngine.Object.FindObjectsOfType(type).Cast<Component>().FirstOrDefault(c => c.name == at) : UnityEngine.Object.FindObjectsOfType(type).LastOrDefault()) == null) { Console.WriteLine("no live " + type.Name); return; }
 		var ps = method.GetParameters();
 		var values = ps.Select((x, i) => i >= args.Length ? x.DefaultValue : Convert(args[i], x.ParameterType)).ToArray();
 		var result = method.Invoke(self, values);

@@ -86,6 +86,17 @@ public class RhythmTests : GameWorld
 	}
 
 	[Fact]
+	public void TheStageDialogShowsTheHighScoreOfAnEarlierPlay()
+	{
+		Player.stages[104] = new GameServer.StageState { open = true, cleared = true, stars = 3, score = 300 };
+		Send(new GetStageListRequest(91));
+		var dialog = RhythmInfoDialog.Create(AppManager.Instance.GetStageInfo(104));
+		dialog.Show();
+		EngineLoop.RunFrame();
+		Assert.Equal("<size=30>ハイスコア</size>  300", dialog.highScore.GetComponentInChildren<UnityEngine.UI.Text>().text);
+	}
+
+	[Fact]
 	public void ALateTapIsGoodAndALongNoteLetGoEarlyScoresNothing()
 	{
 		var view = Play();
