@@ -35,7 +35,8 @@ namespace UnityEngine.UI
 
 	public class Text : MaskableGraphic
 	{
-		public string text { get; set; } = "";
+		[SerializeField] string m_Text = "";  // a prefab description's "fields" give it
+		public string text { get { return m_Text; } set { m_Text = value; } }
 		public Font font { get; set; }
 		public int fontSize { get; set; } = 14;
 		public TextAnchor alignment { get; set; }

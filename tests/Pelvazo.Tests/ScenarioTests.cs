@@ -51,4 +51,18 @@ public class ScenarioTests : GameWorld
 		RunUntil(() => UnityEngine.Object.FindObjectOfType<EndOfScenario>() != null);
 		Assert.Equal(3, Lines().Length);
 	}
+
+	[Fact]
+	public void StoryEndingTheChapterOpensTheNextChapterAtItsFirstStory()
+	{
+		Player.stages[106] = new GameServer.StageState { open = true };
+		ScenarioScene.LoadScene(91, 106);
+		RunUntil(() => UnityEngine.Object.FindObjectOfType<EndOfScenario>() != null);
+		UnityEngine.Object.FindObjectOfType<EndOfScenario>().ButtonNext();
+		RunUntil(() => UnityEngine.Object.FindObjectOfType<Pelvazo.Map.Ui.UiClear>() != null);
+		UnityEngine.Object.FindObjectOfType<Pelvazo.Map.Ui.UiClear>().OnNext();
+		RunUntil(() => Application.loadedLevelName == "MapScene" && AppManager.Instance.GetStageInfo(202) != null);
+		// Stage 201 only links back to chapter 91: the new chapter starts at its story 202.
+		Assert.True(AppManager.Instance.GetStageInfo(202).isLatest);
+	}
 }
