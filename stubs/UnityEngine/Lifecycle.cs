@@ -192,6 +192,7 @@ namespace UnityEngine
 			sceneName = name;
 			var type = SceneType(name);
 			if (type == null) { Debug.LogError("Scene '" + name + "' couldn't be loaded: no component for it."); return; }
+			Console.WriteLine("[Scene] " + name + " loaded at frame " + EngineLoop.frameCount);
 			Enter(Placeholders.SceneRoot(name, type));
 		}
 
