@@ -23,10 +23,8 @@ namespace Pelvazo.Map.Ui
 			// Every call initializes the shared loader again with the current version before
 			// adding the asset.
 			loader.Initialize(VersionNumber.Version);
-			Action<string, string> onError = null;
 			loader.AddAsset<GameObject>("assets/game/prefab/character/" + characterName.ToLower(), characterName, true, (obj) =>
 			{
-				loader.OnError -= onError;
 				CharacterBaseUi character = obj.GetComponent<CharacterBaseUi>();
 				// The prefab name must match an EntityType member exactly, or Enum.Parse throws.
 				EntityType entityType = (EntityType)Enum.Parse(typeof(EntityType), characterName);
@@ -35,11 +33,9 @@ namespace Pelvazo.Map.Ui
 				character.Entity = entity;
 				callback(character);
 			});
-			// On error the callback receives null, so callers must handle a missing character. The
-			// handler is removed once this load ends, so a later load's error does not call it.
-			loader.OnError += onError = (string error, string name) =>
+			// On error the callback receives null, so callers must handle a missing character.
+			loader.OnError += (string error, string name) =>
 			{
-				loader.OnError -= onError;
 				Debug.Log("asset loader error = " + error + ", name = " + name);
 				callback(null);
             };
