@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Movie-reward ads (ADFURIKUN). This build has no ad SDK: no movie is ever ready.
+/// Movie-reward ads. This build has no ad SDK: no movie is ever ready.
 /// </summary>
 public class AdfuriManager : SingletonMonoBehaviour<AdfuriManager>
 {

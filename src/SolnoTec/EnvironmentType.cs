@@ -3,8 +3,5 @@ namespace SolnoTec
 	/// <summary>The server environment a build talks to.</summary>
 	public enum EnvironmentType
 	{
-		Development,
-		Staging,
-		Production
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-ins for the native push bridges: csLocalPushManager (OS local notifications: the scheduled pushes are kept
-// in a list and printed) and PushNotification (GCM/FCM registration: this device has no push service, so no token).
+// in a list and printed) and PushNotification (remote push registration: this device has no push service, so no token).
 using System;
 using System.Collections.Generic;
 

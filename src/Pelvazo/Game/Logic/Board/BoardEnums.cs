@@ -31,8 +31,7 @@ namespace Pelvazo.Game.Logic.Board
 
 	/// <summary>
 	/// The phases of a tile change, which match the start, change and finish events of
-	/// IChangeTile. Leave checks at the start that the destination is still there; Enter then runs
-	/// while the mover still stands on TileFrom.
+	/// IChangeTile.
 	/// </summary>
 	public enum TileChangeType
 	{

@@ -1,7 +1,7 @@
 using System;
-using Pelvazo.Game.Logic.Board;
 using System.Collections.Generic;
 
+using Pelvazo.Game.Logic.Board;
 using Pelvazo.Game.Logic.Board.Entities;
 using Pelvazo.Game.Logic.Board.Entities.Collectables;
 using Pelvazo.Game.Logic.Interfaces;
