@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -8,30 +7,15 @@ namespace Pelvazo.Common.Ui
 	/// Out of hearts: offers to play for consumCoins coins (prefab "UiCoinToHeartDialog"). Each button
 	/// calls its action and dismisses.
 	/// </summary>
-	public class UiCoinToHeartDialog : UiDialog
+	public class UiCoinToHeartDialog : UiConfirmDialog
 	{
 		[SerializeField] Text coinCount;
-
-		public Action OnPositive;
-		public Action OnNegative;
 
 		public static UiCoinToHeartDialog Create(int consumCoins)
 		{
 			UiCoinToHeartDialog dialog = Instantiate<UiCoinToHeartDialog>(Resources.Load<UiCoinToHeartDialog>("UiCoinToHeartDialog"));
 			dialog.coinCount.text = consumCoins.ToString();
 			return dialog;
-		}
-
-		public void OnPositiveButton()
-		{
-			if (OnPositive != null) OnPositive();
-			Dismiss();
-		}
-
-		public void OnNegativeButton()
-		{
-			if (OnNegative != null) OnNegative();
-			Dismiss();
 		}
 	}
 }

@@ -10,10 +10,10 @@ namespace Pelvazo.Common.Ui
 	/// </summary>
 	public class UiConfirmDialog : UiDialog
 	{
-		[SerializeField] Text titleText;
-		[SerializeField] Text messageText;
-		[SerializeField] Text positiveText;
-		[SerializeField] Text negativeText;
+		[SerializeField] protected Text titleText;
+		[SerializeField] protected Text messageText;
+		[SerializeField] protected Text positiveText;
+		[SerializeField] protected Text negativeText;
 		[SerializeField] Button negativeButton;
 
 		public Action OnPositive;
