@@ -14,3 +14,6 @@ namespace Pelvazo.TryMoveDevice.Ui { }
 namespace Pelvazo.Utils { }
 namespace UnityEngine.UI.Extensions { }
 namespace UniRx.Triggers { }
+namespace Pelvazo.Rhythm.Api { }
+namespace Pelvazo.Rhythm.Database { }
+namespace Pelvazo.Game.Ui.TweenerCore { }

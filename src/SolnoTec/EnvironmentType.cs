@@ -1,7 +1,7 @@
 namespace SolnoTec
 {
-	/// <summary>The server environment a build talks to.</summary>
-	public enum EnvironmentType
-	{
-	}
+    /// <summary>The server environment a build talks to.</summary>
+    public enum EnvironmentType
+    {
+    }
 }

@@ -18,7 +18,6 @@ namespace GameServer
 		static HttpListener listener;
 		static readonly object gate = new object();
 		static readonly Dictionary<string, (int code, string message)> answerNext = new Dictionary<string, (int, string)>();
-		static D notice;
 		static readonly JsonSerializerOptions json = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
 		/// <summary>Starts listening on http://127.0.0.1:{port}/ (0: a free port) and returns that base URL.</summary>
@@ -33,7 +32,7 @@ namespace GameServer
 				probe.Stop();
 			}
 			string url = "http://127.0.0.1:" + port;
-			lock (gate) { Api.Reset(); answerNext.Clear(); notice = null; }
+			lock (gate) { Api.Reset(); answerNext.Clear(); }
 			var l = new HttpListener();
 			l.Prefixes.Add(url + "/");
 			l.Start();
@@ -55,12 +54,6 @@ namespace GameServer
 
 		/// <summary>The next call of this API path answers this res_code (for 301, 302, 502, 503, 5xx, which no input gives).</summary>
 		internal static void AnswerNext(string path, int code, string message) { lock (gate) answerNext[path] = (code, message); }
-
-		/// <summary>Every API reply carries this maintenance notice (res_data.maintenance); null start: none.</summary>
-		internal static void SetMaintenanceNotice(string startAt, string title, string message)
-		{
-			lock (gate) notice = startAt == null ? null : new D { ["start_at"] = startAt, ["title"] = title, ["message"] = message };
-		}
 
 		static void Loop(HttpListener l)
 		{
@@ -147,7 +140,7 @@ namespace GameServer
 			}
 			var resData = new D { ["data"] = data ?? new D() };
 			if (user != null) resData["user_status"] = Api.Status(user);
-			var n = notice ?? Api.seed.Get("maintenance") as D;
+			var n = Api.seed.Get("maintenance") as D;
 			if (n != null) resData["maintenance"] = n;
 			var env = new D { ["res_code"] = code, ["res_message"] = message, ["res_time"] = Api.Time(DateTime.Now), ["res_data"] = resData };
 			body = JsonSerializer.SerializeToUtf8Bytes<object>(env, json);

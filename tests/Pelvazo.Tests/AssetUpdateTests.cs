@@ -30,24 +30,6 @@ public class AssetUpdateTests : GameWorld
 		return panel;
 	}
 
-	void AssertDownloaded(UpdateResourcesPanel panel)
-	{
-		Assert.Equal(assetsJson.GetInt("version"), PlayerPrefs.GetInt("RES_VERSION_assets"));
-		Assert.Equal("100%", panel.per.text);
-		foreach (string bundle in assetsJson.GetDictionary("assets").GetDictionary("assets").Keys)
-			Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "AssetBundles", bundle)), bundle);
-	}
-
-	[Fact]
-	public void UpdateDownloadsTheBundlesAndSavesTheVersion()
-	{
-		var panel = CheckAssets();
-		UnityEngine.Object.FindObjectOfType<UpdateResourcesDialog>().OnStartDownload();
-		RunUntil(() => panel.IsDownloadFinished);
-
-		AssertDownloaded(panel);
-	}
-
 	[Fact]
 	public void FailedDownloadKeepsTheVersionAndRetryDownloadsAgain()
 	{
@@ -63,6 +45,9 @@ public class AssetUpdateTests : GameWorld
 		UnityEngine.Object.FindObjectOfType<UiAlertDialog>().OnPositiveButton();
 		RunUntil(() => panel.IsDownloadFinished);
 
-		AssertDownloaded(panel);
+		Assert.Equal(assetsJson.GetInt("version"), PlayerPrefs.GetInt("RES_VERSION_assets"));
+		Assert.Equal("100%", panel.per.text);
+		foreach (string bundle in assetsJson.GetDictionary("assets").GetDictionary("assets").Keys)
+			Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "AssetBundles", bundle)), bundle);
 	}
 }

@@ -56,8 +56,8 @@ public class RequestTests : GameWorld
 	[Theory]
 	[InlineData(405, typeof(UiAlertDialog), "エラー:405\nお知らせ")]
 	[InlineData(302, typeof(UiAlertDialog), "更新ファイルがあります")]
-	[InlineData(301, typeof(UiNotAvailableDialog), "お知らせ")]
-	[InlineData(503, typeof(UiNotAvailableDialog), "お知らせ")]
+	[InlineData(301, typeof(UiNotAvailableDialog), "お知らせ|ストアへ行く")]
+	[InlineData(503, typeof(UiNotAvailableDialog), "お知らせ|タイトルへ戻る")]
 	public void ErrorCodeShowsItsDialogInsteadOfTheResult(int code, Type dialogType, string message)
 	{
 		Send(new LoginRequest());

@@ -11,7 +11,3 @@ namespace Pelvazo.Rhythm
 		Papemelo = NoteAccuracy.TOY_TAP
 	}
 }
-
-// Namespaces that RhythmManager only names in a `using` line; nothing in them is used.
-namespace Pelvazo.Rhythm.Api { }
-namespace Pelvazo.Rhythm.Database { }

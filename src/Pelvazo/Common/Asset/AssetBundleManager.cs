@@ -184,12 +184,5 @@ namespace Pelvazo.Common.Asset
             TextAsset text = ab.LoadAsset<TextAsset>(assetName);
             return text == null ? null : new JSONObject(text.text) as T;
         }
-
-        /// <summary>The first asset of type T in the bundle, or null.</summary>
-        public static T LoadAssetFirst<T>(this AssetBundle ab) where T : UnityEngine.Object
-        {
-            T[] all = ab.LoadAllAssets<T>();
-            return all.Length > 0 ? all[0] : null;
-        }
     }
 }

@@ -51,8 +51,3 @@ namespace Pelvazo.Game.Ui.TweenerUi
         }
     }
 }
-
-// Imported by the HUD views; nothing in it is used.
-namespace Pelvazo.Game.Ui.TweenerCore
-{
-}
