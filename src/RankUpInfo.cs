@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -18,6 +19,27 @@ public class RankUpInfo
 	{
 		return !string.IsNullOrEmpty(prevDegree) && prevDegree != degree
 			&& degree != PlayerPrefs.GetString(SHOWN_DEGREE_KEY, string.Empty);
+	}
+
+	/// <summary>
+	/// Reads the rank-up part of a game result (GameResultRequest.RUNK_UP): its coin reward and the
+	/// tutorials the map shows before the rank-up dialog. A result without one leaves neither.
+	/// </summary>
+	public void SetResult(IDictionary rankUp)
+	{
+		incentiveCoin = rankUp.GetInt("incentive_coin");
+		List<IDictionary> dicList = rankUp.GetDictionaryList("has_tutorial");
+		tutorialList = null;
+		if (dicList == null) return;
+		tutorialList = new List<TutorialInfo>();
+		foreach (IDictionary obj in dicList)
+		{
+			var tutorialInfo = new TutorialInfo();
+			tutorialInfo.tutorialId = obj.GetInt("tutorial_id");
+			tutorialInfo.tutorialKey = obj.GetString("tutorial_key");
+			tutorialInfo.isPost = obj.GetInt("is_post") == 1;
+			tutorialList.Add(tutorialInfo);
+		}
 	}
 
 	public void Clear()

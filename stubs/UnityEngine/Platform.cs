@@ -1,5 +1,6 @@
 // Stand-in for the device side of Unity: Screen, SleepTimeout, Application, SystemInfo, Handheld, Caching,
-// AndroidJavaClass/AndroidJavaObject (harmless no-ops), GUI.Button (the player "clicks" a label for a frame).
+// AndroidJavaClass/AndroidJavaObject (no Java here: a static call is printed, the rest do nothing),
+// GUI.Button (the player "clicks" a label for a frame).
 using System;
 
 namespace UnityEngine
@@ -56,9 +57,13 @@ namespace UnityEngine
 
 	public class AndroidJavaObject : IDisposable
 	{
-		public AndroidJavaObject(string className, params object[] args) { }
+		readonly string className;
+		public AndroidJavaObject(string className, params object[] args) { this.className = className; }
 		public T GetStatic<T>(string fieldName) { return default(T); }
-		public void CallStatic(string methodName, params object[] args) { }
+		public void CallStatic(string methodName, params object[] args)
+		{
+			Console.WriteLine("[AndroidJava] " + className + "." + methodName + "(" + string.Join(", ", Array.ConvertAll(args, a => a == null ? "null" : a.ToString())) + ")");
+		}
 		public void Call(string methodName, params object[] args) { }
 		public void Dispose() { }
 	}

@@ -81,4 +81,16 @@ public class PuzzleScreenTests : GameWorld
 		Assert.True(answer);
 		Assert.Equal(coins - 2, Player.free);
 	}
+
+	[Fact]
+	public void ARankUpShowsItsTutorialBeforeTheRankUpDialog()
+	{
+		// Three stars make the new player "いちにんまえ", a degree with the Navi tutorial.
+		Messenger<GameResult, Action<bool>>.Broadcast("PUZZLE_RESULT", new GameResult { stageCleard = true, starCount = 3 }, ok => { });
+		RunUntil(() => Live<Pelvazo.Tutorial.Ui.TutorialPage>() != null);
+		Assert.StartsWith("ナビでは", Live<Pelvazo.Tutorial.Ui.TutorialPage>().text.text);
+		Assert.Null(Live<RankUpDialog>());
+		Live<Pelvazo.Tutorial.Ui.TutorialDialog>().OnCloseTutorial();
+		RunUntil(() => Live<RankUpDialog>() != null);
+	}
 }

@@ -24,8 +24,8 @@ public class RhythmSceneAdapter : SingletonMonoBehaviour<RhythmSceneAdapter>
 		result.stageId = StageInfo.id;
 		var request = new GameResultRequest(result);
 		request.OnResult = (res) => {
-			// A rank-up's coin reward comes only in this reply; the map's RankUpDialog shows it.
-			AppManager.Instance.GetUserInfo().GetRankUpInfo().incentiveCoin = res.GetDictionary(GameResultRequest.RUNK_UP).GetInt("incentive_coin");
+			// A rank-up's coin reward and tutorials come only in this reply; the map shows them.
+			AppManager.Instance.GetUserInfo().GetRankUpInfo().SetResult(res.GetDictionary(GameResultRequest.RUNK_UP));
 			MapScene.LoadScene(StageInfo.chapterId, -1, result.stageCleard ? StageInfo.id : -1, null, true);
 		};
 		request.Send();

@@ -62,8 +62,8 @@ namespace Pelvazo.Common.Ui
 			var request = new GameResultRequest(result);
 			request.OnResult = (res) =>
 			{
-				// A rank-up's coin reward comes only in this reply; the map's RankUpDialog shows it.
-				AppManager.Instance.GetUserInfo().GetRankUpInfo().incentiveCoin = res.GetDictionary(GameResultRequest.RUNK_UP).GetInt("incentive_coin");
+				// A rank-up's coin reward and tutorials come only in this reply; the map shows them.
+				AppManager.Instance.GetUserInfo().GetRankUpInfo().SetResult(res.GetDictionary(GameResultRequest.RUNK_UP));
 				callback(true);
 				if (result.stageRetry)
 					StartPuzzle(StageInfo, 0, StageInfo.mateList.First().move);
