@@ -209,9 +209,10 @@ namespace DG.Tweening
 
 		internal override void Startup() { }
 
+		/// <summary>At its end a sequence completes every tween in it, as DOTween does (summed float places fall short).</summary>
 		internal override void Apply(float p)
 		{
-			float at = p * duration;
+			float at = p >= 1 ? float.PositiveInfinity : p * duration;
 			foreach (var t in tweens.ToArray())
 				if (at >= t.sequencedPosition) t.Render(at - t.sequencedPosition);
 		}

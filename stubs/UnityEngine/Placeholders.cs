@@ -2,17 +2,21 @@
 // THE rule, in one place: an asset with no file is a blank placeholder of the asked type named after the
 // asset; a prefab is a detached GameObject carrying the asked component, cached per path, built from the
 // description beside the content when there is one: <asset>.prefab.json = {"components":["PopupDefault",
-// "UnityEngine.CanvasGroup"],"fields":{"stageId":3},"children":{"Box":{"components":[...],"children":{...}}}}
-// (type names full or short, searched in the loaded assemblies; "fields" set on the node's components by
-// JsonUtility). A scene root is built the same way from src/Resources/Scenes/<scene>.prefab.json when there
-// is one, and carries the scene's component. A placeholder and a scene root get their null serialized fields
-// (public or [SerializeField], also in base classes) filled: a GameObject/Component field gets the nearest
+// "UnityEngine.CanvasGroup"],"fields":{"stageId":3},"active":false,"children":{"Box":{"components":[...],
+// "children":{...}}}} (type names full or short, searched in the loaded assemblies; "fields" set on the node's
+// components by JsonUtility; "active": the object's own active state, true when absent). A scene root is built
+// the same way from src/Resources/Scenes/<scene>.prefab.json when there is one, and carries the scene's
+// component. A placeholder and a scene root get their null serialized fields (public or [SerializeField],
+// also in base classes) filled: a GameObject/Component field gets the nearest
 // descendant named after the field (breadth-first, any case; a blank new child when none) with that
 // component added if absent; a field whose name ends in "prefab" takes that descendant out of the tree, kept
 // detached as a prefab asset (a blank detached object when none); a GameObject/Component array or list
-// takes the children of the descendant named after it, in order (component added if absent); down to Depth
-// levels; strings "", other arrays and lists empty, [Serializable] classes new instances.
+// takes the children of the descendant named after it, in order (component added if absent); an array or
+// list of [Serializable] items that "fields" set gets item i's null fields filled by these rules from the
+// i-th child of the descendant named after it (e.g. a prefab field from that child's child "Prefab"); down
+// to Depth levels; strings "", other arrays and lists empty, [Serializable] classes new instances.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -101,6 +105,7 @@ namespace UnityEngine
 				foreach (var n in e.EnumerateArray()) { var t = ComponentType(n.GetString()); if (t != null && go.GetComponent(t) == null) go.AddRaw(t); }
 			if (spec.TryGetProperty("fields", out e))
 				foreach (var c in go.components.ToArray()) if (!(c is Transform)) JsonUtility.FromJsonOverwrite(e.GetRawText(), c);
+			if (spec.TryGetProperty("active", out e)) go.active = e.GetBoolean();
 			if (spec.TryGetProperty("children", out e))
 				foreach (var child in e.EnumerateObject())
 				{
@@ -131,13 +136,27 @@ namespace UnityEngine
 
 		internal static void FillAll(GameObject go, int depth) { foreach (var c in go.components.ToArray()) Fill(c, go, depth); }
 
+		/// <summary>Item i of a list of [Serializable] values gets its null fields filled from the i-th child of the node.</summary>
+		static void FillItems(IList items, Transform node, int depth)
+		{
+			for (var i = 0; node != null && i < items.Count && i < node.children.Count; i++)
+			{
+				var item = items[i];
+				if (item == null || item is Object || item.GetType().Assembly == typeof(object).Assembly || !item.GetType().IsDefined(typeof(SerializableAttribute), false)) continue;
+				Fill(item, node.children[i].gameObject, depth - 1);
+				items[i] = item;
+			}
+		}
+
 		/// <summary>Fills the null serialized fields of a component (of a placeholder or a scene root) as a scene would have wired them.</summary>
 		internal static void Fill(object target, GameObject owner, int depth)
 		{
 			foreach (var f in SerializedFields(target.GetType()))
 			{
 				var ft = f.FieldType;
-				if (f.GetValue(target) != null) continue;
+				var value = f.GetValue(target);
+				if (value is IList && depth > 0 && owner != null) FillItems((IList)value, Descendant(owner.transform, f.Name), depth);
+				if (value != null) continue;
 				if (ft == typeof(string)) f.SetValue(target, "");
 				else if (ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
 				{

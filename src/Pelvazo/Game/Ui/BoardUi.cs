@@ -117,9 +117,11 @@ namespace Pelvazo.Game.Ui
             // Grid to local position; with no separation, tile (2,3) sits at (308, 447).
             prefab.transform.localPosition = new Vector3((e.Tile.X * (TILEWIDTH + separationBetweenTiles)), (e.Tile.Y * (TILEHEIGHT + separationBetweenTiles)), 0);
 			RegisterInterfaces(tile);
-			// Unsubscribing on destruction stops the board from calling into a destroyed tile.
+			// Unsubscribing on destruction stops the board from calling into a destroyed tile; dropping
+			// it from the floor lets an undo add the view of the tile brought back.
 			tile.Destroyed += (object sender2, EventArgs arg) => {
 				DeregisterInterfaces(tile);
+				floorUi.Remove(tile);
 			};
 			floorUi.Add(tile);
 		}
