@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Pelvazo.Common.Ui;
 using Pelvazo.Game.Logic;
 using Pelvazo.Game.Ui.Hud;
+using Pelvazo.Game.Ui.Tile.Tiles;
 using Pelvazo.Map.Ui;
 using Pelvazo.Popups;
 using Pelvazo.Views;
@@ -10,8 +11,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The puzzle screen against the server stand-in: PuzzleSceneAdapter opens GameView on stage 102
-/// (bundle assets/game/data puzzle_102), the view loads its bundles, and its requests go to the
+/// The puzzle screen against the server stand-in: PuzzleSceneAdapter opens GameView on a stage
+/// N (bundle assets/game/data puzzle_N), the view loads its bundles, and its requests go to the
 /// server through the adapter.
 /// </summary>
 public class PuzzleScreenTests : GameWorld
@@ -19,9 +20,13 @@ public class PuzzleScreenTests : GameWorld
 	public PuzzleScreenTests()
 	{
 		AtChapter91();
-		// Stage 102 of chapter 91, opened, is a puzzle with one mate of 20 moves.
-		Player.stages[102] = new GameServer.StageState { open = true };
-		var stage = new StageInfo { id = 102, chapterId = 91, type = StageInfo.StageType.P, keyNum = 1, freeMementoCount = 1,
+	}
+
+	/// <summary>The stage (102 of chapter 91 unless told), opened, is a puzzle with one mate of 20 moves.</summary>
+	static void Open(int chapter = 91, int id = 102)
+	{
+		Player.stages[id] = new GameServer.StageState { open = true };
+		var stage = new StageInfo { id = id, chapterId = chapter, type = StageInfo.StageType.P, keyNum = 1, freeMementoCount = 1,
 			mateList = new List<Mate> { new Mate { id = 1, move = 20, have = true } } };
 		SingletonMonoBehaviour<PuzzleSceneAdapter>.Instance.StartPuzzle(stage, 0, 20);
 	}
@@ -43,8 +48,9 @@ public class PuzzleScreenTests : GameWorld
 	}
 
 	/// <summary>The view loads, the start is paid with a heart, the cut-in is skipped: the board runs.</summary>
-	static void Play()
+	static void Play(int chapter = 91, int id = 102)
 	{
+		Open(chapter, id);
 		RunUntil(() => Live<UiPuzzleInfoDialog>() != null);
 		Live<UiPuzzleInfoDialog>().OnPositive();
 		RunUntil(() => Live<HudCutIn>() != null || View.State == GameViewState.Running);
@@ -73,6 +79,7 @@ public class PuzzleScreenTests : GameWorld
 	[Fact]
 	public void BoughtUndoIsAnsweredByTheServer()
 	{
+		Open();
 		int coins = Player.free;
 		bool? answer = null;
 		Messenger<Action<bool>>.Broadcast("PUZZLE_UNDO", (ret) => answer = ret);
@@ -80,5 +87,28 @@ public class PuzzleScreenTests : GameWorld
 
 		Assert.True(answer);
 		Assert.Equal(coins - 2, Player.free);
+	}
+
+	[Fact]
+	public void AFiveTileSlideEndingOnTheGoalClears()
+	{
+		// Stage 203: start 0,0, key 3,0, goal 5,0; one slide takes the key on its way to the goal.
+		Play(92, 203);
+		Swipe(1, 0);
+		RunUntil(() => Live<GamePopupResult>() != null);
+	}
+
+	[Fact]
+	public void UndoAfterACrumbleBringsTheTileBack()
+	{
+		// Stage 205: the third slide right crumbles the Breakable at 4,2 (hp 1).
+		Play(92, 205);
+		Swipe(1, 0);
+		Swipe(1, 0);
+		Swipe(1, 0);
+		Assert.Null(Live<Breakable>());
+		View.UndoFree();
+		RunUntil(() => View.State == GameViewState.Running && Live<Breakable>() != null);
+		Assert.Equal(1, ((Pelvazo.Game.Logic.Board.Tiles.Breakable)Live<Breakable>().Tile).HP);
 	}
 }
