@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Pelvazo.Common.Ui;
+using Pelvazo.Title.Ui;
 using UnityEngine;
 using Xunit;
 
@@ -98,5 +99,22 @@ public class RequestTests : GameWorld
 
 		RunUntil(() => done);
 		Assert.False(string.IsNullOrEmpty(AppManager.Instance.GetUserInfo().loginToken));
+	}
+
+	[Fact]
+	public void TransferDialogDropsADisallowedCharacterInsideThePassword()
+	{
+		string clientId = Send(new LoginRequest()).GetClientId();
+		string code = (string)Send(new GetUserAuthCodeRequest())["auth_code"];
+		Send(new RegistMoveDeviceRequest(code, "K3m9"));
+
+		var dialog = TryMoveDeviceDialog.Create();
+		dialog.Show();
+		dialog.inputCode.text = code;
+		dialog.inputPW.text = "K3!m9";
+		dialog.OnPasswordValueChanged(dialog.inputPW);
+		dialog.OnSend();
+
+		RunUntil(() => AppManager.Instance.GetUserInfo().GetClientId() != clientId);
 	}
 }

@@ -62,8 +62,6 @@ namespace Pelvazo.Navi.Ui
 		{
 			image.sprite = SongListPanel.asset.LoadSprite (string.Format ("music_img_{0:D3}", music.id));	
 			image.SetNativeSize ();
-            // Whole minutes and seconds, e.g. 125.4 s gives 2分5秒.
-            time.text = ((Int32)(totalTime / 60)).ToString() + "分" + ((Int32)(totalTime % 60)).ToString() + "秒"; 
 			name.text = music.name;
 			descr.text = music.descr;
 		}
@@ -76,6 +74,8 @@ namespace Pelvazo.Navi.Ui
 			{
                 this.audioSource.clip = audioClip;
                 this.totalTime = audioClip.length;
+                // Whole minutes and seconds, e.g. 125.4 s gives 2分5秒.
+                time.text = ((Int32)(totalTime / 60)).ToString() + "分" + ((Int32)(totalTime % 60)).ToString() + "秒"; 
             }
 		}
 

@@ -72,8 +72,7 @@ namespace Pelvazo.Title.Ui
         }
 
         /// <summary>
-        /// Keeps only ASCII letters and digits. Trim removes a character only from the ends, so a
-        /// disallowed character between allowed ones stays in the text.
+        /// Keeps only ASCII letters and digits.
         /// </summary>
         public void OnPasswordValueChanged(InputField sender)
         {
@@ -83,7 +82,7 @@ namespace Pelvazo.Title.Ui
                     ('A' <= chr && chr <= 'Z') ||
                     ('0' <= chr && chr <= '9'))
                     continue;
-                sender.text = sender.text.Trim(chr);
+                sender.text = sender.text.Replace(chr.ToString(), string.Empty);
             }
         }
 
