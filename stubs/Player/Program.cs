@@ -5,12 +5,14 @@
 //   type NAME|PATH TEXT | pause | resume | scene | objects [filter] | texts | quit
 // (call reaches the newest live component of the type, the one on top that a tap would reach; a Component-typed
 // call argument names the object, or a Text the component's object shows; `call Type.Method @NAME ...`
-// calls the component on the active object NAME)
+// calls the component on the object NAME; a hidden one is reached when none is live, as a button wired in the
+// scene reaches it; a swipe also drags the newest live drag handler, the UI view on top, as a user's drag does)
 using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 public static class Program
 {
@@ -78,10 +80,13 @@ public static class Program
 			case "swipe":
 				var dir = w[1] == "up" ? new Vector2(0, 1) : w[1] == "down" ? new Vector2(0, -1) : w[1] == "left" ? new Vector2(-1, 0) : w[1] == "right" ? new Vector2(1, 0) : throw new ArgumentException("swipe up|down|left|right");
 				var centre = new Vector2(Screen.width / 2, Screen.height / 2);
+				var view = UnityEngine.Object.FindObjectsOfType(typeof(IBeginDragHandler)).LastOrDefault();  // the UI view on top, as for a call
 				Input.SetPointer(centre, true); Frames(1);
 				Input.SetPointer(centre + dir * 75, true); Frames(1);
+				if (view) ((IBeginDragHandler)view).OnBeginDrag(new PointerEventData { delta = dir * 75 });
 				Input.SetPointer(centre + dir * 150, true); Frames(1);
 				Input.SetPointer(centre + dir * 150, false); Frames(1);
+				if (view && view is IEndDragHandler) ((IEndDragHandler)view).OnEndDrag(new PointerEventData { delta = dir * 75 });
 				Console.WriteLine("swiped " + w[1] + " at frame " + EngineLoop.frameCount);
 				break;
 			case "key":
@@ -132,11 +137,20 @@ public static class Program
 			.Where(m => m.Name == target.Substring(dot + 1) && m.GetParameters().Count(x => !x.IsOptional) <= args.Length && m.GetParameters().Length >= args.Length).ToList();
 		var method = all.FirstOrDefault(m => m.IsPublic) ?? all.First();
 		object self = null;
-		if (!method.IsStatic && (self = at != null ? UnityEngine.Object.FindObjectsOfType(type).Cast<Component>().FirstOrDefault(c => c.name == at) : UnityEngine.Object.FindObjectsOfType(type).LastOrDefault()) == null) { Console.WriteLine("no live " + type.Name); return; }
+		if (!method.IsStatic && (self = Target(type, at)) == null) { Console.WriteLine("no live " + type.Name); return; }
 		var ps = method.GetParameters();
 		var values = ps.Select((x, i) => i >= args.Length ? x.DefaultValue : Convert(args[i], x.ParameterType)).ToArray();
 		var result = method.Invoke(self, values);
 		Console.WriteLine("called " + type.Name + "." + method.Name + (method.ReturnType == typeof(void) ? "" : " -> " + result));
+	}
+
+	/// <summary>The newest live component of the type (or the one on the object NAME), else a hidden one in the scene, which a button wired in the scene reaches too.</summary>
+	static Component Target(Type type, string at)
+	{
+		var live = UnityEngine.Object.FindObjectsOfType(type).Cast<Component>().ToList();
+		var hidden = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).SelectMany(t => t.GetComponentsInChildren<Component>(true))
+			.Where(c => type.IsInstanceOfType(c) && !c.gameObject.activeInHierarchy).ToList();
+		return at != null ? live.Concat(hidden).FirstOrDefault(c => c.name == at) : live.LastOrDefault() ?? hidden.LastOrDefault();
 	}
 
 	/// <summary>A Component-typed argument names the live component of that type: on the active object of that name, else the one whose object or a descendant shows a Text containing it.</summary>

@@ -4,7 +4,8 @@
 // description beside the content when there is one: <asset>.prefab.json = {"components":["PopupDefault",
 // "UnityEngine.CanvasGroup"],"fields":{"stageId":3},"children":{"Box":{"components":[...],"children":{...}}}}
 // (type names full or short, searched in the loaded assemblies; "fields" set on the node's components by
-// JsonUtility). A scene root is built the same way from src/Resources/Scenes/<scene>.prefab.json when there
+// JsonUtility; "links":{"content":"pages"} wires their field to the descendant of that name; "active":false
+// leaves it inactive). A scene root is built the same way from src/Resources/Scenes/<scene>.prefab.json when there
 // is one, and carries the scene's component. A placeholder and a scene root get their null serialized fields
 // (public or [SerializeField], also in base classes) filled: a GameObject/Component field gets the nearest
 // descendant named after the field (breadth-first, any case; a blank new child when none) with that
@@ -109,6 +110,15 @@ namespace UnityEngine
 					go.transform.children.Add(c.transform);
 					Build(c, child.Value);
 				}
+			if (spec.TryGetProperty("links", out e))  // a field wired to a named descendant
+				foreach (var link in e.EnumerateObject())
+					foreach (var c in go.components.ToArray())
+					{
+						var f = SerializedFields(c.GetType()).FirstOrDefault(x => x.Name == link.Name);
+						var t = Descendant(go.transform, link.Value.GetString());
+						if (f != null && t != null) f.SetValue(c, Bind(t.gameObject, f.FieldType, 0));
+					}
+			if (spec.TryGetProperty("active", out e)) go.SetActive(e.GetBoolean());
 		}
 
 		static Type ComponentType(string name)
