@@ -56,8 +56,8 @@ namespace SolnoTec
     }
 
     /// <summary>
-    /// Hidden object that runs every task's coroutine; it is made on first use and kept across
-    /// scenes.
+    /// Hidden object that runs every task's coroutine; it is made on first use in a scene and ends
+    /// with that scene, and its tasks with it.
     /// </summary>
     public class TaskManager : MonoBehaviour
     {
@@ -70,7 +70,6 @@ namespace SolnoTec
                 if (instance == null)
                 {
                     var go = new GameObject("TaskManager");
-                    DontDestroyOnLoad(go);
                     instance = go.AddComponent<TaskManager>();
                 }
                 return instance;

@@ -124,4 +124,16 @@ public class PuzzleScreenTests : GameWorld
 		Live<Pelvazo.Tutorial.Ui.TutorialDialog>().OnCloseTutorial();
 		RunUntil(() => Live<RankUpDialog>() != null);
 	}
+
+	[Fact]
+	public void AfterTheDebugPanelsClearTheNextPuzzleShowsItsBoard()
+	{
+		Play();
+		GUI.clicked = "星1でクリア";
+		RunUntil(() => Application.loadedLevelName == "MapScene");
+		// The panel's resume timer (0.5 s) would end on the map.
+		for (int i = 0; i < 60; i++) EngineLoop.RunFrame();
+		Play();
+		Assert.NotNull(Live<Pelvazo.Game.Ui.BoardUi>());
+	}
 }
