@@ -30,6 +30,7 @@ public class PuzzleRulesTests : GameWorld
 	GameManager game;
 	BoardManager board;
 	ObjectivesEventArgs failed, completed;
+	IObjective keys;
 
 	public PuzzleRulesTests() : base(false) { }
 
@@ -40,10 +41,11 @@ public class PuzzleRulesTests : GameWorld
 		return JsonUtility.FromJson<GameBoard>(File.ReadAllText(file));
 	}
 
-	/// <summary>GameView.Load, the character choice and StartGame.</summary>
-	void Start(int level, EntityType character = EntityType.Risa, int moves = 20)
+	/// <summary>GameView.Load, the character choice and StartGame; edit changes the stage first.</summary>
+	void Start(int level, EntityType character = EntityType.Risa, int moves = 20, System.Action<GameFloor> edit = null)
 	{
 		var stage = LoadStage(level);
+		if (edit != null) edit(stage.floors[0]);
 		stage.CheckValidity(1);
 		game = new GameManager();
 		game.AI = new AIManager();
@@ -58,6 +60,7 @@ public class PuzzleRulesTests : GameWorld
 		{
 			if (e.Objective is MoveCounter) game.MoveCnt = (MoveCounter)e.Objective;
 			if (e.Objective is StarsCollected) game.StarCollect = (StarsCollected)e.Objective;
+			if (e.Objective is KeysCollected) keys = e.Objective;
 		};
 		game.SetupRules(objectives, moves, 1, EntityType.Risa);
 		board.LoadBoard(stage);
@@ -89,6 +92,17 @@ public class PuzzleRulesTests : GameWorld
 	CharacterBase Hero { get { return game.characterEntity; } }
 	TileBase At(int x, int y) { return board.GetFloor(1).Get(x, y); }
 	void AssertAt(EntityBase entity, int x, int y) { Assert.Equal((x, y), (entity.Tile.X, entity.Tile.Y)); }
+
+	/// <summary>A piece for a stage edit; properties as key, value, key, value...</summary>
+	static GameEntity Piece(int x, int y, EntityType type, params string[] properties)
+	{
+		var list = new List<GameProperty>();
+		for (int i = 0; i < properties.Length; i += 2)
+			list.Add(new GameProperty(properties[i], properties[i + 1]));
+		return new GameEntity { x = x, y = y, type = type, properties = list, variation = "" };
+	}
+
+	static void SetTile(GameFloor floor, int x, int y, TileType type) { floor.tiles.Single(t => t.x == x && t.y == y).type = type; }
 
 	[Fact]
 	public void LoadingAStagePutsTheChosenCharacterOnTheStart()
@@ -295,6 +309,83 @@ public class PuzzleRulesTests : GameWorld
 		Swipe(Direction.Right);
 		Assert.Null(failed);
 		AssertAt(Hero, 2, 0);
+	}
+
+	[Fact]
+	public void CollectingMoreThanTheTargetStillCompletes()
+	{
+		Start(1, edit: f => f.entities.Add(Piece(3, 0, EntityType.Key)));
+		Swipe(Direction.Right);                     // two keys where one is asked
+		Swipe(Direction.Up);
+		Swipe(Direction.Up);
+		Swipe(Direction.Left);
+		Assert.NotNull(completed);
+
+		EngineLoop.Reset();
+		Start(1, edit: f =>
+		{
+			f.entities.Single(e => e.type == EntityType.Key).x = 4;
+			f.entities.Add(Piece(1, 0, EntityType.Star));
+			f.entities.Add(Piece(3, 0, EntityType.Star));
+		});
+		game.StarCollect.AddDependentObjective(keys);
+		Swipe(Direction.Right);                     // both stars, then the key they wait on
+		Assert.Equal(2, game.StarCollect.Data.Data["Collected"]);
+		Assert.True(game.StarCollect.Complete);
+	}
+
+	[Fact]
+	public void TheEnemiesTurnEndsOnceWhenAMoveDestroysEnemies()
+	{
+		Start(1, edit: f =>
+		{
+			f.entities.Add(Piece(0, 4, EntityType.Magnet));
+			SetTile(f, 1, 4, TileType.Wall);        // shuts the magnet's row
+			SetTile(f, 3, 1, TileType.Switch);
+			f.entities.Add(Piece(1, 3, EntityType.Soldier, "pattern", "Down"));
+			f.entities.Add(Piece(3, 4, EntityType.Soldier, "pattern", "Down"));
+			f.entities.Add(Piece(4, 1, EntityType.Soldier, "pattern", "Left"));
+		});
+		var walker = (Soldier)At(1, 3).Entities.Single();
+		Swipe(Direction.Right);                     // the last soldier, first to move, opens the wall: the magnet takes it and another
+		for (int i = 0; i < 30; i++)
+			Frame();
+		Assert.Empty(At(0, 1).Entities);
+		Assert.Empty(At(3, 4).Entities);
+		AssertAt(walker, 1, 2);                     // on the stone
+		Assert.Single(game.AI.Controllers);
+		Assert.Equal(1, game.MoveCnt.CurrentMoves);
+	}
+
+	[Fact]
+	public void ASwipeMadeDuringAMoveIsPlayedOnce()
+	{
+		Start(1, edit: f => { SetTile(f, 1, 0, TileType.Spring); SetTile(f, 3, 2, TileType.Stone); });
+		var from = new Vector2(500, 500);
+		Input.SetPointer(from, true);
+		Frame();
+		Input.SetPointer(new Vector2(600, 500), true);  // right: the spring throws her to (3, 0)
+		Frame();
+		Input.SetPointer(from, false);
+		Frame();
+		Swipe(Direction.Up);                        // made while she lands: kept, then played
+		for (int i = 0; i < 30; i++)
+			Frame();
+		AssertAt(Hero, 3, 2);                       // on the stone
+		Assert.Equal(2, game.MoveCnt.CurrentMoves);
+	}
+
+	[Fact]
+	public void AControllerMovedToAnotherPieceKeepsItsEvents()
+	{
+		Start(1);
+		var first = Hero;
+		var props = new GameProperties(new List<GameProperty> { new GameProperty("ingame", "true") });
+		board.CreateEntity(At(0, 1), EntityType.Risa, string.Empty, props);
+		first.Destroy();
+		Swipe(Direction.Right);
+		AssertAt(Hero, 4, 1);
+		Assert.Equal(1, game.MoveCnt.CurrentMoves);
 	}
 
 	[Fact]

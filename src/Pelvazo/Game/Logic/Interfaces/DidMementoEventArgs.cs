@@ -17,7 +17,7 @@ namespace Pelvazo.Game.Logic.Interfaces
 
          public override string ToString ()
         {
-            return string.Format ("[MementoEventArgs: instanceId=]");
+            return string.Format ("[MementoEventArgs: instanceId={0}]", MementoData?.GetHashCode());
         }
     }
 

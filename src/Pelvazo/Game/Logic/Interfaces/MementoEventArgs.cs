@@ -17,7 +17,7 @@ namespace Pelvazo.Game.Logic.Interfaces {
 		}
 
 		public override string ToString() {
-			return $"[MementoEventArgs: instanceId=]";
+			return $"[MementoEventArgs: instanceId={Memento?.GetHashCode()}]";
 		}
 	}
 }

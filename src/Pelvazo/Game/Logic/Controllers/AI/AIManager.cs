@@ -127,13 +127,19 @@ namespace Pelvazo.Game.Logic.Controllers.AI
             // from Controllers during the loop; starting in reverse insertion order is kept.
             List<EntityBase> controllerEntitys = new List<EntityBase>(Controllers.Keys);
             controllerEntitys.Reverse();
+            // All are set before any Move so a synchronous finish is counted correctly against the
+            // other controllers.
             foreach (EntityBase entity in controllerEntitys)
             {
-                AIController controller = Controllers[entity];
-                // Set before Move so a synchronous finish is counted correctly against the other
-                // controllers.
-                controller.IsAcceptingInput = true;
-                controller.Move();
+                Controllers[entity].IsAcceptingInput = true;
+            }
+            foreach (EntityBase entity in controllerEntitys)
+            {
+                AIController controller;
+                if (Controllers.TryGetValue(entity, out controller))
+                {
+                    controller.Move();
+                }
             }
         }
 

@@ -88,9 +88,10 @@ namespace Pelvazo.Game.Logic.Controllers.Player
 			}
 
 			// The destroy handler is never removed, so each SetEntity call on the same entity adds
-			// another one.
+			// another one; it deregisters only while its entity is still the controlled one.
 			Entity.Destroyed += ((sender, e) => {
-				DeregisterEvents();
+				if (sender == Entity)
+					DeregisterEvents();
 			});
 		}
 		
@@ -133,11 +134,12 @@ namespace Pelvazo.Game.Logic.Controllers.Player
 			OnMouseInteraction();
 
 
-			// A swipe made while input was locked is buffered and replayed each frame until its
-			// deadline passes; once the deadline is reached the buffer is cleared so a stale swipe
+			// A swipe made while input was locked is buffered and replayed once, on the first
+			// unlocked frame before its deadline; the buffer is cleared either way so a stale swipe
 			// never fires later.
 			if (inputTime > 0 && IsAcceptingInput && !IsEnemyTurn) {
 				if (inputTime > Time.time) {
+					inputTime = -1;
 					OnSwipe(inputVec);
 					return;
 				} else {

@@ -84,8 +84,9 @@ namespace Pelvazo.Game.Logic.Objectives.Objective {
 
 		protected override void CheckComplete() {
 			if (!AreDependentObjectivesComplete()) { return; }
-			// Exact match: collecting beyond the target never completes.
-			if (numKeysCollected != numKeysToCollect) { return; }
+			// The target reached or passed completes, so a spare key still reports completion to
+			// the goal waiting on it.
+			if (numKeysCollected < numKeysToCollect) { return; }
 			this.OnObjectiveComplete(EventArgs.Empty);
 		}
 	}

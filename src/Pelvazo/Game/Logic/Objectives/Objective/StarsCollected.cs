@@ -71,8 +71,9 @@ namespace Pelvazo.Game.Logic.Objectives.Objective {
 			// Null entity marks a loss rather than a pickup.
 			if (CollectedItem != null) { CollectedItem(this, new ObjectiveCollectEventArgs(null, numStarsCollected, numStarsToCollect)); }
 			OnObjectiveUpdate(EventArgs.Empty);
-			// Complete is not cleared when the count falls; a later exact match raises completion
-			// again.
+			// Complete is cleared when the count falls below the target; reaching it again raises
+			// completion again.
+			if (numStarsCollected < numStarsToCollect) { this.Complete = false; }
 			this.CheckComplete();
 		}
 
@@ -87,8 +88,9 @@ namespace Pelvazo.Game.Logic.Objectives.Objective {
 
 		protected override void CheckComplete() {
 			if (!AreDependentObjectivesComplete()) { return; }
-			// Only an exact count completes; overshooting never does.
-			if (numStarsCollected != numStarsToCollect) { return; }
+			// The target reached or passed completes, so stars collected while a dependent was
+			// incomplete still count.
+			if (numStarsCollected < numStarsToCollect) { return; }
 			this.OnObjectiveComplete(EventArgs.Empty);
 		}
 	}
