@@ -22,13 +22,19 @@ public class PuzzleScreenTests : GameWorld
 		AtChapter91();
 	}
 
-	/// <summary>The stage (102 of chapter 91 unless told), opened, is a puzzle with one mate of 20 moves.</summary>
-	static void Open(int chapter = 91, int id = 102)
+	/// <summary>
+	/// The stage (102 of chapter 91 unless told), opened, is a puzzle with one mate of 20 moves;
+	/// a level other than 0 opens the view on the board puzzle_level instead, as StartPuzzle opens it.
+	/// </summary>
+	static void Open(int chapter = 91, int id = 102, int level = 0)
 	{
 		Player.stages[id] = new GameServer.StageState { open = true };
 		var stage = new StageInfo { id = id, chapterId = chapter, type = StageInfo.StageType.P, keyNum = 1, freeMementoCount = 1,
 			mateList = new List<Mate> { new Mate { id = 1, move = 20, have = true } } };
 		SingletonMonoBehaviour<PuzzleSceneAdapter>.Instance.StartPuzzle(stage, 0, 20);
+		if (level != 0)
+			SolnoTec.SingletonComponent<SolnoTec.UI.SceneNavigator>.Instance.Open("GameView",
+				new GameOpenArgs(chapter, level, Pelvazo.Game.Logic.Board.Entities.EntityType.Risa, 20, 1, null, false, 1));
 	}
 
 	static GameView View { get { return UnityEngine.Object.FindObjectOfType<GameView>(); } }
@@ -48,9 +54,9 @@ public class PuzzleScreenTests : GameWorld
 	}
 
 	/// <summary>The view loads, the start is paid with a heart, the cut-in is skipped: the board runs.</summary>
-	static void Play(int chapter = 91, int id = 102)
+	static void Play(int chapter = 91, int id = 102, int level = 0)
 	{
-		Open(chapter, id);
+		Open(chapter, id, level);
 		RunUntil(() => Live<UiPuzzleInfoDialog>() != null);
 		Live<UiPuzzleInfoDialog>().OnPositive();
 		RunUntil(() => Live<HudCutIn>() != null || View.State == GameViewState.Running);
@@ -135,5 +141,38 @@ public class PuzzleScreenTests : GameWorld
 		for (int i = 0; i < 60; i++) EngineLoop.RunFrame();
 		Play();
 		Assert.NotNull(Live<Pelvazo.Game.Ui.BoardUi>());
+	}
+
+	[Fact]
+	public void AStarLostSidewaysPulsesToItsJumpScale()
+	{
+		Play();
+		var star = new GameObject("LostHudStar");
+		star.AddComponent<UnityEngine.UI.Image>();
+		star.AddComponent<HudLostStar>().Move(Live<TileUi>().Tile, Pelvazo.Game.Logic.Board.Direction.Right);
+		float scale = 0;
+		for (int i = 0; i < 20; i++)
+		{
+			EngineLoop.RunFrame();
+			scale = Math.Max(scale, star.transform.localScale.x);
+		}
+		// HudLostStar gives the sideways hop a jump scale of 1.2.
+		Assert.True(scale > 1.1f, "scale " + scale);
+	}
+
+	[Fact]
+	public void ALevelFiveClearSendsItsResultOnceWhileTheAnswerIsAwaited()
+	{
+		// Level 5 (puzzle_5, the board of 203) skips the result popup; no answer comes to its
+		// result while the adapter is off, as on a slow network.
+		Play(92, 203, 5);
+		SingletonMonoBehaviour<PuzzleSceneAdapter>.Instance.enabled = false;
+		int results = 0;
+		Action<GameResult, Action<bool>> sent = (result, answer) => results++;
+		Messenger<GameResult, Action<bool>>.AddListener("PUZZLE_RESULT", sent);
+		Swipe(1, 0);
+		for (int i = 0; i < 200; i++) EngineLoop.RunFrame();
+		Messenger<GameResult, Action<bool>>.RemoveListener("PUZZLE_RESULT", sent);
+		Assert.Equal(1, results);
 	}
 }

@@ -115,4 +115,16 @@ public class RhythmTests : GameWorld
 		Assert.Equal(0, view.resultPopup.NbStars);
 		Assert.False(Player.stages[104].cleared);
 	}
+
+	[Fact]
+	public void AShortLongNoteLetGoBeforeItsTimeScoresNothing()
+	{
+		var view = Play();
+		// The lane 2 long note made 5000 samples long; pressed 8800 early, let go a frame later.
+		RunUntil(() => UnityEngine.Object.FindObjectsOfType<Bubble>().Any(b => b.Track == 2));
+		var bubble = UnityEngine.Object.FindObjectsOfType<Bubble>().Single(b => b.Track == 2);
+		bubble.Init(132300, 5000, 2, bubble.transform.localPosition.x);
+		Press(view, 2, 132300 - 8800);
+		Assert.Equal(0, view.rhythmManager.Score);
+	}
 }

@@ -83,7 +83,7 @@ namespace Pelvazo.Rhythm
 
 		public virtual int Release (int time)
 		{
-			var offset = Mathf.Abs (time - Timestamp);
+			var offset = time - Timestamp;
 
 			if (offset < Duration * LONG_NOTE_VALID_RATIO)
 				return -1;

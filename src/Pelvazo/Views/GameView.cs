@@ -417,7 +417,7 @@ namespace Pelvazo.Views
             {
                 assetLoader.AddAssets<GameObject>(group.Key, group.Value, false, assets =>
                 {
-                    this.tileFactory.PopulatePrefabs(assets);
+                    this.tileFactory.PopulatePrefabs(assets, group.Key);
                 });
             }
 
@@ -1069,6 +1069,9 @@ namespace Pelvazo.Views
 
         private void GameComplete()
         {
+            // The completion is handled here, so a later Resume (level 5's in GameScore) does not
+            // route back to this state.
+            isThisGameCompleted = false;
             this.game.End();
 
             this.gameScreenAnimator.SetTrigger("Win");

@@ -65,11 +65,14 @@ namespace Pelvazo.Game.Ui.Hud
 
 		/// <summary>
 		/// Both the skip fade and the animation end land here, and the object is destroyed
-		/// afterwards.
+		/// afterwards; a skip fade still running is killed, so it cannot land here again.
 		/// </summary>
 		public void Kill()
 		{
 			animation.Stop();
+			if (tween != null) {
+				tween.Kill();
+			}
 
 			if (Moved != null) {
 				Moved(this, EventArgs.Empty);

@@ -110,15 +110,15 @@ namespace Pelvazo.Game.Ui.Tile
 		}
 
 		/// <summary>
-		/// Matching is by asset name only, so one loaded "Normal" fills every entry named Normal in
-		/// every pack.
+		/// Matching is by asset name within the pack loaded, so a snowy "Normal" fills only the
+		/// snowy Normal entry.
 		/// </summary>
-		public void PopulatePrefabs(Dictionary<string, GameObject> loadedPrefabs)
+		public void PopulatePrefabs(Dictionary<string, GameObject> loadedPrefabs, string assetPack)
 		{
 			Debug.Log("Tile Prefabs, Loaded only " + loadedPrefabs.Count + " / " + prefabs.Count);
 			foreach (var iter in loadedPrefabs) {
 				foreach (var prefab in prefabs) {
-					if (prefab.AssetName == iter.Key) {
+					if (prefab.AssetName == iter.Key && prefab.AssetPack == assetPack) {
 						prefab.Prefab = iter.Value;
 					}	
 				}

@@ -148,8 +148,7 @@ namespace Pelvazo.Game.Ui.TweenerUi
             var toScale  = jumpInfo.scale;
             var duration = jumpInfo.duration;
             var loopTime = jumpInfo.loopTime;
-            // This scales toward 1 rather than toScale, so jumpInfo.scale has no effect here.
-            return image.transform.DOScale(1, duration).SetEase(Ease.OutCubic)
+            return image.transform.DOScale(toScale, duration).SetEase(Ease.OutCubic)
                         .SetLoops(loopTime, LoopType.Yoyo);
         }
 
@@ -157,12 +156,10 @@ namespace Pelvazo.Game.Ui.TweenerUi
         private Tweener CreateFadeOut()
         {
             var duration = fadeOutInfo.duration;
-            // Alpha is set to 1 while building, which happens after the fade-in setup, so the
-            // image is fully opaque until the sequence starts.
-            image.SetAlpha(1);
             // Appended after the joined group, so it waits for the longest of move, hop, alpha and
-            // scale, then 0.2s more.
-            return image.DOAlpha(1, 0, duration)
+            // scale, then 0.2s more. It starts from opaque only when it plays, so the image stays
+            // hidden from the fade-in setup until the sequence starts.
+            return DOTween.To(a => image.SetAlpha(a), 1, 0, duration)
                         .SetEase(Ease.Linear)
                         .SetDelay(0.2f) as Tweener;
         }

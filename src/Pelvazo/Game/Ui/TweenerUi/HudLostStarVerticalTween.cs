@@ -147,10 +147,9 @@ namespace Pelvazo.Game.Ui.TweenerUi
         private Tweener CreateFadeOut()
         {
             var duration = fadeOutInfo.duration;
-            // Reset to opaque while building; this runs after the fade-in setup, so the image is
-            // visible until play starts.
-            image.SetAlpha(1);
-            return image.DOAlpha(1, 0, duration)
+            // Starts from opaque only when it plays, so the image stays hidden from the fade-in
+            // setup until the sequence starts.
+            return DOTween.To(a => image.SetAlpha(a), 1, 0, duration)
                         .SetEase(Ease.Linear)
                         .SetDelay(0.2f) as Tweener;
         }

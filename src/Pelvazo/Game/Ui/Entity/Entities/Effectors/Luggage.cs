@@ -114,6 +114,8 @@ namespace Pelvazo.Game.Ui.Entity.Entities.Effectors
 		{
 			Debug.Log(ToString() + " recieved teleport event");
 
+			CleanTweener();
+
 			var mData = e.MementoData as MoveMemento;
 
 			// Undo snaps straight to the tile already restored by the logic, with no animation.

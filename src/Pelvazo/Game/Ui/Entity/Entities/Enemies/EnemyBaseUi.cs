@@ -352,6 +352,8 @@ namespace Pelvazo.Game.Ui.Entity.Entities.Enemies
 		{
 			Debug.Log(ToString() + " recieved teleport event");
 
+			CleanTweener();
+
 			var mData = e.MementoData as MoveMemento;
 
 			var destination = new Vector3(Entity.Tile.X * 154, Entity.Tile.Y * 149, 0);
