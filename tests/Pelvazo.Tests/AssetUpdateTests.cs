@@ -34,12 +34,18 @@ public class AssetUpdateTests : GameWorld
 	public void FailedDownloadKeepsTheVersionAndRetryDownloadsAgain()
 	{
 		var panel = CheckAssets();
+		// Nothing is reported after the failure.
+		bool progressAfterError = false;
+		Action<int> watch = p => progressAfterError |= UnityEngine.Object.FindObjectOfType<UiAlertDialog>() != null;
+		panel.UpdateProgress += watch;
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:9");
 		UnityEngine.Object.FindObjectOfType<UpdateResourcesDialog>().OnStartDownload();
 		RunUntil(() => UnityEngine.Object.FindObjectOfType<UiAlertDialog>() != null);
 
 		Assert.False(panel.IsDownloadFinished);
 		Assert.False(PlayerPrefs.HasKey("RES_VERSION_assets"));
+		Assert.False(progressAfterError);
+		panel.UpdateProgress -= watch;
 
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server);
 		UnityEngine.Object.FindObjectOfType<UiAlertDialog>().OnPositiveButton();

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using Pelvazo.Common.Ui;
 using Pelvazo.Map.Ui;
@@ -81,5 +83,68 @@ public class MapTests : GameWorld
 		RunUntil(() => UnityEngine.Object.FindObjectOfType<UiMap>() != null);
 		Assert.Equal(91, Player.chapterId);
 		Assert.Equal(91, AppManager.Instance.GetUserInfo().chapterId);
+	}
+
+	[Fact]
+	public void StageClearRevealsTheNextStageAndMovesOnWhenTheCharacterCannotLoad()
+	{
+		Player.stages[101] = new GameServer.StageState { open = true, cleared = true, stars = 1 };
+		Player.stages[102] = new GameServer.StageState { open = true, cleared = true, stars = 1 };
+		Player.stages[103] = new GameServer.StageState { open = true };
+		// 105 is open to unlock while 104 is not: the reveal stops at 103.
+		Player.stages[105] = new GameServer.StageState { open = true, locked = true };
+		PlayerPrefs.SetString("news_/apiWebView/news/1", "seen");
+		MapScene.LoadScene(91, -1, 102);
+		RunUntil(() => UnityEngine.Object.FindObjectOfType<MapPlayerSmoke>() != null);
+		var smoke = UnityEngine.Object.FindObjectOfType<MapPlayerSmoke>();
+		// The reveal ends and the player leaves 102 in smoke (Risa for Noa): the new stages are in colour.
+		var smokeAnimator = smoke.GetComponent<Animator>();
+		RunUntil(() => smokeAnimator.GetBool("Play"));
+		Assert.False(Mono(Stage(103)));
+		Assert.False(Mono(Stage(105)));
+		// The trigger is taken, as the animator would; the smoke's events come from the test.
+		smokeAnimator.SetBool("Play", false);
+		smoke.OnHideCharacter();
+		smoke.OnComplete();
+		RunUntil(() => smokeAnimator.GetBool("Play"));
+
+		// Noa's bundle cannot be fetched: the smoke resumes and the move ends at 103's dialog.
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:9");
+		smoke.OnHideCharacter();
+		RunUntil(() => smokeAnimator.speed == 1);
+		smoke.OnComplete();
+		RunUntil(() => UnityEngine.Object.FindObjectOfType<ScenarioInfoDialog>() != null);
+	}
+
+	[Fact]
+	public void MapThatCannotLoadReleasesTheScreen()
+	{
+		OpenChapter91();
+		var first = UnityEngine.Object.FindObjectOfType<MapScene>();
+		File.WriteAllText(Path.Combine(Application.persistentDataPath, "AssetBundles", "map_91"), "damaged");
+		MapScene.LoadScene(91);
+		RunUntil(() => UnityEngine.Object.FindObjectOfType<MapScene>() != first);
+		var touchBlock = UnityEngine.Object.FindObjectOfType<MapScene>().transform.Find("touchBlock").gameObject;
+		var veil = SingletonMonoBehaviour<LoadingView>.Instance.transform.Find("veil").gameObject;
+		RunUntil(() => !touchBlock.activeSelf && !veil.activeSelf);
+	}
+
+	[Fact]
+	public void OptionSwitchFollowsPlayAndStopAuto()
+	{
+		var dialog = (OptionSettingDialog)OptionSettingDialog.Create();
+		dialog.Show();
+		var bgm = dialog.transform.Find("BGM").GetComponent<UiStatusSwitch>();
+		EngineLoop.RunFrame();
+		Assert.True(bgm.on);
+
+		bgm.StopAuto(false);
+		Assert.False(bgm.on);
+		bgm.PlayAuto(false);
+		Assert.True(bgm.on);
+		// A tap after them turns it off, as shown and saved.
+		dialog.OnSwitchBGM(bgm);
+		Assert.False(bgm.on);
+		Assert.Equal(0, PlayerPrefs.GetFloat("VOLUME_BGM"));
 	}
 }

@@ -184,11 +184,12 @@ namespace Pelvazo.Common.Asset {
             //ダウンロードが必要なバンドル名取得
 
             List<string> bundleNames = new List<string>( bundleInfos.Keys );
-            // The callback also runs after an error, so with a non-null error it can still go on
-            // to update progress or complete.
+            // The callback also runs after an error; an error ends it there, with no progress or
+            // completion.
             manager.DownloadAssetBundle (bundleNames, (float _progress, int fileIndex, bool isComplete, string error) => {
             if(error != null){
                     OnDownloadError();
+                    return;
             }
 
             if (!isComplete) {

@@ -69,6 +69,7 @@ namespace Pelvazo.Common.Ui
 			{
 				PlayerPrefs.SetFloat(saveKey, 1);
 			}
+			isOn = true;
 			OnON (animate);
 		}
 
@@ -82,6 +83,7 @@ namespace Pelvazo.Common.Ui
 			{
 				PlayerPrefs.SetFloat(saveKey, 0);
 			}
+			isOn = false;
 			OnOFF (animate);
 		}
 	}

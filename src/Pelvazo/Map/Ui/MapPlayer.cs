@@ -40,8 +40,12 @@ namespace Pelvazo.Map.Ui
 
 		void SetWalk(bool isWalk, Direction direction)
 		{
-			// Requires a character to be set before the first Start or Update. Only the animator
+			// Without a character (its load failed) there is nothing to animate. Only the animator
 			// for the given direction stays active; inactive ones are skipped.
+			if (character == null)
+			{
+				return;
+			}
 			foreach (var key in character.animators.Keys)
 			{
 				character.animators[key].gameObject.SetActive(key == direction);
@@ -148,7 +152,10 @@ namespace Pelvazo.Map.Ui
 			var isComplete = false;
 			smoke.Play(() =>
 			{
-				character.gameObject.SetActive(false);
+				if (character != null)
+				{
+					character.gameObject.SetActive(false);
+				}
 				smoke.Resume();
 			}, () =>
 			{
@@ -190,11 +197,17 @@ namespace Pelvazo.Map.Ui
 			smoke.Play(() =>
 			{
 				// The smoke stays paused until the load callback resumes it, so a load that never
-				// calls back stalls the move.
+				// calls back stalls the move. A failed load gives null and keeps the old figure.
 				MapLoadCharacter.LoadCharacter(to.mapChar, character =>
 				{
-					SetCharacter(character);
-					character.gameObject.SetActive(true);
+					if (character != null)
+					{
+						SetCharacter(character);
+					}
+					if (this.character != null)
+					{
+						this.character.gameObject.SetActive(true);
+					}
 					smoke.Resume();
 				});
 			}, () =>

@@ -85,7 +85,7 @@ namespace Pelvazo.Map.Ui
 
 			option = new LoadingView.Option();
 			// The loading view is not auto-hidden; OnLoadCharacter hides it once the map bundle
-			// has loaded.
+			// has loaded or failed to load.
 			option.type = showLoadingView ? LoadingView.Option.LoadingType.IMAGE : LoadingView.Option.LoadingType.WHITE;
 			option.color = Color.clear;
 			option.autoHide = false;
@@ -225,6 +225,12 @@ namespace Pelvazo.Map.Ui
 						// rank up effect
 						StartCoroutine(this.OnRankUp());
 					}
+				}
+				else
+				{
+					// No map to show: the screen is freed so the HUD still answers.
+					SingletonMonoBehaviour<LoadingView>.Instance.Hide();
+					ReleaseTouchBlock();
 				}
 			});
 
@@ -387,8 +393,11 @@ namespace Pelvazo.Map.Ui
 							break;
 
 					}
+					return;
 				}
 			}
+			// A replayed or older stage shows no effect, so the news shows now.
+			this.ShowNews();
 		}
 
 		void CharacterMoved(UiStage stage)
@@ -502,8 +511,11 @@ namespace Pelvazo.Map.Ui
 				this.isRankUpEffect = false;
 				this.star.text = SingletonMonoBehaviour<AppManager>.Instance.GetUserInfo().totalCoins + string.Empty;
 				// After the rank-up is cleared, ShowEffect runs the normal effects that were held
-				// back.
-				this.ShowEffect();
+				// back; without one, the held news shows.
+				if (!this.ShowEffect())
+				{
+					this.ShowNews();
+				}
 			};
 			rankUpDialog.Show();
 		}

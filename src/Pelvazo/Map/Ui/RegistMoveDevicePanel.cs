@@ -73,11 +73,11 @@ namespace Pelvazo.Map.Ui
 			}
 
 			var request = new RegistMoveDeviceRequest( authCode, password );
-			request.OnResult = OnRegistMoveDeviceResult;
+			request.OnResult = items => OnRegistMoveDeviceResult( items, password );
 			request.Send();
 		}
 
-		void OnRegistMoveDeviceResult( IDictionary items )
+		void OnRegistMoveDeviceResult( IDictionary items, string password )
 		{
 			var title = string.Empty;
 			var message = "データ移行の登録が\n完了しました。" +
@@ -88,9 +88,9 @@ namespace Pelvazo.Map.Ui
 				"\n行ってください。";
 			
 			message += "\nID " + authCode;
-			// The password is read again from the field, so an edit made while the request is
-			// pending appears in the confirmation.
-			message += "\nパスワード " + inputPW.text;
+			// The password sent, not the field, so an edit made while the request is pending does
+			// not show in the confirmation.
+			message += "\nパスワード " + password;
 			
 			var dialog = UiAlertDialog.Create( title, message, "OK" );
 			dialog.OnPositive += OnBack;

@@ -251,12 +251,14 @@ namespace Pelvazo.Map.Ui
 			             openStage.BlinkAnimation(() =>
 			{
 				// Recurses along map order through the new stages. When the next one is not in the
-				// list, the chain ends and the marker moves from the cleared stage.
+				// list, the chain ends, every new stage is in colour and the marker moves from the
+				// cleared stage.
 				var next = newStages.Find(x => x.stageId == GetNextStageId(openStage.stageId));
 				if (next != null) {
 					openStage.SetMono(false);
 					OnNewStageOpen(newStages, next, callback);
 				} else {
+					newStages.ForEach(x => x.SetMono(false));
 					// mapCharを移動する
 					psm.SetFocus(player.gameObject, true, 0.9f, 0.5f, go2 =>
 					             {

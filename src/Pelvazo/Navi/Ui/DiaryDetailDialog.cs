@@ -44,6 +44,7 @@ namespace Pelvazo.Navi.Ui
             // The sprite rectangle is fixed at 499 by 499 pixels from the bottom-left corner, so
             // the downloaded image is expected to be at least that size.
             this.image.sprite = Sprite.Create(www.textureNonReadable, new Rect(0, 0, 499, 499), Vector2.zero);
+            www.Dispose();
             if (this.image.sprite == null)
             {
                 this.image.enabled = false;

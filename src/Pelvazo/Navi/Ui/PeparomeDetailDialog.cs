@@ -49,6 +49,7 @@ namespace Pelvazo.Navi.Ui
                 www.textureNonReadable,
                 new Rect(0, 0, 499, 499),
                 Vector2.zero);
+            www.Dispose();
             this.name.text = pape.name;
             this.home.text = pape.home;
             this.part.text = pape.part;
