@@ -183,9 +183,7 @@ public class GetMemoListRequest : DefaultRequest<List<Memo>>
     {
         Dictionary<string, object> dic = content as Dictionary<string, object>;
 
-        // This reads the "music_list" key while parsing memo fields, unlike parseMemoList, which
-        // uses "memo_list".
-        List<IDictionary> srcList = dic.GetDictionaryList("music_list");
+        List<IDictionary> srcList = dic.GetDictionaryList("memo_list");
 
         List<Memo> memos = new List<Memo>();
 

@@ -50,11 +50,11 @@ public class Avatar : DialogItem {
             return;
         }
         var type = avatarType;
-        // A sprite named for the bare type wins over one for the state, then the type's default is
+        // A sprite for the state wins over one named for the bare type, then the type's default is
         // tried.
-        var sprite = DefaultDataAsset.GetSprite(type);
+        var sprite = DefaultDataAsset.GetSprite(type + "-" + state);
         if (sprite == null) {
-            sprite = DefaultDataAsset.GetSprite(type + "-" + state);
+            sprite = DefaultDataAsset.GetSprite(type);
         }
         if (sprite == null) {
             sprite = DefaultDataAsset.GetSprite(type + "-default");

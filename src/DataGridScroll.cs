@@ -242,7 +242,8 @@ public class DataGridScroll : MonoBehaviour
         }
         contentRectTransform.anchoredPosition = new Vector2(x, y);
 
-        Reposition();
+        // Cells already visible are rebound to the new source.
+        Reposition(true);
         StartCoroutine(SetScrollPositionLateFrame(Vector2.zero));
     }
 
@@ -278,10 +279,14 @@ public class DataGridScroll : MonoBehaviour
             start = (int)(-pos.x / cellSize.x) * column;
             end = start + column * (rowCount + 1);
         }
-        // Every index is visited, so cells that left the window are found and recycled.
-        for (int i = 0; i < dataSource.GetCount(); ++i)
+        // Every index is visited, so cells that left the window are found and recycled; that
+        // includes visible cells past a count that shrank.
+        int last = dataSource.GetCount();
+        foreach (int key in visibleCells.Keys)
+            last = Math.Max(last, key + 1);
+        for (int i = 0; i < last; ++i)
         {
-            if (start <= i && end >= i && this.IsVisible(i))
+            if (i < dataSource.GetCount() && start <= i && end >= i && this.IsVisible(i))
             {
                 // 今可視のセル
                 RectTransform cell = null;

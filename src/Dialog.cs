@@ -312,8 +312,8 @@ public class Dialog : DialogItem {
 		
 		if (this.fadeData["punch"] != null) {
 			float duration = (this.fadeData["punch"].f != 0) ? this.fadeData["punch"].f : 0.4f;
-			// Centered balloons are never punched.
-			if (!this.alignment.Equals("center")) {
+			// Centered balloons (also those of groups without alignment) are never punched.
+			if (this.alignment != null && !this.alignment.Equals("center")) {
 				this.img.transform.DOPunchScale(new Vector3(0.2f, 0.2f, 0.2f), duration, 3, 1f);
 			}
 		}

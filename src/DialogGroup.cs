@@ -21,9 +21,10 @@ public class DialogGroup : MonoBehaviour {
         }
 
         bool isComplete = false;
-        // The tween runs a factor from 0 to 1, so preferredHeight always restarts at 0 and grows
-        // to height; e.g. height 250 passes 125 at the midpoint.
-        DOTween.To( d => { this.scroller.preferredHeight = height * d; } , 0f , 1f , duration )
+        // The tween runs a factor from 0 to 1, so preferredHeight goes from its current value to
+        // height; e.g. from 0, height 250 passes 125 at the midpoint.
+        var from = this.scroller.preferredHeight;
+        DOTween.To( d => { this.scroller.preferredHeight = from + ( height - from ) * d; } , 0f , 1f , duration )
             .SetEase( Ease.OutQuint )
             .OnComplete( () => { isComplete = true; } ); 
         

@@ -49,9 +49,7 @@ public class DialogItem : MonoBehaviour {
             // The shared default is built lazily once and reused by every item given null fade
             // data.
             if ( DialogItem.defaultFadeData == null ){
-                DialogItem.defaultFadeData = new JSONObject ( new System.Collections.Generic.Dictionary<string,string>(){
-                    { "alpha"  , "0.3f" } ,
-                });
+                DialogItem.defaultFadeData = new JSONObject ( "{ \"alpha\" : 0.3 }" );
             }
             this.fadeData = DialogItem.defaultFadeData ;
         }

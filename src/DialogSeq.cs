@@ -268,9 +268,9 @@ public class DialogSeq : MonoBehaviour
     string text = dialogData ["text"].str.Replace ("@n", "\n");
     string state = (dialogData ["state"] == null ? "default" : dialogData ["state"].str);
     string icon = (dialogData ["icon"] == null ? string.Empty : dialogData ["icon"].str);
-    // A dialog's own alignment wins; otherwise center groups keep center and all others read left.
-    // Throws if the group has no alignment and the dialog has none, since alignment is null then.
-    string textAlignment = (dialogData ["alignment"] == null ? (!alignment.Equals ("center") ? "left" : "center") : dialogData ["alignment"].str);
+    // A dialog's own alignment wins; otherwise center groups (also those without alignment, laid
+    // out centered) keep center and all others read left.
+    string textAlignment = (dialogData ["alignment"] == null ? (alignment != null && !alignment.Equals ("center") ? "left" : "center") : dialogData ["alignment"].str);
 
     GameObject obj = Instantiate (this.dialogPrefab) as GameObject;
     obj.transform.SetParent (parent, false);
@@ -423,8 +423,7 @@ public class DialogSeq : MonoBehaviour
     for (int i = continueIndex; i < dialogsData.Count; i++) {
       JSONObject groupData = dialogsData [i];
       scenarioIndex = i;
-      // Set each pass so ScenarioProgress has a count; with one group the progress reads 0/0 and
-      // is not guarded.
+      // Set each pass so ScenarioProgress has a count; with one group the progress reads 0.
       scenarioCount = dialogsData.Count;
 
       // Progress Gauge
@@ -846,7 +845,7 @@ public class DialogSeq : MonoBehaviour
     string text = Invisible(dialogData ["text"].str.Replace ("@n", "\n"));
     string state = (dialogData ["state"] == null ? "default" : dialogData ["state"].str);
     string icon = (dialogData ["icon"] == null ? string.Empty : dialogData ["icon"].str);
-    string textAlignment = (dialogData ["alignment"] == null ? (!alignment.Equals ("center") ? "left" : "center") : dialogData ["alignment"].str);
+    string textAlignment = (dialogData ["alignment"] == null ? (alignment != null && !alignment.Equals ("center") ? "left" : "center") : dialogData ["alignment"].str);
     JSONObject shakeData = dialogData ["shake"];
     JSONObject fadeData = dialogData ["fade"];
 
@@ -1118,10 +1117,10 @@ public class DialogSeq : MonoBehaviour
           tagKeys.RemoveAt (tagKeys.Count - 1);
           progress = str.IndexOf ('>', progress);
 
-        } else if (progress + 1 < str.Length && str.Substring (progress, 1).Equals ("<")) {
-          // An opening tag is skipped whole; its name (up to '=' or '>') is pushed so it can be
-          // closed artificially while the text is still partial. For "<color=#f00>", "color" is
-          // pushed.
+        } else if (progress + 1 < str.Length && str.Substring (progress, 1).Equals ("<") && 0 <= str.IndexOf ('>', progress)) {
+          // An opening tag (a '<' with a '>' after it) is skipped whole; its name (up to '=' or
+          // '>') is pushed so it can be closed artificially while the text is still partial. For
+          // "<color=#f00>", "color" is pushed.
           Match match = Regex.Match (str.Substring (progress), "<(.*?)(=|>)");
           if (match.Success) {
             tagKeys.Add (match.Groups [1].Value);
@@ -1151,14 +1150,14 @@ public class DialogSeq : MonoBehaviour
   }
 
   /// <summary>
-  /// Strips every '&lt;' to the first '&gt;' pair; stops when either is absent. It removes by first
-  /// positions, so a '&gt;' before the first '&lt;' cuts text between them.
+  /// Strips every '&lt;' to the first '&gt;' after it; stops when either is absent. A '&gt;' before
+  /// the first '&lt;' is kept as text.
   /// </summary>
   private string Plain (string raw)
   {
     while (true) {
       int a = raw.IndexOf ('<');
-      int b = raw.IndexOf ('>');
+      int b = raw.IndexOf ('>', a + 1);
       if (0 <= a && 0 <= b) {
         raw = raw.Remove (a, b - a + 1);
       } else {
@@ -1190,11 +1189,12 @@ public class DialogSeq : MonoBehaviour
   }
 
   /// <summary>
-  /// Fraction of groups started: index 4 of 10 gives 4 / 9 ≈ 0.44; the last group gives 1.
+  /// Fraction of groups started: index 4 of 10 gives 4 / 9 ≈ 0.44; the last group gives 1, a lone
+  /// group 0.
   /// </summary>
   public float ScenarioProgress ()
   {
-    if (scenarioCount < 1) {
+    if (scenarioCount < 2) {
       return 0;
     }
 

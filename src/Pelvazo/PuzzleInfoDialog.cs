@@ -54,10 +54,9 @@ namespace Pelvazo
                 {
                     base.OnPositive();
 
-                    // mateList must hold at least one entry, because mate.move is read without a
-                    // null check. Only the first mate's move is used.
+                    // Only the first mate's move is used; an empty mate list starts with 0.
                     var mate = stageInfo.mateList.FirstOrDefault();
-                    PuzzleSceneAdapter.Instance.StartPuzzle(stageInfo, 0, mate.move);
+                    PuzzleSceneAdapter.Instance.StartPuzzle(stageInfo, 0, mate == null ? 0 : mate.move);
                 }
             }
         }

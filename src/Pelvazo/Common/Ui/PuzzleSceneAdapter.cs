@@ -66,7 +66,7 @@ namespace Pelvazo.Common.Ui
 				AppManager.Instance.GetUserInfo().GetRankUpInfo().SetResult(res.GetDictionary(GameResultRequest.RUNK_UP));
 				callback(true);
 				if (result.stageRetry)
-					StartPuzzle(StageInfo, 0, StageInfo.mateList.First().move);
+					StartPuzzle(StageInfo, 0, StageInfo.mateList.Select(m => m.move).FirstOrDefault());
 				else
 					MapScene.LoadScene(StageInfo.chapterId, -1, result.stageCleard ? StageInfo.id : -1, null, true);
 			};

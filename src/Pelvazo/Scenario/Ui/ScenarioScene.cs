@@ -193,8 +193,8 @@ namespace Pelvazo.Scenario.Ui
 					AudioManager.StopBGM();
 					var mate = stage.mateList.FirstOrDefault();
 					// Puzzle stages start with the first mate's move; a stage with an empty mate
-					// list yields null here.
-					SingletonMonoBehaviour<PuzzleSceneAdapter>.Instance.StartPuzzle(stage, 0, mate.move);
+					// list starts with 0.
+					SingletonMonoBehaviour<PuzzleSceneAdapter>.Instance.StartPuzzle(stage, 0, mate == null ? 0 : mate.move);
 				} else {
 					MoveToMap();
 				}

@@ -114,6 +114,8 @@ public class TutorialDialog : UiDialog {
 
 		AssetBundleManager.LoadAssetBundle(this.bundleName,
 				delegate(bool a) {
+					// A failed load leaves the dialog without pages; it can still be closed.
+					if (!a) return;
 					// The static is assigned before ConfigureTutorial runs, because the pages it
 					// creates read TutorialAsset.
 					tutorialAsset = AssetBundleManager.Load<TutorialDataAsset>(this.bundleName, assetName);
