@@ -330,7 +330,7 @@ namespace Pelvazo.Rhythm
             this.holdingNotes = new Bubble[trackCount];
             for (int i = 0; i < trackCount; i++)
             {
-                GameObject trackObject = (GameObject)Instantiate(this.trackPrefab, Vector3.zero, Quaternion.identity);
+                GameObject trackObject = Instantiate(this.trackPrefab, Vector3.zero, Quaternion.identity);
                 trackObject.transform.SetParent(transform);
                 Track track = trackObject.GetComponent<Track>();
                 track.Init(i, trackCount);
@@ -488,7 +488,7 @@ namespace Pelvazo.Rhythm
                 return;
             }
 
-            var accuracyLabelObject = (GameObject)Instantiate(this.accuracyLabelPrefab, Vector3.down * 3, Quaternion.identity);
+            var accuracyLabelObject = Instantiate(this.accuracyLabelPrefab, Vector3.down * 3, Quaternion.identity);
             accuracyLabelObject.transform.SetParent(transform);
             var accuracyLabel = accuracyLabelObject.GetComponent<AccuracyLabel>();
             accuracyLabel.SetAccuracy(accuracy);
@@ -615,7 +615,7 @@ namespace Pelvazo.Rhythm
 
                 if (prefab != null)
                 {
-                    var bubbleObject = (GameObject)Instantiate(prefab, Vector3.zero, Quaternion.identity);
+                    var bubbleObject = Instantiate(prefab, Vector3.zero, Quaternion.identity);
                     bubbleObject.transform.SetParent(transform);
                     var bubble = bubbleObject.GetComponent<Bubble>();
                     // Lane numbers wrap, so track 5 with 4 lanes lands on lane 1.

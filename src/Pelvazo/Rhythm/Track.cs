@@ -85,7 +85,7 @@ namespace Pelvazo.Rhythm
 
         public void ToyBubbleExplosion(Sprite sprite)
         {
-            var obj = (GameObject)Instantiate(toyExplosionPrefab, transform.position, Quaternion.identity);
+            var obj = Instantiate(toyExplosionPrefab, transform.position, Quaternion.identity);
             var anim = obj.GetComponent<ToyGetAnimation>();
             anim.SetToySprite(sprite);
         }
