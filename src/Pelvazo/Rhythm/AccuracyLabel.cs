@@ -33,13 +33,13 @@ namespace Pelvazo.Rhythm
 
 			// -1 is the miss grade; the thresholds follow the 3000/5000/9000 accuracy tiers, so
 			// 5000 shows sprites[1].
-			if (accuracy == -1)
+			if (accuracy == NoteAccuracy.MISSED)
 				sprite = sprites [3];
-			else if (accuracy <= 3000)
+			else if (accuracy <= NoteAccuracy.PERFECT)
 				sprite = sprites [2];
-			else if (accuracy <= 5000)
+			else if (accuracy <= NoteAccuracy.GREAT)
 				sprite = sprites [1];
-			else if (accuracy <= 9000)
+			else if (accuracy <= NoteAccuracy.GOOD)
 				sprite = sprites [0];
 
 			// Any value above 9000 other than -1 leaves the sprite null.

@@ -86,7 +86,7 @@ namespace Pelvazo.Rhythm
 			var offset = time - Timestamp;
 
 			if (offset < Duration * LONG_NOTE_VALID_RATIO)
-				return -1;
+				return NoteAccuracy.MISSED;
 
 			return accuracy;
 		}
@@ -98,20 +98,20 @@ namespace Pelvazo.Rhythm
 		{
 			var offset = Mathf.Abs (time - Timestamp);
 
-			if (offset < 3000)
-				return 3000;
-			if (offset < 5000)
-				return 5000;
-			if (offset < 9000)
-				return 9000;
-			return -1;
+			if (offset < NoteAccuracy.PERFECT)
+				return NoteAccuracy.PERFECT;
+			if (offset < NoteAccuracy.GREAT)
+				return NoteAccuracy.GREAT;
+			if (offset < NoteAccuracy.GOOD)
+				return NoteAccuracy.GOOD;
+			return NoteAccuracy.MISSED;
 		}
 
 		public virtual bool isTappable (int time)
 		{
 			// Tapping opens 9000 before the timestamp and has no upper bound here, since misses
 			// are handled by isMissed.
-			if (triggered || time < (Timestamp - 9000))
+			if (triggered || time < (Timestamp - NoteAccuracy.GOOD))
 				return false;
 
 			return true;
@@ -124,13 +124,13 @@ namespace Pelvazo.Rhythm
 
 		public bool isValid (int time)
 		{
-			return (time <= Timestamp + Duration + 9000);
+			return (time <= Timestamp + Duration + NoteAccuracy.GOOD);
 		}
 
 		public virtual bool isMissed (int time)
 		{
 			// Sets triggered so a miss is reported only once.
-			if (!triggered && time > Timestamp + 9000) {
+			if (!triggered && time > Timestamp + NoteAccuracy.GOOD) {
 				triggered = true;
 				return true;
 			}

@@ -67,12 +67,12 @@ namespace Pelvazo.Rhythm
 
 		public override bool isTappable (int time)
 		{
-			if (triggered || time < (Timestamp - 9000))
+			if (triggered || time < (Timestamp - NoteAccuracy.GOOD))
 				return false;
 
 			// After the catch the tap window closes at Timestamp + Duration; before it, only
 			// isMissed closes it at 9000.
-			int validScope = caught ? Duration : 9000;
+			int validScope = caught ? Duration : NoteAccuracy.GOOD;
 			if (caught && time > Timestamp + validScope)
 				return false;
 				
@@ -93,7 +93,7 @@ namespace Pelvazo.Rhythm
 		/// </summary>
 		public override bool isMissed (int time)
 		{
-			int validScope = caught ? Duration : 9000;
+			int validScope = caught ? Duration : NoteAccuracy.GOOD;
 			if (!triggered && time > Timestamp + validScope) {
 				triggered = true;
 				return true;

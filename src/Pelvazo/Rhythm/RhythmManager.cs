@@ -405,7 +405,7 @@ namespace Pelvazo.Rhythm
                     this.combo = 0;
                     this.comboScoreDisplay.SetScore(this.combo);
                     this.missNote++;
-                    CreateAccuracyLabel(-1);
+                    CreateAccuracyLabel(NoteAccuracy.MISSED);
                     continue;
                 }
 
@@ -426,7 +426,7 @@ namespace Pelvazo.Rhythm
                 // an accuracy label.
                 if (bubble.GetType() == typeof(BubbleToy))
                 {
-                    if (accuracy == -3)
+                    if (accuracy == NoteAccuracy.TOY_GET)
                     {
                         var bubbleToy = (BubbleToy)bubble;
                         this.tracks[track].ToyBubbleExplosion(bubbleToy.toySpriteRenderer.sprite);
@@ -473,7 +473,7 @@ namespace Pelvazo.Rhythm
                     this.combo = 0;
                     this.comboScoreDisplay.SetScore(this.combo);
                     this.missTap++;
-                    CreateAccuracyLabel(-1);
+                    CreateAccuracyLabel(NoteAccuracy.MISSED);
                 }
             }
         }
@@ -483,7 +483,7 @@ namespace Pelvazo.Rhythm
         /// </summary>
         private void CreateAccuracyLabel(int accuracy)
         {
-            if (accuracy < -1)
+            if (accuracy < NoteAccuracy.MISSED)
             {
                 return;
             }
@@ -522,11 +522,11 @@ namespace Pelvazo.Rhythm
 
             switch (accuracy)
             {
-                case 9000:
+                case NoteAccuracy.GOOD:
                     return 50 + combo;
-                case 5000:
+                case NoteAccuracy.GREAT:
                     return 80 + combo;
-                case 3000:
+                case NoteAccuracy.PERFECT:
                     return 100 + combo;
                 default:
                     return 0;
@@ -584,7 +584,7 @@ namespace Pelvazo.Rhythm
                     this.tracks[i].particles.Stop();
                     
                     // Accuracy -1 ends the hold without the note explosion.
-                    if(accuracy != -1)
+                    if(accuracy != NoteAccuracy.MISSED)
                     {
                         this.tracks[i].NoteBubbleExplosion();
                     }
@@ -595,7 +595,7 @@ namespace Pelvazo.Rhythm
         private void SpawnBubbles()
         {
             // At most one note spawns per frame.
-            if (this.currentMakerIndex < this.songData.notes.Length && this.now + 150000 >= this.currentTimestamp)
+            if (this.currentMakerIndex < this.songData.notes.Length && this.now + Constants.LOOK_AHEAD >= this.currentTimestamp)
             {
                 var model = this.songData.notes[this.currentMakerIndex];
                 GameObject prefab = null;
@@ -645,7 +645,7 @@ namespace Pelvazo.Rhythm
                 {
                     // Later notes spawn once now + 150000 reaches timestamp + 8000. For example, a
                     // note at 200000 spawns when now reaches 58000.
-                    this.currentTimestamp = this.songData.notes[this.currentMakerIndex].timestamp + 8000;
+                    this.currentTimestamp = this.songData.notes[this.currentMakerIndex].timestamp + Constants.AUDIO_LATENCY;
                 }
             }
         }
