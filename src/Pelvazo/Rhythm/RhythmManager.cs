@@ -501,33 +501,33 @@ namespace Pelvazo.Rhythm
         /// </summary>
         private int GetScore(int accuracy)
         {
-            int combo;
+            int comboBonus;
 
             if (this.combo <= 30)
             {
-                combo = 0;
+                comboBonus = 0;
             }
             else if (this.combo <= 50)
             {
-                combo = 10;
+                comboBonus = 10;
             }
             else if (this.combo <= 100)
             {
-                combo = 20;
+                comboBonus = 20;
             }
             else
             {
-                combo = 30;
+                comboBonus = 30;
             }
 
             switch (accuracy)
             {
                 case NoteAccuracy.GOOD:
-                    return 50 + combo;
+                    return 50 + comboBonus;
                 case NoteAccuracy.GREAT:
-                    return 80 + combo;
+                    return 80 + comboBonus;
                 case NoteAccuracy.PERFECT:
-                    return 100 + combo;
+                    return 100 + comboBonus;
                 default:
                     return 0;
             }

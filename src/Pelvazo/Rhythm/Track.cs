@@ -85,8 +85,8 @@ namespace Pelvazo.Rhythm
 
         public void ToyBubbleExplosion(Sprite sprite)
         {
-            var obj = Instantiate(toyExplosionPrefab, transform.position, Quaternion.identity);
-            var anim = obj.GetComponent<ToyGetAnimation>();
+            var explosion = Instantiate(toyExplosionPrefab, transform.position, Quaternion.identity);
+            var anim = explosion.GetComponent<ToyGetAnimation>();
             anim.SetToySprite(sprite);
         }
 

@@ -825,13 +825,13 @@ namespace Pelvazo.Views
             task.Finished += (manual) =>
             {
                 this.game.StartGame();
-                Task task2 = new TimerTask(0.6f);
-                task2.Finished += (manual2) =>
+                Task inputTask = new TimerTask(0.6f);
+                inputTask.Finished += (manual2) =>
                 {
                     this.game.Player.IsAcceptingInput = true;
                     this.state = GameViewState.Running;
                 };
-                task2.Start();
+                inputTask.Start();
             };
             task.Start();
         }

@@ -165,8 +165,8 @@ namespace Pelvazo.Game.Logic
 
         private void updateMoveCount(object sender, System.EventArgs e)
         {
-			var count = sender as  MoveCounter;
-			moveCount = count.CurrentMoves;
+			var counter = sender as  MoveCounter;
+			moveCount = counter.CurrentMoves;
         }
 
 		public CharacterBase characterEntity {get;private set;}
@@ -368,10 +368,10 @@ namespace Pelvazo.Game.Logic
 				if (startTile == null)
 					startTile = args.Tile;
 				
-				var properties2 = new List<GameProperty>();
-				properties2.Add(new GameProperty("ingame","true"));
+				var characterProperties = new List<GameProperty>();
+				characterProperties.Add(new GameProperty("ingame","true"));
 				board.CreateEntity(args.Tile, this.playerEntityType, string.Empty, 
-				                                new GameProperties(properties2));
+				                                new GameProperties(characterProperties));
 
 
 			}
@@ -384,10 +384,10 @@ namespace Pelvazo.Game.Logic
 		{
 			if(characterEntity!=null && characterEntity.Type!=type){
 				characterEntity.ForceDestroy();
-				var properties2 = new List<GameProperty>();
-				properties2.Add(new GameProperty("ingame","true"));
+				var characterProperties = new List<GameProperty>();
+				characterProperties.Add(new GameProperty("ingame","true"));
 				board.CreateEntity(startTile, type, string.Empty, 
-				                                new GameProperties(properties2));
+				                                new GameProperties(characterProperties));
 				characterEntityType = type;
 				board.BoardContext["characterType"] = characterEntityType.ToString();
 
@@ -437,13 +437,13 @@ namespace Pelvazo.Game.Logic
 			this.objectiveGoal.playerEntityType = characterEntity.Type;
 			board.IsCharacterSelected = true;
 			
-			var properties2 = new List<GameProperty>();
-			properties2.Add(new GameProperty("ingame","true"));
+			var characterProperties = new List<GameProperty>();
+			characterProperties.Add(new GameProperty("ingame","true"));
 			// The HUD flag is passed on only for Noa and only when the caller supplies noaHudFlag.
 			if(properties!=null && properties.ContainsKey("noaHudFlag") && characterEntity.Type==EntityType.Noa)
-				properties2.Add(new GameProperty("hudFlag", properties["noaHudFlag"]));
+				characterProperties.Add(new GameProperty("hudFlag", properties["noaHudFlag"]));
             board.CreateEntity(startTile, this.playerEntityType, string.Empty, 
-			                                new GameProperties(properties2));
+			                                new GameProperties(characterProperties));
 		}
 
 		/// <summary>

@@ -73,15 +73,15 @@ namespace Pelvazo.Game.Logic.Board
                 return path;
             }
             
-            Floors.Floor boardObject = currentTile.Floor;
+            Floors.Floor floor = currentTile.Floor;
 
             // Caps the walk at the upper bound of the axis moved along, one less than its size.
-            int limitLoop = boardObject.BoardTiles.GetUpperBound(movement.GetXModifier() != 0 ? 0 : 1);
+            int limitLoop = floor.BoardTiles.GetUpperBound(movement.GetXModifier() != 0 ? 0 : 1);
 
             TileBase nextTile = currentTile;
-            for (int o = 0; o < limitLoop; o++)
+            for (int i = 0; i < limitLoop; i++)
             {
-                TileBase nextGet = GetNextTile(nextTile, movement, o + 1);
+                TileBase nextGet = GetNextTile(nextTile, movement, i + 1);
 
                 // Stops at the board edge.
                 if (nextGet == null)

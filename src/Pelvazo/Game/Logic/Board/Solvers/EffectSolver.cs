@@ -44,8 +44,8 @@ namespace Pelvazo.Game.Logic.Board.Solvers
                     if(e.TileNext != null){
                         bool hasWizard = false;
                         // The attack is also skipped when the next tile holds a Wizard.
-                        foreach(EntityBase e2 in e.TileNext.Entities){
-                            if (e2 as Wizard != null)
+                        foreach(EntityBase nextEntity in e.TileNext.Entities){
+                            if (nextEntity as Wizard != null)
                             {
                                 hasWizard = true;
                                 break;

@@ -94,17 +94,17 @@ namespace Pelvazo.Game.Logic.Controllers.AI
             controller.IsAcceptingInput = false;
 
             //모든 컨트롤러의 입력이 끝났는지 체크해서 알려주자.
-            bool bAllControllerFinished = false;
+            bool anyControllerAccepting = false;
             foreach (KeyValuePair<EntityBase, AIController> keyValue in Controllers)
             {
                 if (keyValue.Value.IsAcceptingInput)
                 {
-                    bAllControllerFinished = true;
+                    anyControllerAccepting = true;
                     break;
                 }
             }
 
-            if (bAllControllerFinished == false && ActionFinished != null)
+            if (anyControllerAccepting == false && ActionFinished != null)
             {
                 ActionFinished(this, System.EventArgs.Empty);
             }

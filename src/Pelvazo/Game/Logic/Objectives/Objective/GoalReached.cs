@@ -57,9 +57,9 @@ namespace Pelvazo.Game.Logic.Objectives.Objective {
 		}
 
 		public void HandleBoardTileCreated(object sender, TileCreatedArgs e) {
-			Goal g = e.Tile as Goal;
-			if (g != null) {
-				this.goalTile = g;
+			Goal goal = e.Tile as Goal;
+			if (goal != null) {
+				this.goalTile = goal;
 			}
 		}
 

@@ -87,9 +87,9 @@ namespace Pelvazo.Game.Logic.Board.Entities.Characters
         {
             // Only Wizard and Soldier attackers can be blocked; other attackers always deal full
             // damage.
-            var dataAttacker = attacker as Enemies.Wizard;
-            var dataSoldierAttacker = attacker as Enemies.Soldier;
-            var isEnemyAttacker = (dataAttacker != null || dataSoldierAttacker != null);
+            var wizardAttacker = attacker as Enemies.Wizard;
+            var soldierAttacker = attacker as Enemies.Soldier;
+            var isEnemyAttacker = (wizardAttacker != null || soldierAttacker != null);
             
             if (isEnemyAttacker && ignoreEffect > 0)
             {
@@ -98,11 +98,11 @@ namespace Pelvazo.Game.Logic.Board.Entities.Characters
                 // HP stays as it is.
                 base.Damage(attacker, 0);
                 ignoreEffect--;
-                if (dataSoldierAttacker != null)
+                if (soldierAttacker != null)
                 {
                     // A blocked soldier is turned to its next direction instead of staying put.
-                    Interfaces.IRotatable rotatable = dataSoldierAttacker;
-                    if (rotatable != null) rotatable.Rotate(dataSoldierAttacker.nextDirection);
+                    Interfaces.IRotatable rotatable = soldierAttacker;
+                    if (rotatable != null) rotatable.Rotate(soldierAttacker.nextDirection);
                 }
                 return;
             }
