@@ -4,7 +4,7 @@ using DG.Tweening;
 using Pelvazo.Game.Ui.Hud;
 using UnityEngine.UI;
 using System;
-using Object_ = UnityEngine.Object;
+using Object = UnityEngine.Object;
 
 namespace Pelvazo.Game.Ui.Hud
 {
@@ -80,7 +80,7 @@ namespace Pelvazo.Game.Ui.Hud
 
 			Visible = false;
 
-			Object_.Destroy(gameObject);
+			Object.Destroy(gameObject);
 		}
 	}
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 using Pelvazo.Game.Logic.Board;
 using Pelvazo.Game.Logic.Board.Tiles;
 using System;
-using Object_ = UnityEngine.Object;
+using Object = UnityEngine.Object;
 
 namespace Pelvazo.Game.Ui.Hud
 {
@@ -84,7 +84,7 @@ namespace Pelvazo.Game.Ui.Hud
 			if (Moved != null) {
 				Moved(this, EventArgs.Empty);
 			}
-			Object_.Destroy(gameObject);
+			Object.Destroy(gameObject);
 		}
 
 		public void StopTween(bool complete = false)

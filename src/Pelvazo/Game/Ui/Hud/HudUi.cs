@@ -2,7 +2,7 @@ using UnityEngine;
 using Pelvazo.Game.Ui.Audio;
 using UnityEngine.UI;
 using System;
-using Object_ = UnityEngine.Object;
+using Object = UnityEngine.Object;
 
 namespace Pelvazo.Game.Ui.Hud
 {
@@ -45,7 +45,7 @@ namespace Pelvazo.Game.Ui.Hud
 				Destroyed(this, EventArgs.Empty);
 			}
 			DeregisterInterfaces();
-			Object_.Destroy(gameObject);
+			Object.Destroy(gameObject);
 		}
 
 		public void AudioPlay(string id, AudioStructType type = AudioStructType.SFX)

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using Pelvazo.Game.Logic.Interfaces;
-using ZARrow = Pelvazo.Game.Logic.Board.Tiles.Arrow;
+using ArrowTile = Pelvazo.Game.Logic.Board.Tiles.Arrow;
 
 namespace Pelvazo.Game.Ui.Tile.Tiles
 {
@@ -53,7 +53,7 @@ namespace Pelvazo.Game.Ui.Tile.Tiles
 		private void UpdateSprite()
 		{
 			// Tile must be a logic Arrow here, or reading Orientation throws.
-			var arrow = this.Tile as ZARrow;
+			var arrow = this.Tile as ArrowTile;
 
 			switch (arrow.Orientation) {
 				case Logic.Board.Direction.Up:
