@@ -35,7 +35,7 @@ namespace Pelvazo.Game.Ui.TweenerUi {
         {
             // Tile coordinates are scaled per axis to a local position, e.g. X=2, Y=1 gives (308,
             // 149, 0).
-            Vector3 pos = new Vector3(tile.X * 154, tile.Y * 149, 0f);
+            Vector3 pos = new Vector3(tile.X * BoardUi.TILEWIDTH, tile.Y * BoardUi.TILEHEIGHT, 0f);
             IMovable movableEntity = entity as IMovable;
             if(movableEntity == null)
             {

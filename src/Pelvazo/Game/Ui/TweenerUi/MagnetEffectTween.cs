@@ -30,7 +30,7 @@ namespace Pelvazo.Game.Ui.TweenerUi {
             /// </summary>
             private Tweener CreateMagnetDeath(TileBase tile)
             {
-                Vector3 pos = new Vector3(tile.X * 154, tile.Y * 149, 0f);
+                Vector3 pos = new Vector3(tile.X * BoardUi.TILEWIDTH, tile.Y * BoardUi.TILEHEIGHT, 0f);
                 IRotatable rotatable = entity as IRotatable;
                 if (rotatable == null)
                 {

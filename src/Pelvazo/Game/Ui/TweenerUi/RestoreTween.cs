@@ -23,7 +23,7 @@ namespace Pelvazo.Game.Ui.TweenerUi {
         private Tweener CreateRestore(TileBase tile) {
             // Tile to local position uses 154 units per column and 149 per row, so tile (2,3)
             // lands at (308,447,0).
-            var endPosition = new Vector3(tile.X * 154, tile.Y * 149, 0);
+            var endPosition = new Vector3(tile.X * BoardUi.TILEWIDTH, tile.Y * BoardUi.TILEHEIGHT, 0);
             var teleportableEntity = entity as ITeleportable;
 
             // Only ITeleportable entities can report tile changes, so any other entity gets no

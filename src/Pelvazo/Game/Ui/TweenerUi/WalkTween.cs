@@ -42,7 +42,7 @@ namespace Pelvazo.Game.Ui.TweenerUi {
 
         private Tweener CreateStep(IMovable movableEntity, TileBase tile, TileBase next, float duration)
         {
-            Vector3 pos = new Vector3(tile.X * 154, tile.Y * 149, 0f);
+            Vector3 pos = new Vector3(tile.X * BoardUi.TILEWIDTH, tile.Y * BoardUi.TILEHEIGHT, 0f);
             TileBase previousTile = null;
             bool alreadyTriggered = false;
             float dT = 0f;

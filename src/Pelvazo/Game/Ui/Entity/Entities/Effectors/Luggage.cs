@@ -69,7 +69,7 @@ namespace Pelvazo.Game.Ui.Entity.Entities.Effectors
 
 			// Tile to local position: one tile is 154 units across and 149 units down, so tile (2,
 			// 3) maps to (308, 447).
-			var destination = new Vector3(Entity.Tile.X * 154, Entity.Tile.Y * 149, 0);
+			var destination = new Vector3(Entity.Tile.X * BoardUi.TILEWIDTH, Entity.Tile.Y * BoardUi.TILEHEIGHT, 0);
 
 			// A zero duration makes the piece snap to its tile at once.
 			transform.DOLocalMove(destination, 0);
@@ -119,7 +119,7 @@ namespace Pelvazo.Game.Ui.Entity.Entities.Effectors
 			var mData = e.MementoData as MoveMemento;
 
 			// Undo snaps straight to the tile already restored by the logic, with no animation.
-			var destination = new Vector3(Entity.Tile.X * 154, Entity.Tile.Y * 149, 0);
+			var destination = new Vector3(Entity.Tile.X * BoardUi.TILEWIDTH, Entity.Tile.Y * BoardUi.TILEHEIGHT, 0);
 
 			transform.DOLocalMove(destination, 0);
 

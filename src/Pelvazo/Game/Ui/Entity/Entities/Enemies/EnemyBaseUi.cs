@@ -196,7 +196,7 @@ namespace Pelvazo.Game.Ui.Entity.Entities.Enemies
 			CleanTweener();
 
 			// Snaps to the tile with the same 154 by 149 spacing used in every snap.
-			var destination = new Vector3(Entity.Tile.X * 154, Entity.Tile.Y * 149, 0);
+			var destination = new Vector3(Entity.Tile.X * BoardUi.TILEWIDTH, Entity.Tile.Y * BoardUi.TILEHEIGHT, 0);
 
 			transform.DOLocalMove(destination, 0);
 
@@ -259,7 +259,7 @@ namespace Pelvazo.Game.Ui.Entity.Entities.Enemies
 		{
 			CleanTweener();
 
-			var destination = new Vector3(Entity.Tile.X * 154, Entity.Tile.Y * 149, 0);
+			var destination = new Vector3(Entity.Tile.X * BoardUi.TILEWIDTH, Entity.Tile.Y * BoardUi.TILEHEIGHT, 0);
 			transform.DOLocalMove(destination, 0);
 
 			JumpAnimationFinished(sender, EventArgs.Empty);
@@ -329,7 +329,7 @@ namespace Pelvazo.Game.Ui.Entity.Entities.Enemies
 		{
 			CleanTweener();
 
-			var destination = new Vector3(Entity.Tile.X * 154, Entity.Tile.Y * 149, 0);
+			var destination = new Vector3(Entity.Tile.X * BoardUi.TILEWIDTH, Entity.Tile.Y * BoardUi.TILEHEIGHT, 0);
 			transform.DOLocalMove(destination, 0);
 
 		}
@@ -356,7 +356,7 @@ namespace Pelvazo.Game.Ui.Entity.Entities.Enemies
 
 			var mData = e.MementoData as MoveMemento;
 
-			var destination = new Vector3(Entity.Tile.X * 154, Entity.Tile.Y * 149, 0);
+			var destination = new Vector3(Entity.Tile.X * BoardUi.TILEWIDTH, Entity.Tile.Y * BoardUi.TILEHEIGHT, 0);
 
 			transform.DOLocalMove(destination, 0);
 
