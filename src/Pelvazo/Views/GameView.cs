@@ -287,48 +287,48 @@ namespace Pelvazo.Views
 
 
 
-            assetLoader.AddAsset<GameObject>("assets/common/prefab", "Pause", true, (obj) => {
+            assetLoader.AddAsset<GameObject>("assets/common/prefab", "Pause", true, (prefab) => {
 
-                preloadedPrefabs.Add("GamePause", obj);
-
-            });
-
-            assetLoader.AddAsset<GameObject>("assets/common/prefab", "GameOver", true, (obj) => {
-
-                preloadedPrefabs.Add("GameOver", obj);
+                preloadedPrefabs.Add("GamePause", prefab);
 
             });
 
-            assetLoader.AddAsset<GameObject>("assets/common/prefab", "BuyUndo", true, (obj) => {
+            assetLoader.AddAsset<GameObject>("assets/common/prefab", "GameOver", true, (prefab) => {
 
-                preloadedPrefabs.Add("BuyUndo", obj);
-
-            });
-
-            assetLoader.AddAsset<GameObject>("assets/common/prefab", "NoMoreMove", true, (obj) => {
-
-                preloadedPrefabs.Add("NoMoreMove", obj);
+                preloadedPrefabs.Add("GameOver", prefab);
 
             });
 
-            assetLoader.AddAsset<GameObject>("assets/game/popups", "Result", true, (obj) => {
+            assetLoader.AddAsset<GameObject>("assets/common/prefab", "BuyUndo", true, (prefab) => {
 
-                preloadedPrefabs.Add("GameComplete", obj);
+                preloadedPrefabs.Add("BuyUndo", prefab);
 
             });
 
-            assetLoader.AddAsset<GameObject>("assets/game/prefab/base", "GameOverlays", true, (obj) => {
-                SingletonComponent<GameContainer>.Instance.Add(UILayer.UI, obj);
-                gameScreenAnimator = obj.transform.GetComponent<Animator>();
+            assetLoader.AddAsset<GameObject>("assets/common/prefab", "NoMoreMove", true, (prefab) => {
+
+                preloadedPrefabs.Add("NoMoreMove", prefab);
+
             });
 
-            assetLoader.AddAsset<GameObject>("assets/game/prefab/base", "Board", true, (obj) =>
+            assetLoader.AddAsset<GameObject>("assets/game/popups", "Result", true, (prefab) => {
+
+                preloadedPrefabs.Add("GameComplete", prefab);
+
+            });
+
+            assetLoader.AddAsset<GameObject>("assets/game/prefab/base", "GameOverlays", true, (prefab) => {
+                SingletonComponent<GameContainer>.Instance.Add(UILayer.UI, prefab);
+                gameScreenAnimator = prefab.transform.GetComponent<Animator>();
+            });
+
+            assetLoader.AddAsset<GameObject>("assets/game/prefab/base", "Board", true, (prefab) =>
                                              {
 
-                preloadedPrefabs.Add("Board", obj);
+                preloadedPrefabs.Add("Board", prefab);
 
-                this.tileFactory = obj.transform.GetComponentInChildren<TilePrefabFactory>();
-                this.entityFactory = obj.transform.GetComponentInChildren<EntityPrefabFactory>();
+                this.tileFactory = prefab.transform.GetComponentInChildren<TilePrefabFactory>();
+                this.entityFactory = prefab.transform.GetComponentInChildren<EntityPrefabFactory>();
                 if (this.tileFactory == null || this.entityFactory == null)
                     Debug.LogError("The prefab factories are not initialized properly");
 
@@ -469,17 +469,17 @@ namespace Pelvazo.Views
                 });
             }
 
-            assetLoader.AddAsset<GameObject>("assets/game/prefab/environment/" + decorationPath, "Background", true, (obj) =>
+            assetLoader.AddAsset<GameObject>("assets/game/prefab/environment/" + decorationPath, "Background", true, (prefab) =>
             {
 
-                SingletonComponent<GameContainer>.Instance.Add(GameLayer.Application, obj);
+                SingletonComponent<GameContainer>.Instance.Add(GameLayer.Application, prefab);
 
             });
 
-            assetLoader.AddAsset<GameObject>("assets/game/prefab/environment/" + decorationPath, "Decoration", true, (obj) =>
+            assetLoader.AddAsset<GameObject>("assets/game/prefab/environment/" + decorationPath, "Decoration", true, (prefab) =>
             {
 
-                SingletonComponent<GameContainer>.Instance.Add(UILayer.Dialog, obj);
+                SingletonComponent<GameContainer>.Instance.Add(UILayer.Dialog, prefab);
 
             });
 

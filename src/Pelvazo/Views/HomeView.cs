@@ -18,11 +18,11 @@ namespace Pelvazo.Views
         {
             var assetLoader = SingletonComponent<AssetLoader>.Instance;
             assetLoader.Initialize(VersionNumber.Version);
-            assetLoader.AddAsset<GameObject>("assets/common/popups", "PopupSettings", true, (obj) =>
+            assetLoader.AddAsset<GameObject>("assets/common/popups", "PopupSettings", true, (popup) =>
             {
-                SingletonComponent<GameContainer>.Instance.Add(UILayer.Popup, obj, false);
-                obj.SetActive(false);
-                popupSetting = obj.GetComponent<PopupHandler>();
+                SingletonComponent<GameContainer>.Instance.Add(UILayer.Popup, popup, false);
+                popup.SetActive(false);
+                popupSetting = popup.GetComponent<PopupHandler>();
             });
             assetLoader.AddAssets<AudioClip>("assets/common/audio", new List<string>
             {

@@ -54,12 +54,12 @@ namespace Pelvazo.Game.Ui.Entity.Entities.Enemies
 
 		private GameObject Instantiate(GameObject prefab, Direction direction)
 		{
-			GameObject obj = UnityEngine.Object.Instantiate(prefab);
-			obj.name = direction.ToString();
-			obj.transform.SetParent(this.transform, false);
-			animators.Add(direction, obj.GetComponentInChildren<Animator>());
-			directionSprites.Add(direction, obj.GetComponentsInChildren<SpriteRenderer>());
-			return obj;
+			GameObject child = UnityEngine.Object.Instantiate(prefab);
+			child.name = direction.ToString();
+			child.transform.SetParent(this.transform, false);
+			animators.Add(direction, child.GetComponentInChildren<Animator>());
+			directionSprites.Add(direction, child.GetComponentsInChildren<SpriteRenderer>());
+			return child;
 		}
 
 		protected override void OnRotate(object sender, EventArgs e)
