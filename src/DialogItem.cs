@@ -26,11 +26,11 @@ public class DialogItem : MonoBehaviour {
             // Each missing key falls back to a default, so an empty object still shakes with 0.3s,
             // strength 35, vibrato 10, randomness 90.
             var shake  = shakeData [ "shake"     ] == null ? 0.3f : shakeData [ "shake"     ].f ;
-            var stgth  = shakeData [ "strength"  ] == null ?  35f : shakeData [ "strength"  ].f ;
+            var strength = shakeData [ "strength"  ] == null ?  35f : shakeData [ "strength"  ].f ;
             var vibrato= shakeData [ "vibrato"   ] == null ?  10  : shakeData [ "vibrato"   ].i ;
             var random = shakeData [ "randomness"] == null ?  90f : shakeData [ "randomness"].f ;
-            var spntin = shakeData [ "snapping"  ] != null ? shakeData [ "snapping"].b : false ;
-            transform.DOShakePosition( shake , stgth , (int)vibrato , random , spntin );
+            var snapping = shakeData [ "snapping"  ] != null ? shakeData [ "snapping"].b : false ;
+            transform.DOShakePosition( shake , strength , (int)vibrato , random , snapping );
                        
             // The vibration is opt-in per item and is skipped on devices that report no vibration
             // support.

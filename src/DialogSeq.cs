@@ -236,11 +236,11 @@ public class DialogSeq : MonoBehaviour
     bool reversed = (avatarData ["reversed"] != null && avatarData ["reversed"].b);
     string avatarName = (avatarData ["name"] == null ? null : avatarData ["name"].str);
 
-    GameObject obj = Instantiate (this.avatarPrefab) as GameObject;
-    obj.transform.SetParent (parent, false);
-    obj.name = "Avatar";
+    GameObject avatarObject = Instantiate (this.avatarPrefab) as GameObject;
+    avatarObject.transform.SetParent (parent, false);
+    avatarObject.name = "Avatar";
 
-    Avatar avatar = obj.GetComponent<Avatar> ();
+    Avatar avatar = avatarObject.GetComponent<Avatar> ();
     avatar.Init (avatarType, "default", avatarSize, reversed, avatarName, fontSettings);
 
     // アバターの頭上限制御
@@ -272,11 +272,11 @@ public class DialogSeq : MonoBehaviour
     // out centered) keep center and all others read left.
     string textAlignment = (dialogData ["alignment"] == null ? (alignment != null && !alignment.Equals ("center") ? "left" : "center") : dialogData ["alignment"].str);
 
-    GameObject obj = Instantiate (this.dialogPrefab) as GameObject;
-    obj.transform.SetParent (parent, false);
-    obj.name = "Dialog" + i;
+    GameObject dialogObject = Instantiate (this.dialogPrefab) as GameObject;
+    dialogObject.transform.SetParent (parent, false);
+    dialogObject.name = "Dialog" + i;
 
-    Dialog dialog = obj.GetComponent<Dialog> ();
+    Dialog dialog = dialogObject.GetComponent<Dialog> ();
     dialog.Init (text, state, icon, alignment, textAlignment, isVoiceInOff, fontSettings);
 
     // ボイスと台詞の上限制御
@@ -297,26 +297,26 @@ public class DialogSeq : MonoBehaviour
 
   private void ContinueSticker(Transform parent, Avatar avatar, int i, JSONObject dialogData, string alignment)
   {
-    GameObject obj = Instantiate (this.stickerPrefab) as GameObject;
-    obj.transform.SetParent (parent, false);
-    obj.name = "Sticker" + i;
+    GameObject stickerObject = Instantiate (this.stickerPrefab) as GameObject;
+    stickerObject.transform.SetParent (parent, false);
+    stickerObject.name = "Sticker" + i;
 
-    Sticker dialog = obj.GetComponent<Sticker> ();
-    dialog.Init (dialogData);
+    Sticker sticker = stickerObject.GetComponent<Sticker> ();
+    sticker.Init (dialogData);
 
     if (alignment == "left") {
       // グループ左寄せ
-      obj.GetComponent<RectTransform> ().pivot = new Vector2 (0, 0);
+      stickerObject.GetComponent<RectTransform> ().pivot = new Vector2 (0, 0);
 
     } else if (alignment == "right") {
       // グループ右寄せ
-      obj.GetComponent<RectTransform> ().pivot = new Vector2 (1, 0);
+      stickerObject.GetComponent<RectTransform> ().pivot = new Vector2 (1, 0);
 
     } else {
       // グループ中央寄せ
-      obj.GetComponent<RectTransform> ().pivot = new Vector2 (0.5f, 0);
-      obj.GetComponent<HorizontalLayoutGroup> ().childForceExpandWidth = true;
-      obj.GetComponent<Image> ().color = new Color (1f, 1f, 1f, 0f);
+      stickerObject.GetComponent<RectTransform> ().pivot = new Vector2 (0.5f, 0);
+      stickerObject.GetComponent<HorizontalLayoutGroup> ().childForceExpandWidth = true;
+      stickerObject.GetComponent<Image> ().color = new Color (1f, 1f, 1f, 0f);
     }
 
     // 状態変更
@@ -328,7 +328,7 @@ public class DialogSeq : MonoBehaviour
 
     // Keeps currentHeight in step with the live path; the 20 matches the subtraction in
     // CreateSticker.
-    currentHeight += obj.GetComponent<RectTransform>().sizeDelta.y - 20;
+    currentHeight += stickerObject.GetComponent<RectTransform>().sizeDelta.y - 20;
   }
 
   /// <summary>
@@ -628,7 +628,7 @@ public class DialogSeq : MonoBehaviour
     yield return null;
   }
 
-  private IEnumerator CloseLoadingView (JSONObject groupdData)
+  private IEnumerator CloseLoadingView (JSONObject groupData)
   {
     SingletonMonoBehaviour<LoadingView>.Instance.Hide ();
 
@@ -812,11 +812,11 @@ public class DialogSeq : MonoBehaviour
     // Scrolls room for the avatar before it is created so it appears in view.
     yield return lastDialogGroup.AnimateScroll (avatarSize, duration);
 
-    GameObject obj = Instantiate (this.avatarPrefab) as GameObject;
-    obj.transform.SetParent (parent, false);
-    obj.name = "Avatar";
+    GameObject avatarObject = Instantiate (this.avatarPrefab) as GameObject;
+    avatarObject.transform.SetParent (parent, false);
+    avatarObject.name = "Avatar";
 
-    Avatar avatar = obj.GetComponent<Avatar> ();
+    Avatar avatar = avatarObject.GetComponent<Avatar> ();
     avatar.Init (avatarType, "default", avatarSize, reversed, avatarName, fontSettings);
     avatar.Shake (shakeData);
     avatar.Fade (fadeData);
@@ -853,11 +853,11 @@ public class DialogSeq : MonoBehaviour
     // Measures the final text height first, so the group grows before the bubble is added.
     yield return lastDialogGroup.ContentAddAnimate (Dialog.GetTextHeight (text, state, isVoiceInOff, fontSettings), duration);
 
-    GameObject obj = Instantiate (this.dialogPrefab) as GameObject;
-    obj.transform.SetParent (parent, false);
-    obj.name = "Dialog" + i;
+    GameObject dialogObject = Instantiate (this.dialogPrefab) as GameObject;
+    dialogObject.transform.SetParent (parent, false);
+    dialogObject.name = "Dialog" + i;
 
-    Dialog dialog = obj.GetComponent<Dialog> ();
+    Dialog dialog = dialogObject.GetComponent<Dialog> ();
     dialog.Init (text, state, icon, alignment, textAlignment, isVoiceInOff, fontSettings);
     dialog.Shake (shakeData);
     dialog.Fade (fadeData);
@@ -886,28 +886,28 @@ public class DialogSeq : MonoBehaviour
     float duration = GetDialogDuration (0.3f);
     yield return lastDialogGroup.AnimateScroll (Sticker.StickerHeight(dialogData), duration);
 
-    GameObject dialog = Instantiate (this.stickerPrefab) as GameObject;
-    dialog.transform.SetParent (parent, false);
-    dialog.name = "Sticker" + i;
+    GameObject stickerObject = Instantiate (this.stickerPrefab) as GameObject;
+    stickerObject.transform.SetParent (parent, false);
+    stickerObject.name = "Sticker" + i;
 
-    Sticker sticker = dialog.GetComponent<Sticker> ();
+    Sticker sticker = stickerObject.GetComponent<Sticker> ();
     sticker.Init (dialogData);
     sticker.Shake(dialogData["shake"]);
     sticker.Fade(dialogData["fade"]);
 
     if (alignment == "left") {
       // グループ左寄せ
-      dialog.GetComponent<RectTransform> ().pivot = new Vector2 (0, 0);
+      stickerObject.GetComponent<RectTransform> ().pivot = new Vector2 (0, 0);
 
     } else if (alignment == "right") {
       // グループ右寄せ
-      dialog.GetComponent<RectTransform> ().pivot = new Vector2 (1, 0);
+      stickerObject.GetComponent<RectTransform> ().pivot = new Vector2 (1, 0);
 
     } else {
       // グループ中央寄せ
-      dialog.GetComponent<RectTransform> ().pivot = new Vector2 (0.5f, 0);
-      dialog.GetComponent<HorizontalLayoutGroup> ().childForceExpandWidth = true;
-      dialog.GetComponent<Image> ().color = new Color (1f, 1f, 1f, 0f);
+      stickerObject.GetComponent<RectTransform> ().pivot = new Vector2 (0.5f, 0);
+      stickerObject.GetComponent<HorizontalLayoutGroup> ().childForceExpandWidth = true;
+      stickerObject.GetComponent<Image> ().color = new Color (1f, 1f, 1f, 0f);
     }
 
     // 状態変更
@@ -918,8 +918,8 @@ public class DialogSeq : MonoBehaviour
     }
 
     // アニメーション
-    yield return StartCoroutine (AnimateDialog (dialog, null, null, 0.1f, 0.1f));
-    currentHeight += dialog.GetComponent<RectTransform>().sizeDelta.y - 20;
+    yield return StartCoroutine (AnimateDialog (stickerObject, null, null, 0.1f, 0.1f));
+    currentHeight += stickerObject.GetComponent<RectTransform>().sizeDelta.y - 20;
 
     yield return StartCoroutine (PlaySE(dialogData["seLater"]));
     yield return StartCoroutine (WaitForNextStep (GetDialogDuration (dialogDelay), userAutoPlay));

@@ -53,39 +53,39 @@ public class GetStageListRequest : DefaultRequest<GetStageListRequest>
         this.stageInfoList = new List<StageInfo>();
         // リストを作る
         List<IDictionary> dicList = dic.GetDictionaryList("stage_list");
-        foreach (IDictionary obj in dicList)
+        foreach (IDictionary stageDic in dicList)
         {
             var stageInfo = new StageInfo();
 
-            stageInfo.stageOrder = obj.GetInt("stage_order");  // ステージ表示順
+            stageInfo.stageOrder = stageDic.GetInt("stage_order");  // ステージ表示順
             stageInfo.chapterId = this.chapterId;    // チャプターID
-            stageInfo.id = obj.GetInt("stage_id");    // ステージID
-            stageInfo.title = obj.GetString("stage_name"); // ステージ タイトル
-			stageInfo.clearMessage = obj.GetString("clear_msg"); // ステージ クリア メッセージ
+            stageInfo.id = stageDic.GetInt("stage_id");    // ステージID
+            stageInfo.title = stageDic.GetString("stage_name"); // ステージ タイトル
+			stageInfo.clearMessage = stageDic.GetString("clear_msg"); // ステージ クリア メッセージ
             // Clamped to at least 1, so a missing or zero map_char gives 1.
-            stageInfo.mapChar = Mathf.Max(1, obj.GetInt("map_char")); // マップ 文字数
+            stageInfo.mapChar = Mathf.Max(1, stageDic.GetInt("map_char")); // マップ 文字数
 			// Enum.Parse throws when stage_type is missing or not a StageType name, aborting the
 			// whole list.
-			stageInfo.type = (StageInfo.StageType)Enum.Parse(typeof(StageInfo.StageType), obj.GetString("stage_type")); // ステージ 種別
+			stageInfo.type = (StageInfo.StageType)Enum.Parse(typeof(StageInfo.StageType), stageDic.GetString("stage_type")); // ステージ 種別
 
 
             // Only stage types ordered before Tutorial are kept; tutorial types and later ones are
             // dropped from the list.
             if (stageInfo.type < StageInfo.StageType.Tutorial)
             {
-				stageInfo.stars = obj.GetInt("get_stars");    // ゲットスター数			
-                stageInfo.requireStars = obj.GetInt("require_stars");    // 解放必要星の数
-                stageInfo.requireCoins = obj.GetInt("require_coins");    // 解放必要コインの数
-            	stageInfo.consumCoins = obj.GetInt("consum_coin_stage_start");			// 開始時消費コイン数
-                stageInfo.consumCoinsAddPuzzleMove = obj.GetInt("consum_coin_puzzle_move_add");	// 補填時消費コイン数
-                stageInfo.cleared = (obj.GetInt("clear_flag") == 1); // ステージクリア済みのフラグ
-                stageInfo.open = (obj.GetInt("open_flag") == 1); // 公開フラグ
-            	stageInfo.locked = (obj.GetInt("locked_flag") == 1); // ロック中フラグ
-                stageInfo.highScore = obj.GetInt("high_score"); // ハイスコア
-            	stageInfo.mateList = this.parseMateList(obj); // 獲得済みメイト情報
-            	stageInfo.tutorialInfoList = this.parseTutorialInfoList(obj); // チュートリアル情報
-            	stageInfo.isMemento = obj.GetInt("memento_flag") == 1; // メメント実装ステージなのか
-            	stageInfo.freeMementoCount = obj.GetInt("free_memento_count"); // 所持しているメメントアイテムの数
+				stageInfo.stars = stageDic.GetInt("get_stars");    // ゲットスター数			
+                stageInfo.requireStars = stageDic.GetInt("require_stars");    // 解放必要星の数
+                stageInfo.requireCoins = stageDic.GetInt("require_coins");    // 解放必要コインの数
+            	stageInfo.consumCoins = stageDic.GetInt("consum_coin_stage_start");			// 開始時消費コイン数
+                stageInfo.consumCoinsAddPuzzleMove = stageDic.GetInt("consum_coin_puzzle_move_add");	// 補填時消費コイン数
+                stageInfo.cleared = (stageDic.GetInt("clear_flag") == 1); // ステージクリア済みのフラグ
+                stageInfo.open = (stageDic.GetInt("open_flag") == 1); // 公開フラグ
+            	stageInfo.locked = (stageDic.GetInt("locked_flag") == 1); // ロック中フラグ
+                stageInfo.highScore = stageDic.GetInt("high_score"); // ハイスコア
+            	stageInfo.mateList = this.parseMateList(stageDic); // 獲得済みメイト情報
+            	stageInfo.tutorialInfoList = this.parseTutorialInfoList(stageDic); // チュートリアル情報
+            	stageInfo.isMemento = stageDic.GetInt("memento_flag") == 1; // メメント実装ステージなのか
+            	stageInfo.freeMementoCount = stageDic.GetInt("free_memento_count"); // 所持しているメメントアイテムの数
                 // Stage 386 gets key count 0 and every other stage 1.
                 stageInfo.keyNum = stageInfo.id == 386 ? 0 :	1;	// EXステージ？	Ex -> 0, EXじゃなかったら1		
             
@@ -149,26 +149,26 @@ public class GetStageListRequest : DefaultRequest<GetStageListRequest>
         var isExStage = dic.GetInt("stage_id") == 386 ? true : false;
 
         List<Mate> mateList = new List<Mate>();
-        foreach (IDictionary obj in dicList)
+        foreach (IDictionary mateDic in dicList)
         {
             var mate = new Mate();
             if(isExStage)
             {
                 //386のステージはチュートリアルであるため
                 //プレイするメイトは１のみ
-                if( obj.GetInt("mate_id") != 1)
+                if( mateDic.GetInt("mate_id") != 1)
                 {
                     continue;
                 }
             }
 
 
-		    mate.id = obj.GetInt("mate_id");    // メイトID
-            mate.name = obj.GetString("mate_name"); // メイト名
-            mate.descr = obj.GetString("descr"); 			// メイト説明
-            mate.skillDescr = obj.GetString("mate_skill_descr"); // メイトスキルメッセージ
-			mate.move = obj.GetInt("mate_move");				// メイト初期所持move数
-			mate.have = (obj.GetInt("get_flag") == 1); // メイト獲得済みのフラグ
+		    mate.id = mateDic.GetInt("mate_id");    // メイトID
+            mate.name = mateDic.GetString("mate_name"); // メイト名
+            mate.descr = mateDic.GetString("descr"); 			// メイト説明
+            mate.skillDescr = mateDic.GetString("mate_skill_descr"); // メイトスキルメッセージ
+			mate.move = mateDic.GetInt("mate_move");				// メイト初期所持move数
+			mate.have = (mateDic.GetInt("get_flag") == 1); // メイト獲得済みのフラグ
 			mateList.Add(mate);
         }
 		return mateList;
@@ -185,12 +185,12 @@ public class GetStageListRequest : DefaultRequest<GetStageListRequest>
 		List<IDictionary> dicList = dic.GetDictionaryList("has_tutorial");
 
 		List<TutorialInfo> tutorialInfoList = new List<TutorialInfo>();
-        foreach (IDictionary obj in dicList)
+        foreach (IDictionary tutorialDic in dicList)
         {
             var tutorialInfo = new TutorialInfo();
-		    tutorialInfo.tutorialId = obj.GetInt("tutorial_id"); // チュートリアルID
-		    tutorialInfo.tutorialKey = obj.GetString("tutorial_key"); // チュートリアル キー
-            tutorialInfo.isPost = obj.GetInt("is_post") == 1; // チュートリアル終了タイミング
+		    tutorialInfo.tutorialId = tutorialDic.GetInt("tutorial_id"); // チュートリアルID
+		    tutorialInfo.tutorialKey = tutorialDic.GetString("tutorial_key"); // チュートリアル キー
+            tutorialInfo.isPost = tutorialDic.GetInt("is_post") == 1; // チュートリアル終了タイミング
 			tutorialInfoList.Add(tutorialInfo);
         }
 		return tutorialInfoList;

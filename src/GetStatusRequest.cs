@@ -55,12 +55,12 @@ public class GetStatusRequest : DefaultRequest<UserInfo>
 		List<IDictionary> dicList = dic.GetDictionaryList("has_trigger_tutorial");
 
 		List<TutorialInfo> tutorialInfoList = new List<TutorialInfo>();
-        foreach (IDictionary obj in dicList)
+        foreach (IDictionary tutorialDic in dicList)
         {
             var tutorialInfo = new TutorialInfo();
-		    tutorialInfo.tutorialId = obj.GetInt("tutorial_id"); // チュートリアルID
-		    tutorialInfo.tutorialKey = obj.GetString("tutorial_key"); // チュートリアル キー
-            tutorialInfo.isPost = obj.GetInt("is_post") == 1; // チュートリアル終了タイミング
+		    tutorialInfo.tutorialId = tutorialDic.GetInt("tutorial_id"); // チュートリアルID
+		    tutorialInfo.tutorialKey = tutorialDic.GetString("tutorial_key"); // チュートリアル キー
+            tutorialInfo.isPost = tutorialDic.GetInt("is_post") == 1; // チュートリアル終了タイミング
 			tutorialInfoList.Add(tutorialInfo);
         }
 		return tutorialInfoList;

@@ -32,12 +32,12 @@ public class RankUpInfo
 		tutorialList = null;
 		if (dicList == null) return;
 		tutorialList = new List<TutorialInfo>();
-		foreach (IDictionary obj in dicList)
+		foreach (IDictionary tutorialDic in dicList)
 		{
 			var tutorialInfo = new TutorialInfo();
-			tutorialInfo.tutorialId = obj.GetInt("tutorial_id");
-			tutorialInfo.tutorialKey = obj.GetString("tutorial_key");
-			tutorialInfo.isPost = obj.GetInt("is_post") == 1;
+			tutorialInfo.tutorialId = tutorialDic.GetInt("tutorial_id");
+			tutorialInfo.tutorialKey = tutorialDic.GetString("tutorial_key");
+			tutorialInfo.isPost = tutorialDic.GetInt("is_post") == 1;
 			tutorialList.Add(tutorialInfo);
 		}
 	}

@@ -113,9 +113,9 @@ public class TutorialDialog : UiDialog {
 		string assetName = "tutorial_" + tutorialKey;
 
 		AssetBundleManager.LoadAssetBundle(this.bundleName,
-				delegate(bool a) {
+				delegate(bool loaded) {
 					// A failed load leaves the dialog without pages; it can still be closed.
-					if (!a) return;
+					if (!loaded) return;
 					// The static is assigned before ConfigureTutorial runs, because the pages it
 					// creates read TutorialAsset.
 					tutorialAsset = AssetBundleManager.Load<TutorialDataAsset>(this.bundleName, assetName);
