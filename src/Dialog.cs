@@ -252,7 +252,7 @@ public class Dialog : DialogItem {
 		// Height is fontSize times rows times 0.97 times the average line height, plus 1. E.g.
 		// size 12 and 2 rows gives 12*2*0.97*1.8967+1, about 45.2, before the top and bottom
 		// padding are added.
-		float textHeight = ((float)fontSize) * (LineCount(raw) * 0.97f * oneLinesHeightAverage) + 1;
+		float textHeight = fontSize * (LineCount(raw) * 0.97f * oneLinesHeightAverage) + 1;
 		return textHeight + bMargin.top + bMargin.bottom;
 	}
 	
@@ -269,17 +269,17 @@ public class Dialog : DialogItem {
 		switch (balloon) {
 		case "balloon-isvoiceinoff": 	return new RectOffset(0, 0, 17, -17);
 			
-		case "balloon01-default":		return new RectOffset(43, 21, 10 + (int)((float) fontSize * 0.9f ), 10);
-		case "balloon01-loud":			return new RectOffset(43, 31, 0 + (int)((float) fontSize * 0.9f ), 0);
-		case "balloon01-thinking":		return new RectOffset(43, 41, 27 + (int)((float) fontSize * 0.9f ), 0);
+		case "balloon01-default":		return new RectOffset(43, 21, 10 + (int)(fontSize * 0.9f ), 10);
+		case "balloon01-loud":			return new RectOffset(43, 31, 0 + (int)(fontSize * 0.9f ), 0);
+		case "balloon01-thinking":		return new RectOffset(43, 41, 27 + (int)(fontSize * 0.9f ), 0);
 
-		case "balloon02-default":		return new RectOffset(43, 21, 0 + (int)((float) fontSize * 0.9f ), 0);
-		case "balloon02-loud":			return new RectOffset(43, 41, 0 + (int)((float) fontSize * 0.9f ), 0);
-		case "balloon02-thinking":		return new RectOffset(43, 31, 20 + (int)((float) fontSize * 0.9f ), 0);
+		case "balloon02-default":		return new RectOffset(43, 21, 0 + (int)(fontSize * 0.9f ), 0);
+		case "balloon02-loud":			return new RectOffset(43, 41, 0 + (int)(fontSize * 0.9f ), 0);
+		case "balloon02-thinking":		return new RectOffset(43, 31, 20 + (int)(fontSize * 0.9f ), 0);
 
-		case "balloon03-default": 		return new RectOffset(43, 21, 20 + (int)((float) fontSize * 0.9f ), 20);
-		case "balloon03-loud": 			return new RectOffset(43, 41, 40 + (int)((float) fontSize * 0.9f ), 40);
-		case "balloon03-thinking": 		return new RectOffset(53, 31, 20 + (int)((float) fontSize * 0.9f ), 20);
+		case "balloon03-default": 		return new RectOffset(43, 21, 20 + (int)(fontSize * 0.9f ), 20);
+		case "balloon03-loud": 			return new RectOffset(43, 41, 40 + (int)(fontSize * 0.9f ), 40);
+		case "balloon03-thinking": 		return new RectOffset(53, 31, 20 + (int)(fontSize * 0.9f ), 20);
 		} 
 		return new RectOffset(0,0,0,0);
 	}

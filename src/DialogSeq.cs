@@ -184,7 +184,7 @@ public class DialogSeq : MonoBehaviour
 
     string alignment = groupData ["alignment"] == null ? null : groupData ["alignment"].str;
 
-    GameObject group = Instantiate (this.dialogGroupPrefab) as GameObject;
+    GameObject group = Instantiate (this.dialogGroupPrefab);
     group.transform.SetParent (dialogsContainer, false);
     group.name = "DialogGroup";
 
@@ -236,7 +236,7 @@ public class DialogSeq : MonoBehaviour
     bool reversed = (avatarData ["reversed"] != null && avatarData ["reversed"].b);
     string avatarName = (avatarData ["name"] == null ? null : avatarData ["name"].str);
 
-    GameObject avatarObject = Instantiate (this.avatarPrefab) as GameObject;
+    GameObject avatarObject = Instantiate (this.avatarPrefab);
     avatarObject.transform.SetParent (parent, false);
     avatarObject.name = "Avatar";
 
@@ -272,7 +272,7 @@ public class DialogSeq : MonoBehaviour
     // out centered) keep center and all others read left.
     string textAlignment = (dialogData ["alignment"] == null ? (alignment != null && !alignment.Equals ("center") ? "left" : "center") : dialogData ["alignment"].str);
 
-    GameObject dialogObject = Instantiate (this.dialogPrefab) as GameObject;
+    GameObject dialogObject = Instantiate (this.dialogPrefab);
     dialogObject.transform.SetParent (parent, false);
     dialogObject.name = "Dialog" + i;
 
@@ -297,7 +297,7 @@ public class DialogSeq : MonoBehaviour
 
   private void ContinueSticker(Transform parent, Avatar avatar, int i, JSONObject dialogData, string alignment)
   {
-    GameObject stickerObject = Instantiate (this.stickerPrefab) as GameObject;
+    GameObject stickerObject = Instantiate (this.stickerPrefab);
     stickerObject.transform.SetParent (parent, false);
     stickerObject.name = "Sticker" + i;
 
@@ -743,7 +743,7 @@ public class DialogSeq : MonoBehaviour
 
     string alignment = (groupData ["alignment"] == null ? null : groupData ["alignment"].str);
 
-    GameObject group = Instantiate (this.dialogGroupPrefab) as GameObject;
+    GameObject group = Instantiate (this.dialogGroupPrefab);
     group.transform.SetParent (dialogsContainer, false);
     group.name = "DialogGroup";
 
@@ -812,7 +812,7 @@ public class DialogSeq : MonoBehaviour
     // Scrolls room for the avatar before it is created so it appears in view.
     yield return lastDialogGroup.AnimateScroll (avatarSize, duration);
 
-    GameObject avatarObject = Instantiate (this.avatarPrefab) as GameObject;
+    GameObject avatarObject = Instantiate (this.avatarPrefab);
     avatarObject.transform.SetParent (parent, false);
     avatarObject.name = "Avatar";
 
@@ -853,7 +853,7 @@ public class DialogSeq : MonoBehaviour
     // Measures the final text height first, so the group grows before the bubble is added.
     yield return lastDialogGroup.ContentAddAnimate (Dialog.GetTextHeight (text, state, isVoiceInOff, fontSettings), duration);
 
-    GameObject dialogObject = Instantiate (this.dialogPrefab) as GameObject;
+    GameObject dialogObject = Instantiate (this.dialogPrefab);
     dialogObject.transform.SetParent (parent, false);
     dialogObject.name = "Dialog" + i;
 
@@ -886,7 +886,7 @@ public class DialogSeq : MonoBehaviour
     float duration = GetDialogDuration (0.3f);
     yield return lastDialogGroup.AnimateScroll (Sticker.StickerHeight(dialogData), duration);
 
-    GameObject stickerObject = Instantiate (this.stickerPrefab) as GameObject;
+    GameObject stickerObject = Instantiate (this.stickerPrefab);
     stickerObject.transform.SetParent (parent, false);
     stickerObject.name = "Sticker" + i;
 

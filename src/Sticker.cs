@@ -68,7 +68,7 @@ public partial class Sticker : DialogItem {
 
         var ui = AssetManager.GetPrefab( fileName );
         if ( ui != null ){
-            var item = GameObject.Instantiate( ui ) as GameObject;
+            var item = GameObject.Instantiate( ui );
             var rt = item.GetComponent<RectTransform>();
             rt.SetParent ( this.img.transform , false );
             // The prefab is placed behind the Image's other children.

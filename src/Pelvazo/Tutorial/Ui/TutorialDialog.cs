@@ -41,7 +41,7 @@ public class TutorialDialog : UiDialog {
 	public static TutorialDialog Create(TutorialInfo tutorialInfo, bool isHowToPlay = false) 
 	{
 		TutorialDialog prefab = Resources.Load<TutorialDialog>("TutorialDialog");
-		TutorialDialog dialog = Instantiate(prefab) as TutorialDialog;
+		TutorialDialog dialog = Instantiate(prefab);
 		dialog.tutorialId 	= tutorialInfo.tutorialId;
 		dialog.tutorialKey	= tutorialInfo.tutorialKey;
 		dialog.isHowToPlay	= isHowToPlay;
@@ -129,14 +129,14 @@ public class TutorialDialog : UiDialog {
 		// A missing "dialogs" key is not guarded against, so every tutorial asset must define it.
 		JSONObject dialogs = tutorial["dialogs"];
 
-		(title.gameObject as GameObject).SetActive(false);
+		title.gameObject.SetActive(false);
 		string titleImage = tutorial["title"] == null ? string.Empty : tutorial["title"].str;
 		if (!string.IsNullOrEmpty(titleImage))
 		{
 			Sprite titleSprite = tutorialAsset.GetLocalSprite(titleImage);
 			if (titleSprite != null)
 			{
-				(title.gameObject as GameObject).SetActive(true);
+				title.gameObject.SetActive(true);
 				title.sprite = titleSprite;
 				title.SetNativeSize();
 			}
@@ -152,7 +152,7 @@ public class TutorialDialog : UiDialog {
 		for (int i = 0; i < dialogs.Count; ++i)
 		{
 			var page = CreatePage(dialogs[i]);
-			(page as MonoBehaviour).name = "TutorialPage" + i.ToString("000");
+			page.name = "TutorialPage" + i.ToString("000");
 			page.SetTouchEnable(multiPage);
 		}
 	}

@@ -27,8 +27,8 @@ public class TutorialPage : MonoBehaviour {
 		}
 		else
 		{
-			(this.frame as Component).gameObject.SetActive(false);
-			(this.thumbnail as Component).gameObject.SetActive(false);
+			this.frame.gameObject.SetActive(false);
+			this.thumbnail.gameObject.SetActive(false);
 		}
 
 		if (!string.IsNullOrEmpty(text))
