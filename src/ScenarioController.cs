@@ -72,11 +72,11 @@ public class ScenarioController : MonoBehaviour {
         sw.OnSwitch( true );
         this.dialogSeq.userAutoPlay = sw.on;
 
-        Screen.sleepTimeout = -1;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         if ( this.dialogSeq.userAutoPlay ) {
             // Auto-play keeps the screen awake; when it is turned off, the system sleep setting is
             // restored.
-            Screen.sleepTimeout = -1;
+            Screen.sleepTimeout = SleepTimeout.NeverSleep;
         }
         else {
             Screen.sleepTimeout = SleepTimeout.SystemSetting ; 
