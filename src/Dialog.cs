@@ -213,10 +213,10 @@ public class Dialog : DialogItem {
 	/// </summary>
 	public static string Plain(string raw) {
 		while (true) {
-			int index1 = raw.IndexOf('<');
-			int index2 = (0 <= index1) ? raw.IndexOf('>', index1) : -1;
-			if (0 <= index1 && 0 <= index2) {
-				raw = raw.Remove(index1, index2 - index1 + 1);
+			int tagStart = raw.IndexOf('<');
+			int tagEnd = (0 <= tagStart) ? raw.IndexOf('>', tagStart) : -1;
+			if (0 <= tagStart && 0 <= tagEnd) {
+				raw = raw.Remove(tagStart, tagEnd - tagStart + 1);
 			} else {
 				break;
 			}

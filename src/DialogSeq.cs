@@ -1156,10 +1156,10 @@ public class DialogSeq : MonoBehaviour
   private string Plain (string raw)
   {
     while (true) {
-      int a = raw.IndexOf ('<');
-      int b = raw.IndexOf ('>', a + 1);
-      if (0 <= a && 0 <= b) {
-        raw = raw.Remove (a, b - a + 1);
+      int tagStart = raw.IndexOf ('<');
+      int tagEnd = raw.IndexOf ('>', tagStart + 1);
+      if (0 <= tagStart && 0 <= tagEnd) {
+        raw = raw.Remove (tagStart, tagEnd - tagStart + 1);
       } else {
         break;
       }

@@ -11,8 +11,8 @@ public class UiDegreePopup : MonoBehaviour {
 	/// Both tweens are killed before a new fade starts, so a pending Hide cannot deactivate the
 	/// popup after Show.
 	/// </summary>
-	Tween tween1;
-	Tween tween2;
+	Tween showTween;
+	Tween hideTween;
 
 	public void Show()
 	{
@@ -25,14 +25,14 @@ public class UiDegreePopup : MonoBehaviour {
 		// requireStars is shown as the remaining count to the next rank, not as a total.
 		text.text = string.Format( "星の数：{0}コ\n次のランクまで\nあと{1}コ", user.stars, user.requireStars );
 
-		tween1 = canvasGroup.DOAlpha( 0f, 1f, 0.25f );
+		showTween = canvasGroup.DOAlpha( 0f, 1f, 0.25f );
 	}
 
 	public void Hide()
 	{
 		StopTween();
 
-		tween2 = canvasGroup.DOAlpha( 1f, 0f, 0.25f ).OnComplete( () =>
+		hideTween = canvasGroup.DOAlpha( 1f, 0f, 0.25f ).OnComplete( () =>
 		{
 			gameObject.SetActive( false );
 		} );
@@ -40,7 +40,7 @@ public class UiDegreePopup : MonoBehaviour {
 
 	void StopTween()
 	{
-		if( tween1 != null ) tween1.Kill();
-		if( tween2 != null ) tween2.Kill();
+		if( showTween != null ) showTween.Kill();
+		if( hideTween != null ) hideTween.Kill();
 	}
 }

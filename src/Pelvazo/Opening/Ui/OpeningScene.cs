@@ -157,8 +157,8 @@ namespace Pelvazo.Opening.Ui {
         public UnityEngine.UI.Graphic image;
         public UnityEngine.UI.Graphic text;
 
-        private Tween tweener1;
-        private Tween tweener2;
+        private Tween imageTweener;
+        private Tween textTweener;
 
         void Start()
         {
@@ -172,26 +172,26 @@ namespace Pelvazo.Opening.Ui {
         /// </summary>
         public void SetCurrent(bool current)
         {
-            if (tweener1 != null)
+            if (imageTweener != null)
             {
-                tweener1.Kill();
-                tweener1 = null;
+                imageTweener.Kill();
+                imageTweener = null;
             }
-            if (tweener2 != null)
+            if (textTweener != null)
             {
-                tweener2.Kill();
-                tweener2 = null;
+                textTweener.Kill();
+                textTweener = null;
             }
 
             if (current)
             {
-                tweener1 = image.DOAlpha(image.GetAlpha(), 1f, 1f).SetDelay(0.5f); //0.5秒後から1秒かけてフェードイン
-                tweener2 = text.DOAlpha(text.GetAlpha(), 1f, 1f).SetDelay(2f); //2秒後から1秒掛けてフェードイン
+                imageTweener = image.DOAlpha(image.GetAlpha(), 1f, 1f).SetDelay(0.5f); //0.5秒後から1秒かけてフェードイン
+                textTweener = text.DOAlpha(text.GetAlpha(), 1f, 1f).SetDelay(2f); //2秒後から1秒掛けてフェードイン
             }
             else
             {
-                tweener1 = image.DOAlpha(image.GetAlpha(), 0f, 0.5f); //0.5秒かけてフェードアウト
-                tweener2 = text.DOAlpha(text.GetAlpha(), 0f, 0.5f); //0.5秒かけてフェードアウト
+                imageTweener = image.DOAlpha(image.GetAlpha(), 0f, 0.5f); //0.5秒かけてフェードアウト
+                textTweener = text.DOAlpha(text.GetAlpha(), 0f, 0.5f); //0.5秒かけてフェードアウト
             }
         }
     }

@@ -16,8 +16,8 @@ namespace Pelvazo.Scenario.Hud{
         // footer.navi.transform
         public RectTransform navi;
         
-        private Tween tweener1 ;
-        private Tween tweener2 ;
+        private Tween showTweener ;
+        private Tween hideTweener ;
         public Action onPlay;
         public Action onHideComplete;
 
@@ -45,7 +45,7 @@ namespace Pelvazo.Scenario.Hud{
 
         private bool Show(){
             // A show already in progress is not restarted.
-            if ( this.tweener1 != null ) {
+            if ( this.showTweener != null ) {
                 return false;
             }
             var duration = 0.4f;
@@ -56,9 +56,9 @@ namespace Pelvazo.Scenario.Hud{
                 .SetEase( Ease.OutBack );
 
             this.background.SetAlpha( 0.0f );
-            this.tweener1 = this.background.DOAlpha( 0.0f , 1.0f , duration ).OnComplete( () => {
-                this.tweener1.Kill();
-                this.tweener1 = null;
+            this.showTweener = this.background.DOAlpha( 0.0f , 1.0f , duration ).OnComplete( () => {
+                this.showTweener.Kill();
+                this.showTweener = null;
             } );
 
             return true;
@@ -67,13 +67,13 @@ namespace Pelvazo.Scenario.Hud{
 
         public bool Hide () {
             // Returns false while a hide is running, so onPlay fires only once.
-            if ( this.tweener2 != null ) {
+            if ( this.hideTweener != null ) {
                 return false;
             }
 
             // Stops any unfinished show fade so it cannot fight the hide fade.
-            this.tweener1.Kill();
-            this.tweener1 = null;
+            this.showTweener.Kill();
+            this.showTweener = null;
 
             var duration = 0.4f;
 
@@ -83,9 +83,9 @@ namespace Pelvazo.Scenario.Hud{
                 .SetEase( Ease.InBack );
 
             this.background.SetAlpha( 1.0f );
-            this.tweener2 = this.background.DOAlpha( 1.0f , 0.0f , duration ).OnComplete( () => {
-                this.tweener2.Kill();
-                this.tweener2 = null;
+            this.hideTweener = this.background.DOAlpha( 1.0f , 0.0f , duration ).OnComplete( () => {
+                this.hideTweener.Kill();
+                this.hideTweener = null;
                 if ( this.onHideComplete != null ){
                     this.onHideComplete();
                 }

@@ -206,7 +206,7 @@ namespace Pelvazo.Scenario.Ui
 
 		void MoveToNextChapter() {
 			var clearPanel = UiClear.Create();
-			clearPanel.Show(chapterId, nextChapterId, (UiClear clearPanel1) => {
+			clearPanel.Show(chapterId, nextChapterId, (UiClear panel) => {
 				ChapterInfo nextChapterInfo = SingletonMonoBehaviour<AppManager>.Instance.GetChapterInfoList().Where(s => s.id == nextChapterId).FirstOrDefault();
 				// Chapter 999 ends the game and returns to the splash scene.
 				if (nextChapterId == 999) {
@@ -217,7 +217,7 @@ namespace Pelvazo.Scenario.Ui
 					var comingsoon = ComingSoonDialog.Create();
 					comingsoon.OnDismiss += MoveToMap;
 					comingsoon.Show();
-					clearPanel1.Hide();
+					panel.Hide();
 				} else {
 					var request = new GetStageListRequest(nextChapterId);
 					request.OnResult += ((GetStageListRequest result) => {
