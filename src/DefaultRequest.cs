@@ -252,9 +252,7 @@ public class DefaultRequest<T> : BaseRequest
     protected override void onFailed(HTTPRequest req, HTTPResponse resp)
     {
         // Retrying calls Send again with the same params, and declining restarts the app.
-        Pelvazo.Common.Ui.UIConnectFailDialog dlg = null;
-
-        dlg = Pelvazo.Common.Ui.UIConnectFailDialog.Create(
+        Pelvazo.Common.Ui.UIConnectFailDialog dlg = Pelvazo.Common.Ui.UIConnectFailDialog.Create(
                 string.Empty
                 , "でんぱがとぎれました"
                 , "もういちど"

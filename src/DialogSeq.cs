@@ -1206,8 +1206,7 @@ public class DialogSeq : MonoBehaviour
     RectTransform scrollRectTransform = dialogsScrollRect.GetComponent<RectTransform> ();
     RectTransform contentTransform = dialogsContainer.GetComponent<RectTransform> ();
     // Distance scrolled relative to the reference canvas height of 1334.
-    float y = Mathf.Abs (contentTransform.localPosition.y + scrollRectTransform.sizeDelta.y) - DefaultCanvasHeight;
-    return y;
+    return Mathf.Abs (contentTransform.localPosition.y + scrollRectTransform.sizeDelta.y) - DefaultCanvasHeight;
   }
 
   /// <summary>

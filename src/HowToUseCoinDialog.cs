@@ -35,8 +35,7 @@ public class HowToUseCoinDialog : UiDialog
     public static HowToUseCoinDialog Create()
     {
         var prefab = Resources.Load<HowToUseCoinDialog>("HowToUseCoinDialog");
-        var dialog = Instantiate(prefab);
-        return dialog;
+        return Instantiate(prefab);
     }
 
     public void Initialize(Dictionary<string, object> prices)

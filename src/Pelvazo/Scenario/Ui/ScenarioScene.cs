@@ -37,8 +37,7 @@ namespace Pelvazo.Scenario.Ui
 		/// <param name="opening">「はじめに」かどうか</param>
 		/// <param name="moveChapter">チャプター移動</param>
 		public static void LoadScene(StageInfo stageInfo, bool opening = false, bool moveChapter = false) {
-			var info = stageInfo.FirstTutorial;
-			LoadScene(stageInfo.chapterId, stageInfo.id, opening, moveChapter, info);
+			LoadScene(stageInfo.chapterId, stageInfo.id, opening, moveChapter, stageInfo.FirstTutorial);
 		}
 
 		/// <summary>
@@ -266,8 +265,7 @@ namespace Pelvazo.Scenario.Ui
 			sendResultParameter(true);
 			// At the end of the scenario the back button still reports a clear to the server;
 			// earlier it leaves without one.
-			bool isEndOfScenario = scenarioController.dialogSeq.IsEndOfScenario;
-			if (isEndOfScenario) {
+			if (scenarioController.dialogSeq.IsEndOfScenario) {
 				clearStageId = stageId;
 				SendResult(stageId);
 			} else {
