@@ -29,7 +29,6 @@ public class ClearChapterRequest : LoadingRequest<IDictionary>
     /// レスポンスをパース
     /// </summary>
     protected override IDictionary parseContents(System.Object content) {
-		IDictionary dic = content as IDictionary;
-		return dic;
+		return content as IDictionary;
     }
 }

@@ -257,8 +257,7 @@ public class Dialog : DialogItem {
 	}
 	
 	public static RectOffset balloonMargin(string balloon, int fontSize, bool isReverse) {
-		RectOffset offset = balloonMargin(balloon, fontSize);
-		return offset;
+		return balloonMargin(balloon, fontSize);
 	}
 
 	/// <summary>

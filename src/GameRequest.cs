@@ -104,9 +104,7 @@ public class GameOpenBoxRequest : DefaultRequest<IDictionary>
     /// <param name="content"></param>
     protected override IDictionary parseContents(object content)
     {
-        IDictionary res = content as IDictionary;
-
-        return res;
+        return content as IDictionary;
     }
 }
 
@@ -137,9 +135,7 @@ public class GameResultRequest : DefaultRequest<IDictionary>
     /// <param name="content"></param>
     protected override IDictionary parseContents(object content)
     {
-        IDictionary res = content as IDictionary;
-
-        return res;
+        return content as IDictionary;
     }
 
     protected override void onError(int code, string message)

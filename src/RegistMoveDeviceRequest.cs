@@ -19,7 +19,6 @@ public class RegistMoveDeviceRequest : LoadingRequest<IDictionary>
 
     protected override IDictionary parseContents(System.Object content)
     {
-        IDictionary dic = content as IDictionary;
-        return dic;
+        return content as IDictionary;
     }
 }

@@ -23,8 +23,7 @@ public class TryMoveDeviceRequest : LoadingRequest<IDictionary>
     /// <param name="content"></param>
     protected override IDictionary parseContents(object content)
     {
-        IDictionary res = content as IDictionary;
-        return res;
+        return content as IDictionary;
     }
 
     protected override void onError(int code, string message)

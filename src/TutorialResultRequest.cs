@@ -29,8 +29,6 @@ public class TutorialResultRequest : LoadingRequest<IDictionary>
     /// レスポンスをパース
     /// </summary>
     protected override IDictionary parseContents(System.Object content) {
-		IDictionary dic = content as IDictionary;
-
-		return dic;
+		return content as IDictionary;
     }
 }

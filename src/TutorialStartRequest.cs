@@ -28,8 +28,6 @@ public class TutorialStartRequest : LoadingRequest<IDictionary>
     /// レスポンスをパース
     /// </summary>
     protected override IDictionary parseContents(System.Object content) {
-		IDictionary dic = content as IDictionary;
-
-		return dic;
+		return content as IDictionary;
     }
 }
