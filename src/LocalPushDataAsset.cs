@@ -32,9 +32,9 @@ public class LocalPushDataAsset : DefaultDataAsset<Object>
 	public static List<LocalPushInfo> GetPushes()
 	{
 		// Throws if the "local_push" resource is missing or its root is not a JSON object.
-		string josnText = Resources.Load<TextAsset>("local_push").text;
+		string jsonText = Resources.Load<TextAsset>("local_push").text;
 		var pushes = new List<LocalPushInfo>();
-		var data = MiniJSON.Json.Deserialize(josnText) as IDictionary;
+		var data = MiniJSON.Json.Deserialize(jsonText) as IDictionary;
 		var dictList = data.GetDictionaryList ("pushes");
 		foreach (IDictionary d in dictList)
 		{
