@@ -14,8 +14,8 @@ public class ClearScenario : DialogGroup {
     public event OnNextHandler OnNext;
 
     public void Init(string title) {
-        var ButtonNext = this.transform.FindChild("ButtonNext/Text").GetComponent<Text>();
-        ButtonNext.text = title;
+        var buttonText = this.transform.FindChild("ButtonNext/Text").GetComponent<Text>();
+        buttonText.text = title;
     }
 
     /// <summary>
