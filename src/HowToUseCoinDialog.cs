@@ -47,13 +47,13 @@ public class HowToUseCoinDialog : UiDialog
             if (!prices.ContainsKey(keyString[i])) {
                 continue;
             }
-            var obj = prices[keyString[i]];
-            if (obj == null) {
+            var rawPrice = prices[keyString[i]];
+            if (rawPrice == null) {
                 continue;
             }
             // Prices come as untyped objects, so Convert accepts any numeric type in the
             // dictionary.
-            var price = Convert.ToInt32(obj);
+            var price = Convert.ToInt32(rawPrice);
             if (price > 0) {
                 var element = Instantiate(elementPrefab);
                 element.transform.SetParent(elementParent);
