@@ -213,10 +213,10 @@ public class Dialog : DialogItem {
 	/// </summary>
 	public static string Plain(string raw) {
 		while (true) {
-			int index1 = raw.IndexOf('<');
-			int index2 = (0 <= index1) ? raw.IndexOf('>', index1) : -1;
-			if (0 <= index1 && 0 <= index2) {
-				raw = raw.Remove(index1, index2 - index1 + 1);
+			int tagStart = raw.IndexOf('<');
+			int tagEnd = (0 <= tagStart) ? raw.IndexOf('>', tagStart) : -1;
+			if (0 <= tagStart && 0 <= tagEnd) {
+				raw = raw.Remove(tagStart, tagEnd - tagStart + 1);
 			} else {
 				break;
 			}
@@ -252,13 +252,12 @@ public class Dialog : DialogItem {
 		// Height is fontSize times rows times 0.97 times the average line height, plus 1. E.g.
 		// size 12 and 2 rows gives 12*2*0.97*1.8967+1, about 45.2, before the top and bottom
 		// padding are added.
-		float textHeight = ((float)fontSize) * (LineCount(raw) * 0.97f * oneLinesHeightAverage) + 1;
+		float textHeight = fontSize * (LineCount(raw) * 0.97f * oneLinesHeightAverage) + 1;
 		return textHeight + bMargin.top + bMargin.bottom;
 	}
 	
 	public static RectOffset balloonMargin(string balloon, int fontSize, bool isReverse) {
-		RectOffset offset = balloonMargin(balloon, fontSize);
-		return offset;
+		return balloonMargin(balloon, fontSize);
 	}
 
 	/// <summary>
@@ -269,17 +268,17 @@ public class Dialog : DialogItem {
 		switch (balloon) {
 		case "balloon-isvoiceinoff": 	return new RectOffset(0, 0, 17, -17);
 			
-		case "balloon01-default":		return new RectOffset(43, 21, 10 + (int)((float) fontSize * 0.9f ), 10);
-		case "balloon01-loud":			return new RectOffset(43, 31, 0 + (int)((float) fontSize * 0.9f ), 0);
-		case "balloon01-thinking":		return new RectOffset(43, 41, 27 + (int)((float) fontSize * 0.9f ), 0);
+		case "balloon01-default":		return new RectOffset(43, 21, 10 + (int)(fontSize * 0.9f ), 10);
+		case "balloon01-loud":			return new RectOffset(43, 31, 0 + (int)(fontSize * 0.9f ), 0);
+		case "balloon01-thinking":		return new RectOffset(43, 41, 27 + (int)(fontSize * 0.9f ), 0);
 
-		case "balloon02-default":		return new RectOffset(43, 21, 0 + (int)((float) fontSize * 0.9f ), 0);
-		case "balloon02-loud":			return new RectOffset(43, 41, 0 + (int)((float) fontSize * 0.9f ), 0);
-		case "balloon02-thinking":		return new RectOffset(43, 31, 20 + (int)((float) fontSize * 0.9f ), 0);
+		case "balloon02-default":		return new RectOffset(43, 21, 0 + (int)(fontSize * 0.9f ), 0);
+		case "balloon02-loud":			return new RectOffset(43, 41, 0 + (int)(fontSize * 0.9f ), 0);
+		case "balloon02-thinking":		return new RectOffset(43, 31, 20 + (int)(fontSize * 0.9f ), 0);
 
-		case "balloon03-default": 		return new RectOffset(43, 21, 20 + (int)((float) fontSize * 0.9f ), 20);
-		case "balloon03-loud": 			return new RectOffset(43, 41, 40 + (int)((float) fontSize * 0.9f ), 40);
-		case "balloon03-thinking": 		return new RectOffset(53, 31, 20 + (int)((float) fontSize * 0.9f ), 20);
+		case "balloon03-default": 		return new RectOffset(43, 21, 20 + (int)(fontSize * 0.9f ), 20);
+		case "balloon03-loud": 			return new RectOffset(43, 41, 40 + (int)(fontSize * 0.9f ), 40);
+		case "balloon03-thinking": 		return new RectOffset(53, 31, 20 + (int)(fontSize * 0.9f ), 20);
 		} 
 		return new RectOffset(0,0,0,0);
 	}

@@ -37,8 +37,7 @@ namespace Pelvazo.Scenario.Ui
 		/// <param name="opening">「はじめに」かどうか</param>
 		/// <param name="moveChapter">チャプター移動</param>
 		public static void LoadScene(StageInfo stageInfo, bool opening = false, bool moveChapter = false) {
-			var info = stageInfo.FirstTutorial;
-			LoadScene(stageInfo.chapterId, stageInfo.id, opening, moveChapter, info);
+			LoadScene(stageInfo.chapterId, stageInfo.id, opening, moveChapter, stageInfo.FirstTutorial);
 		}
 
 		/// <summary>
@@ -206,7 +205,7 @@ namespace Pelvazo.Scenario.Ui
 
 		void MoveToNextChapter() {
 			var clearPanel = UiClear.Create();
-			clearPanel.Show(chapterId, nextChapterId, (UiClear clearPanel1) => {
+			clearPanel.Show(chapterId, nextChapterId, (UiClear panel) => {
 				ChapterInfo nextChapterInfo = SingletonMonoBehaviour<AppManager>.Instance.GetChapterInfoList().Where(s => s.id == nextChapterId).FirstOrDefault();
 				// Chapter 999 ends the game and returns to the splash scene.
 				if (nextChapterId == 999) {
@@ -217,7 +216,7 @@ namespace Pelvazo.Scenario.Ui
 					var comingsoon = ComingSoonDialog.Create();
 					comingsoon.OnDismiss += MoveToMap;
 					comingsoon.Show();
-					clearPanel1.Hide();
+					panel.Hide();
 				} else {
 					var request = new GetStageListRequest(nextChapterId);
 					request.OnResult += ((GetStageListRequest result) => {
@@ -266,8 +265,7 @@ namespace Pelvazo.Scenario.Ui
 			sendResultParameter(true);
 			// At the end of the scenario the back button still reports a clear to the server;
 			// earlier it leaves without one.
-			bool isEndOfScenario = scenarioController.dialogSeq.IsEndOfScenario;
-			if (isEndOfScenario) {
+			if (scenarioController.dialogSeq.IsEndOfScenario) {
 				clearStageId = stageId;
 				SendResult(stageId);
 			} else {
