@@ -36,7 +36,7 @@ namespace Pelvazo.Map.Ui
 		[SerializeField] Text degree = null;
 		[SerializeField] Image touchBlock = null;
 
-		string bandleName = null;
+		string bundleName = null;
 		UiMap map = null;
 		UiFirstView firstViewEffect = null;
 		int chapterId = 0;
@@ -107,10 +107,10 @@ namespace Pelvazo.Map.Ui
 
 			// The key "map_<chapterId>" serves as both the asset bundle name and the PlayerPrefs
 			// flag for a chapter already seen.
-			this.bandleName = "map_" + this.chapterId;
+			this.bundleName = "map_" + this.chapterId;
 			// The first-view overlay is created before the download so it covers the screen;
 			// ShowEffect sets the flag later.
-			if (!PlayerPrefs.HasKey(this.bandleName))
+			if (!PlayerPrefs.HasKey(this.bundleName))
 			{
 				// first view effect
 				firstViewEffect = UiFirstView.Create();
@@ -184,13 +184,13 @@ namespace Pelvazo.Map.Ui
 
 		void OnLoadCharacter(List<StageInfo> list, CharacterBaseUi character)
 		{
-			AssetBundleManager.LoadAssetBundle(this.bandleName, (AssetBundle ab, string error) =>
+			AssetBundleManager.LoadAssetBundle(this.bundleName, (AssetBundle ab, string error) =>
 			{
 				if (ab)
 				{
 					SingletonMonoBehaviour<LoadingView>.Instance.Hide();
 
-					GameObject prefab = ab.LoadAsset<GameObject>(this.bandleName);
+					GameObject prefab = ab.LoadAsset<GameObject>(this.bundleName);
 					GameObject go = Instantiate(prefab);
 
 					go.transform.transform.SetParent(_canvas.transform, false);
@@ -278,9 +278,9 @@ namespace Pelvazo.Map.Ui
 					this.ShowChapterClearEffect();
 					return true;
 				}
-				else if (!PlayerPrefs.HasKey(this.bandleName))
+				else if (!PlayerPrefs.HasKey(this.bundleName))
 				{
-					PlayerPrefs.SetInt(this.bandleName, 1);
+					PlayerPrefs.SetInt(this.bundleName, 1);
 					this.ShowFirstEffect(this.chapterId);
 					return true;
 				}
@@ -522,8 +522,8 @@ namespace Pelvazo.Map.Ui
 
 		void OnDestroy()
 		{
-			// Releases the chapter bundle loaded under bandleName.
-			AssetBundleManager.Unload(bandleName);
+			// Releases the chapter bundle loaded under bundleName.
+			AssetBundleManager.Unload(bundleName);
 		}
 
 		void ReleaseTouchBlock()

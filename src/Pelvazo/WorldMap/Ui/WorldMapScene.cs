@@ -16,7 +16,7 @@ namespace Pelvazo.WorldMap.Ui
     {
         public Canvas canvas;
 
-        private string bandleName = "worldmap";
+        private string bundleName = "worldmap";
 
         protected override void StartScene(IDictionary param)
         {
@@ -39,10 +39,10 @@ namespace Pelvazo.WorldMap.Ui
         /// </summary>
         private void OnChapterList(List<ChapterInfo> list)
         {
-            AssetBundleManager.LoadAssetBundle(bandleName, (ab, error) => {
+            AssetBundleManager.LoadAssetBundle(bundleName, (ab, error) => {
                 if(ab)
                 {
-                    GameObject prefab = Instantiate(ab.LoadAsset<GameObject>(bandleName));
+                    GameObject prefab = Instantiate(ab.LoadAsset<GameObject>(bundleName));
                     prefab.transform.transform.SetParent(canvas.transform, false);
                     UiWorldMap worldmap = prefab.GetComponent<UiWorldMap>();
                     worldmap.SetChapterInfoList(list);
@@ -57,7 +57,7 @@ namespace Pelvazo.WorldMap.Ui
         /// </summary>
         void OnDestroy ()
         {
-            AssetBundleManager.Unload (bandleName);
+            AssetBundleManager.Unload (bundleName);
         }
 
     }
