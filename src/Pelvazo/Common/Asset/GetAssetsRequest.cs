@@ -53,10 +53,10 @@ namespace Pelvazo.Common.Asset
             results.bytes = dic.GetInt("bytes");
             results.assets = new Dictionary<string, Dictionary<string, string>>();
 
-            IDictionary allAssear = dic.GetDictionary("assets");
+            IDictionary allAssets = dic.GetDictionary("assets");
 
             // With an empty target every bundle is included.
-            foreach (string bundle in allAssear.Keys)
+            foreach (string bundle in allAssets.Keys)
             {
                 if ((!string.IsNullOrEmpty(target)) &&
                     (!bundle.Equals(target)))
@@ -64,9 +64,9 @@ namespace Pelvazo.Common.Asset
                     continue;
                 }
 
-                foreach (string path in allAssear.GetDictionary(bundle).Keys)
+                foreach (string path in allAssets.GetDictionary(bundle).Keys)
                 {
-                    IDictionary asset = allAssear.GetDictionary(bundle).GetDictionary(path);
+                    IDictionary asset = allAssets.GetDictionary(bundle).GetDictionary(path);
                     Dictionary<string, string> d = new Dictionary<string, string>();
                     d.Add("bytes", asset.GetString("bytes"));
                     d.Add("crc", asset.GetString("crc"));

@@ -33,15 +33,15 @@ namespace Pelvazo.Common.Ui
 		}
 
 		private void ShowDialog() {
-			var fox = UIConnectFailDialog.Create (string.Empty, "でんぱがとぎれました", "もういちど", string.Empty);
-			fox.OnPositive += () => {
+			var dialog = UIConnectFailDialog.Create (string.Empty, "でんぱがとぎれました", "もういちど", string.Empty);
+			dialog.OnPositive += () => {
 				Application.LoadLevel(loadedLevelName);
 			};
-			fox.OnNegative += () => {
+			dialog.OnNegative += () => {
 				// Declining restarts the whole app instead of retrying the scene.
 				AppManager.Restart();
 			};
-			fox.Show ();
+			dialog.Show ();
 		}
 	}
 }

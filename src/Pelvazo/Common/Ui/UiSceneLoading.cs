@@ -64,26 +64,26 @@ namespace Pelvazo.Common.Ui
 		/// </summary>
 		private void PlayAnimation ()
 		{
-			Sequence seqence = DOTween.Sequence();
+			Sequence sequence = DOTween.Sequence();
 			
 			float top = navi.localPosition.y + 20;
 			// int.MaxValue loops with Yoyo run practically forever. The sequence is stopped by
 			// Kill in ResetPosition.
-			seqence.Append( navi.DOLocalMoveY(top, duration).SetEase(Ease.InOutSine).SetLoops(int.MaxValue, LoopType.Yoyo) );
+			sequence.Append( navi.DOLocalMoveY(top, duration).SetEase(Ease.InOutSine).SetLoops(int.MaxValue, LoopType.Yoyo) );
 			
 			Vector3 angle = new Vector3(0, 0, -10);
 			// LocalAxisAdd rotates relative to the current angle, so the zero reset keeps the
 			// swing between 0 and -10 degrees.
-			seqence.Join( tail.DOLocalRotate(angle, duration, RotateMode.LocalAxisAdd).SetEase(Ease.InOutSine).SetLoops(int.MaxValue, LoopType.Yoyo) );
+			sequence.Join( tail.DOLocalRotate(angle, duration, RotateMode.LocalAxisAdd).SetEase(Ease.InOutSine).SetLoops(int.MaxValue, LoopType.Yoyo) );
 			
 			angle = new Vector3(0, 0, 10);
 			// Wings flap at 0.3 of the duration: 0.24 s per half-cycle with the default 0.8.
-			seqence.Join( wingLeft.DOLocalRotate(angle, duration * 0.3f, RotateMode.LocalAxisAdd).SetEase(Ease.InOutSine).SetLoops(int.MaxValue, LoopType.Yoyo) );
+			sequence.Join( wingLeft.DOLocalRotate(angle, duration * 0.3f, RotateMode.LocalAxisAdd).SetEase(Ease.InOutSine).SetLoops(int.MaxValue, LoopType.Yoyo) );
 			
 			angle = new Vector3(0, 0, -10);
-			seqence.Join( wingRight.DOLocalRotate(angle, duration * 0.3f, RotateMode.LocalAxisAdd).SetEase(Ease.InOutSine).SetLoops(int.MaxValue, LoopType.Yoyo) );
+			sequence.Join( wingRight.DOLocalRotate(angle, duration * 0.3f, RotateMode.LocalAxisAdd).SetEase(Ease.InOutSine).SetLoops(int.MaxValue, LoopType.Yoyo) );
 
-			tween = seqence;
+			tween = sequence;
 		}
 	}
 }

@@ -94,10 +94,10 @@ namespace Pelvazo.Common.Ui
 
 		public void OnON(bool animate=true)
 		{
-			RectTransform tranform = imageIcon.GetComponent<RectTransform>();
+			RectTransform rectTransform = imageIcon.GetComponent<RectTransform>();
 			// Captured before the running tween is killed, so a reversed toggle continues from
 			// wherever the knob stopped.
-			Vector3 fromPosition = tranform.anchoredPosition;
+			Vector3 fromPosition = rectTransform.anchoredPosition;
 			Vector3 toPosition = new Vector3(distance, 0, 0);
 			imageIconOff.gameObject.SetActive(false);
 
@@ -117,7 +117,7 @@ namespace Pelvazo.Common.Ui
 				tweener = DOTween.To((value)=>{
 					imageOff.fillAmount = 1 - value;
 					imageOn.fillAmount = value;
-					tranform.anchoredPosition = Vector3.Lerp(fromPosition, toPosition, value);
+					rectTransform.anchoredPosition = Vector3.Lerp(fromPosition, toPosition, value);
 				}, 
 				                     0, 1f, 0.25f).OnComplete(OnFinished);
 			}
@@ -125,15 +125,15 @@ namespace Pelvazo.Common.Ui
 			{
 				imageOff.fillAmount = 0;
 				imageOn.fillAmount = 1;
-				tranform.anchoredPosition = toPosition;
+				rectTransform.anchoredPosition = toPosition;
 				OnFinished();
 			}
 		}
 
 		public void OnOFF(bool animate=true)
 		{
-			RectTransform tranform = imageIcon.GetComponent<RectTransform>();
-			Vector3 fromPosition = tranform.anchoredPosition;
+			RectTransform rectTransform = imageIcon.GetComponent<RectTransform>();
+			Vector3 fromPosition = rectTransform.anchoredPosition;
 			Vector3 toPosition = new Vector3(-distance, 0, 0);
 			imageIconOff.gameObject.SetActive(true);
 
@@ -149,7 +149,7 @@ namespace Pelvazo.Common.Ui
 				tweener = DOTween.To((value)=>{
 					imageOff.fillAmount = value;
 					imageOn.fillAmount = 1 - value;
-					tranform.anchoredPosition = Vector3.Lerp(fromPosition, toPosition, value);
+					rectTransform.anchoredPosition = Vector3.Lerp(fromPosition, toPosition, value);
 				}, 
 				                     0, 1f, 0.25f).OnComplete(OnFinished);
 			}
@@ -157,7 +157,7 @@ namespace Pelvazo.Common.Ui
 			{
 				imageOff.fillAmount = 1;
 				imageOn.fillAmount = 0;
-				tranform.anchoredPosition = toPosition;
+				rectTransform.anchoredPosition = toPosition;
 				OnFinished();
 			}
 		}

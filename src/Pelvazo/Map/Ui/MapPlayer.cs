@@ -79,9 +79,9 @@ namespace Pelvazo.Map.Ui
 			}
 		}
 
-		public void SetVisible(bool flag)
+		public void SetVisible(bool visible)
 		{
-			gameObject.SetActive(flag);
+			gameObject.SetActive(visible);
 		}
 
 		public void SetPosition(UiStage stage)

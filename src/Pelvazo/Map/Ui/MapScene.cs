@@ -337,9 +337,9 @@ namespace Pelvazo.Map.Ui
 				else
 				{
 					// キャラクター移動へ
-					string key2 = "map_" + nextChapterInfo.id;
+					string key = "map_" + nextChapterInfo.id;
 					// Removing the seen flag makes the next chapter play its first-visit effect.
-					PlayerPrefs.DeleteKey(key2);
+					PlayerPrefs.DeleteKey(key);
 					nextChapterInfo.open = true;
 					MapScene.LoadScene(this.nextChapterId, -1, -1, null, false);
 				}

@@ -205,10 +205,10 @@ namespace Pelvazo.Map.Ui
 		{
 			if (player != null && player.gameObject.activeSelf) {
 				// Throws if clearStageId is not on the map, because FirstOrDefault yields null.
-				var crearStageOrder = stages.Where(x => x.stageId == clearStageId).FirstOrDefault().stageOrder;
+				var clearStageOrder = stages.Where(x => x.stageId == clearStageId).FirstOrDefault().stageOrder;
 				// The list holds the cleared stage plus every later open, uncleared stage. All but
 				// the cleared one turn mono so that they can be revealed one at a time.
-				var list = new List<UiStage>(stages.Where(x => x.stageId == clearStageId || (crearStageOrder < x.stageOrder && x.open && !x.cleared)));
+				var list = new List<UiStage>(stages.Where(x => x.stageId == clearStageId || (clearStageOrder < x.stageOrder && x.open && !x.cleared)));
 				list.ForEach(x => x.SetMono(x.stageId != clearStageId));
 				list.Sort((a, b) => a.stageOrder - b.stageOrder);
 				return list;

@@ -13,18 +13,18 @@ namespace Pelvazo.Map.Ui
 		private void Start()
 		{
 			// Only the first Image found under this object fades.
-			Image componentInChildren = base.transform.GetComponentInChildren<Image>();
-			if (componentInChildren != null)
+			Image image = base.transform.GetComponentInChildren<Image>();
+			if (image != null)
 			{
-				componentInChildren.SetAlpha(0f);
+				image.SetAlpha(0f);
 				// int.MaxValue Yoyo loops fade the highlight in and out practically forever.
-				componentInChildren.DOAlpha(0f, 1f, 1.45f).SetEase(Ease.OutSine).SetLoops(int.MaxValue, LoopType.Yoyo);
+				image.DOAlpha(0f, 1f, 1.45f).SetEase(Ease.OutSine).SetLoops(int.MaxValue, LoopType.Yoyo);
 			}
 		}
 
-		public void SetVisible(bool flag)
+		public void SetVisible(bool visible)
 		{
-			base.gameObject.SetActive(flag);
+			base.gameObject.SetActive(visible);
 		}
 
 		public void SetCurrentStage(UiStage stage)

@@ -49,11 +49,11 @@ namespace Pelvazo.Navi.Ui
 		/// <summary>
 		/// music is set here, before Start reads it.
 		/// </summary>
-		public static SongDetailDialog Create(Music mucic)
+		public static SongDetailDialog Create(Music music)
 		{
 			SongDetailDialog dialog = Resources.Load<SongDetailDialog>("SongDetailDialog");
 			dialog = Instantiate<SongDetailDialog>(dialog);
-			dialog.music=mucic;
+			dialog.music=music;
 			return dialog;
 		}
 

@@ -168,7 +168,7 @@ public class TitleScene : UiScene<TitleScene>
 				};
 
 				var task = new TimerTask (1.0f);
-				task.Finished += delegate(bool obj) {
+				task.Finished += delegate(bool manual) {
 					this.updateResources.ShowProgressPanel ();
 				};
 				task.Start();
