@@ -33,7 +33,7 @@ namespace Pelvazo
                 public static new PuzzleInfoDialog Create(StageInfo info)
                 {
                     var prefab = Resources.Load<PuzzleInfoDialog>("PuzzleInfoDialog");
-                    var obj = Instantiate(prefab) as PuzzleInfoDialog;
+                    var obj = Instantiate(prefab);
                     // Instantiate has already run Awake by now. stageInfo is set only afterwards,
                     // so it can be used from Start on, but not in Awake.
                     obj.stageInfo = info;

@@ -16,7 +16,7 @@ namespace Pelvazo.Common.Ui
 		{
 			// Needs a WebViewDialog prefab under a Resources folder.
 			WebViewDialog prefab = Resources.Load<WebViewDialog>("WebViewDialog");
-			WebViewDialog obj = GameObject.Instantiate(prefab) as WebViewDialog;
+			WebViewDialog obj = GameObject.Instantiate(prefab);
 			obj.url = url;
 			return obj;
 		}

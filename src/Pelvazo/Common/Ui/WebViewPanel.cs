@@ -26,7 +26,7 @@ namespace Pelvazo.Common.Ui
 		public static WebViewPanel Create(){
 			// Needs a WebViewPanel prefab under a Resources folder.
 			WebViewPanel prefab = Resources.Load<WebViewPanel>("WebViewPanel");
-			return GameObject.Instantiate (prefab) as WebViewPanel;
+			return GameObject.Instantiate (prefab);
 		}
 
 		public void Show(string url, string title="", string body=null)

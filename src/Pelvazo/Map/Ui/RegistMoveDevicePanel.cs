@@ -26,7 +26,7 @@ namespace Pelvazo.Map.Ui
 		public static UiPanel Create()
 		{
 			var resource = Resources.Load<RegistMoveDevicePanel>( "RegistMoveDevicePanel" );
-			return Instantiate(resource) as RegistMoveDevicePanel;
+			return Instantiate(resource);
 		}
 
 		public override void OnFirstEnterFinished()

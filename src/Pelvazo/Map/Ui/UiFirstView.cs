@@ -18,7 +18,7 @@ namespace Pelvazo.Map.Ui {
 		public static UiFirstView Create()
 		{
 			var resource = Resources.Load<UiFirstView>( "FirstViewPanel" );
-			var obj = Instantiate(resource) as UiFirstView;
+			var obj = Instantiate(resource);
 			return obj;
 		}
 		

@@ -38,7 +38,7 @@ namespace Pelvazo.Map.Ui
 		/// </summary>
 		public long SetLeft(long unlimitedSeconds)
 		{
-			float rate = (float)unlimitedSeconds / (float)TotalSeconds;
+			float rate = (float)unlimitedSeconds / TotalSeconds;
 			// Integer division happens before the float cast, so the clamps only floor negative
 			// values at 0.
 			long hour = (long)Mathf.Clamp((float)(unlimitedSeconds / 60 / 60), 0, int.MaxValue);
@@ -49,7 +49,7 @@ namespace Pelvazo.Map.Ui
 			obj02.gameObject.SetActive (true);
 			textTime.text = time;
 			button.interactable = false;
-			this.secondHand.transform.localEulerAngles = new Vector3(0, 0, (float)360 * rate);
+			this.secondHand.transform.localEulerAngles = new Vector3(0, 0, 360 * rate);
 
 			return second + minute * 60 + hour * 60 * 60;
 		}

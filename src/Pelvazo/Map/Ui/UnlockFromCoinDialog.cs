@@ -17,7 +17,7 @@ namespace Pelvazo.Map.Ui
 		public static UnlockFromCoinDialog Create(StageInfo info)
 		{
 			var dialogObject = Resources.Load<UnlockFromCoinDialog> ("UnlockFromCoinDialog");
-			var dialog = GameObject.Instantiate (dialogObject) as UnlockFromCoinDialog;
+			var dialog = GameObject.Instantiate (dialogObject);
 			dialog.stageInfo = info;
 			return dialog;
 		}

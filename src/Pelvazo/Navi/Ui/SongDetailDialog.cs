@@ -142,7 +142,7 @@ namespace Pelvazo.Navi.Ui
                 this.currentTime = audioSource.time;
 			}
             // e.g. 30 s into a 120 s clip fills 0.25.
-            this.progress.fillAmount = (Single)(currentTime / totalTime);
+            this.progress.fillAmount = currentTime / totalTime;
 
             // At the end, playback stops and rewinds so the next play starts from 0.
             if (this.currentTime >= this.totalTime) {      

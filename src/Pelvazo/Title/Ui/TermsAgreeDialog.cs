@@ -12,7 +12,7 @@ public class TermsAgreeDialog : UiDialog
 	public static TermsAgreeDialog Create ()
 	{
 		var prefab = Resources.Load<TermsAgreeDialog>("TermsAgreeDialog");
-		var dialog = Instantiate(prefab) as TermsAgreeDialog;
+		var dialog = Instantiate(prefab);
 		return dialog;
 	}
 
