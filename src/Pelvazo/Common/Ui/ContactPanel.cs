@@ -65,8 +65,7 @@ namespace Pelvazo.Common.Ui
             // Unanchored, so the pattern can match any part of the text; a trailing dot is refused
             // separately.
             System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(@"\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*");
-            bool result = regex.IsMatch(s) && !s.EndsWith(".");
-            return result;
+            return regex.IsMatch(s) && !s.EndsWith(".");
         }
 
             

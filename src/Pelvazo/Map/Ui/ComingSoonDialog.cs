@@ -11,8 +11,7 @@ namespace Pelvazo.Map.Ui
 		public static ComingSoonDialog Create()
 		{
 			ComingSoonDialog prefab = Resources.Load<ComingSoonDialog>("ComingSoonDialog");
-			ComingSoonDialog component = Instantiate(prefab);
-			return component;
+			return Instantiate(prefab);
 		}
 	}
 }

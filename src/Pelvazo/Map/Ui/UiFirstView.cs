@@ -18,8 +18,7 @@ namespace Pelvazo.Map.Ui {
 		public static UiFirstView Create()
 		{
 			var resource = Resources.Load<UiFirstView>( "FirstViewPanel" );
-			var obj = Instantiate(resource);
-			return obj;
+			return Instantiate(resource);
 		}
 		
 		public void Show( int chapterId, Action callback = null )

@@ -12,8 +12,7 @@ namespace Pelvazo.Navi.Ui {
 		/// </summary>
 		public static UiPanel Create(NaviScene scene) {
 			var prefab = Resources.Load<PeparomeBtnListPanel>("PeparomeBtnListPanel");
-			var instance = Instantiate(prefab);
-			return instance;
+			return Instantiate(prefab);
 		}
 
 		protected override void Start() {

@@ -27,8 +27,7 @@ namespace Pelvazo.Shop.Ui
         public static CoinListDialog Create()
         {
             var prefab = Resources.Load<CoinListDialog>("CoinListDialog");
-            var dialog = Instantiate(prefab);
-            return dialog;
+            return Instantiate(prefab);
         }
 
         /// <summary>

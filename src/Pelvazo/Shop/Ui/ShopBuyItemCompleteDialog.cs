@@ -11,8 +11,7 @@ namespace Pelvazo.Shop.Ui
         public static ShopBuyItemCompleteDialog Create()
         {
             var prefab = Resources.Load<ShopBuyItemCompleteDialog>("ShopBuyItemCompleteDialog");
-            var dialog = Instantiate(prefab);
-            return dialog;
+            return Instantiate(prefab);
         }
     }
 }

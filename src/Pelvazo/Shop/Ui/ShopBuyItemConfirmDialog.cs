@@ -8,8 +8,7 @@ namespace Pelvazo.Shop.Ui
         public static ShopBuyItemConfirmDialog Create()
         {
             var prefab = Resources.Load<ShopBuyItemConfirmDialog>("ShopBuyItemConfirmDialog");
-            var dialog = Instantiate(prefab);
-            return dialog;
+            return Instantiate(prefab);
         }
 
         /// <summary>

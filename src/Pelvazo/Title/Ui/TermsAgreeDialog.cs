@@ -12,8 +12,7 @@ public class TermsAgreeDialog : UiDialog
 	public static TermsAgreeDialog Create ()
 	{
 		var prefab = Resources.Load<TermsAgreeDialog>("TermsAgreeDialog");
-		var dialog = Instantiate(prefab);
-		return dialog;
+		return Instantiate(prefab);
 	}
 
 	// 利用規約、プライバシーポリシー
