@@ -55,14 +55,14 @@ namespace Pelvazo.Common.Ui
 		/// </summary>
 		protected virtual void Start()
 		{
-			Messenger<IDictionary>.AddListener(GetSceneName(), new Action<IDictionary>(onSceneParam));
+			Messenger<IDictionary>.AddListener(GetSceneName(), onSceneParam);
 		}
 
 		private void onSceneParam(IDictionary param)
 		{
 			StartScene(param);
 			// Removed after the first delivery so StartScene runs once per scene instance.
-			Messenger<IDictionary>.RemoveListener(GetSceneName(), new Action<IDictionary>(onSceneParam));
+			Messenger<IDictionary>.RemoveListener(GetSceneName(), onSceneParam);
 		}
 
 		/// <summary>

@@ -53,7 +53,7 @@ public class UpdateScene : UiScene<UpdateScene> {
 
 		// The handler is attached after CheckResources starts, so a download that completes within
 		// that call would not reach OnComplete.
-		updateResources.FinishedDownload += new Action(OnComplete);
+		updateResources.FinishedDownload += OnComplete;
 	}
 
 	private IEnumerator<object> CleanAssetBundle()
