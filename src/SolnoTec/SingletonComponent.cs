@@ -17,9 +17,9 @@ namespace SolnoTec
                 {
                     // A T already in the scene is returned without being cached, so this search
                     // repeats on every access until one is created here.
-                    T fobj = GameObject.FindObjectOfType<T>();
-                    if (fobj != null)
-                        return fobj;
+                    T found = GameObject.FindObjectOfType<T>();
+                    if (found != null)
+                        return found;
 
                     var container = GameObject.Find(containerName);
                     if (container == null)

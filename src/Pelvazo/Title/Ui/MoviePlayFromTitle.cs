@@ -43,7 +43,7 @@ public class MoviePlayFromTitle : MonoBehaviour {
 				// 前のパネルが残らないよう1秒スリープ
 				this.mediaPlayer.Initialize (this.path);
 				this.mediaPlayer.OnVideoFinish += OnVideoFinish;
-				this.mediaPlayer.OnVideoCancel += OnViceoCancel;
+				this.mediaPlayer.OnVideoCancel += OnVideoCancel;
 			});
 	}
 
@@ -55,7 +55,7 @@ public class MoviePlayFromTitle : MonoBehaviour {
 		}
 	}
 
-	private void OnViceoCancel(MediaPlayerBehavior mp, string str)
+	private void OnVideoCancel(MediaPlayerBehavior mp, string str)
 	{
 		AdjustManager.Instance.addEventAtButtonTap ("MovieScene", AdjustManager.EventTapName.no, "skip");
 		OnVideoFinish (mp, str);
