@@ -19,7 +19,7 @@ namespace Pelvazo.Popups
         /// </summary>
         public virtual void Awake()
         {
-            group = base.GetComponent<CanvasGroup>();
+            group = GetComponent<CanvasGroup>();
             box = transform.Find("Box");
 
             openAnimationDelay = 0.25f;

@@ -193,7 +193,7 @@ namespace Pelvazo.Map.Ui
 					GameObject prefab = ab.LoadAsset<GameObject>(this.bundleName);
 					GameObject go = Instantiate(prefab);
 
-					go.transform.transform.SetParent(_canvas.transform, false);
+					go.transform.SetParent(_canvas.transform, false);
 					// The map becomes the first sibling so it draws behind the HUD on the same
 					// canvas.
 					go.transform.SetAsFirstSibling();

@@ -13,7 +13,7 @@ namespace Pelvazo.Map.Ui
 		private void Start()
 		{
 			// Only the first Image found under this object fades.
-			Image image = base.transform.GetComponentInChildren<Image>();
+			Image image = transform.GetComponentInChildren<Image>();
 			if (image != null)
 			{
 				image.SetAlpha(0f);
@@ -24,13 +24,13 @@ namespace Pelvazo.Map.Ui
 
 		public void SetVisible(bool visible)
 		{
-			base.gameObject.SetActive(visible);
+			gameObject.SetActive(visible);
 		}
 
 		public void SetCurrentStage(UiStage stage)
 		{
 			// stage must be non-null.
-			base.transform.position = stage.transform.position;
+			transform.position = stage.transform.position;
 			focusStage = stage;
 		}
 	}

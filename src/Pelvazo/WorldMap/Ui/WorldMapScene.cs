@@ -43,7 +43,7 @@ namespace Pelvazo.WorldMap.Ui
                 if(ab)
                 {
                     GameObject prefab = Instantiate(ab.LoadAsset<GameObject>(bundleName));
-                    prefab.transform.transform.SetParent(canvas.transform, false);
+                    prefab.transform.SetParent(canvas.transform, false);
                     UiWorldMap worldmap = prefab.GetComponent<UiWorldMap>();
                     worldmap.SetChapterInfoList(list);
                     worldmap.SetCurrentChapter(AppManager.Instance.GetUserInfo().chapterId);
