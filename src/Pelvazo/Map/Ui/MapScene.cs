@@ -60,8 +60,8 @@ namespace Pelvazo.Map.Ui
 			UserInfo user = SingletonMonoBehaviour<AppManager>.Instance.GetUserInfo();
 
 			int comingSoonChapterId = PlayerPrefs.GetInt("COMINGSOON_CHAPTER_ID", 0);
-			var tmpChapterInfo = SingletonMonoBehaviour<AppManager>.Instance.GetChapterInfoList().Where(s => s.id == comingSoonChapterId).FirstOrDefault();
-			if (tmpChapterInfo != null && !tmpChapterInfo.locked)
+			var comingSoonChapterInfo = SingletonMonoBehaviour<AppManager>.Instance.GetChapterInfoList().Where(s => s.id == comingSoonChapterId).FirstOrDefault();
+			if (comingSoonChapterInfo != null && !comingSoonChapterInfo.locked)
 			{
 				chapterId = comingSoonChapterId;
 				user.chapterId = chapterId;
