@@ -90,8 +90,8 @@ namespace Pelvazo.Common.Asset {
             yield return StartCoroutine (AssetBundleManager.loadAssetBundleManifest ());
 
 
-            GetAssetsRequest r = new GetAssetsRequest (target);
-            r.OnResult = delegate(AssetsResults results) {
+            GetAssetsRequest request = new GetAssetsRequest (target);
+            request.OnResult = delegate(AssetsResults results) {
                 // An empty asset list, or a version equal to the one stored for this target, skips
                 // downloading and goes straight to completion.
                 if(0 < results.assets.Keys.Count){
@@ -116,9 +116,9 @@ namespace Pelvazo.Common.Asset {
                 }
             };
 
-            r.OnFailedResult = OnDownloadError;
+            request.OnFailedResult = OnDownloadError;
 
-            r.Send ();
+            request.Send ();
         }
 
         /// <summary>
