@@ -49,11 +49,11 @@ namespace Pelvazo.Navi.Ui
 		/// <summary>
 		/// music is set here, before Start reads it.
 		/// </summary>
-		public static SongDetailDialog Create(Music mucic)
+		public static SongDetailDialog Create(Music music)
 		{
 			SongDetailDialog dialog = Resources.Load<SongDetailDialog>("SongDetailDialog");
 			dialog = Instantiate<SongDetailDialog>(dialog);
-			dialog.music=mucic;
+			dialog.music=music;
 			return dialog;
 		}
 
@@ -142,7 +142,7 @@ namespace Pelvazo.Navi.Ui
                 this.currentTime = audioSource.time;
 			}
             // e.g. 30 s into a 120 s clip fills 0.25.
-            this.progress.fillAmount = (Single)(currentTime / totalTime);
+            this.progress.fillAmount = currentTime / totalTime;
 
             // At the end, playback stops and rewinds so the next play starts from 0.
             if (this.currentTime >= this.totalTime) {      

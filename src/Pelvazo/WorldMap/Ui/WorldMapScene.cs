@@ -16,7 +16,7 @@ namespace Pelvazo.WorldMap.Ui
     {
         public Canvas canvas;
 
-        private string bandleName = "worldmap";
+        private string bundleName = "worldmap";
 
         protected override void StartScene(IDictionary param)
         {
@@ -39,11 +39,11 @@ namespace Pelvazo.WorldMap.Ui
         /// </summary>
         private void OnChapterList(List<ChapterInfo> list)
         {
-            AssetBundleManager.LoadAssetBundle(bandleName, (ab, error) => {
+            AssetBundleManager.LoadAssetBundle(bundleName, (ab, error) => {
                 if(ab)
                 {
-                    GameObject prefab = Instantiate(ab.LoadAsset<GameObject>(bandleName));
-                    prefab.transform.transform.SetParent(canvas.transform, false);
+                    GameObject prefab = Instantiate(ab.LoadAsset<GameObject>(bundleName));
+                    prefab.transform.SetParent(canvas.transform, false);
                     UiWorldMap worldmap = prefab.GetComponent<UiWorldMap>();
                     worldmap.SetChapterInfoList(list);
                     worldmap.SetCurrentChapter(AppManager.Instance.GetUserInfo().chapterId);
@@ -57,7 +57,7 @@ namespace Pelvazo.WorldMap.Ui
         /// </summary>
         void OnDestroy ()
         {
-            AssetBundleManager.Unload (bandleName);
+            AssetBundleManager.Unload (bundleName);
         }
 
     }
