@@ -32,14 +32,14 @@ namespace Pelvazo.Movie.Ui
             {
                 mediaPlayer.Initialize(path);
                 mediaPlayer.OnVideoFinish += OnVideoFinish;
-                mediaPlayer.OnVideoCancel += OnViceoCancel;
+                mediaPlayer.OnVideoCancel += OnVideoCancel;
             });
         }
 
         /// <summary>
         /// A skipped movie is logged as a skip tap and then handled the same as a finished one.
         /// </summary>
-        private void OnViceoCancel(MediaPlayerBehavior mp, string str)
+        private void OnVideoCancel(MediaPlayerBehavior mp, string str)
         {
             AdjustManager.Instance.addEventAtButtonTap(GetSceneName(), AdjustManager.EventTapName.no, "skip");
             OnVideoFinish(mp, str);
