@@ -56,4 +56,14 @@ public class AssetUpdateTests : GameWorld
 		foreach (string bundle in assetsJson.GetDictionary("assets").GetDictionary("assets").Keys)
 			Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "AssetBundles", bundle)), bundle);
 	}
+
+	[Fact]
+	public void BundleLoadAskedInTheFrameThePanelClosesStillCallsBack()
+	{
+		var panel = CheckAssets();
+		bool answered = false;
+		AssetBundleManager.LoadAssetBundle("assets/game/prefab/character/risa", (AssetBundle ab, string error) => answered = true);
+		UnityEngine.Object.Destroy(panel.gameObject);
+		RunUntil(() => answered);
+	}
 }

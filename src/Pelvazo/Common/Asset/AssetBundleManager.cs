@@ -103,8 +103,22 @@ namespace Pelvazo.Common.Asset
         /// </summary>
         public static void LoadAssetBundle(string bundleName, Action<AssetBundle, string> callback)
         {
-            Instance.StartCoroutine(Instance.LoadNextFrame(bundleName, callback));
+            Loads.StartCoroutine(Instance.LoadNextFrame(bundleName, callback));
         }
+
+        /// <summary>
+        /// The loads run on their own component, so that stopping the manager's coroutines (as
+        /// UpdateResourcesPanel does with its download) ends none of them.
+        /// </summary>
+        static MonoBehaviour Loads
+        {
+            get {
+                BundleLoads loads = Instance.GetComponent<BundleLoads>();
+                return loads != null ? loads : Instance.gameObject.AddComponent<BundleLoads>();
+            }
+        }
+
+        class BundleLoads : MonoBehaviour {}
 
         IEnumerator LoadNextFrame(string bundleName, Action<AssetBundle, string> callback)
         {
@@ -125,14 +139,14 @@ namespace Pelvazo.Common.Asset
                 }
                 callback(ab, ab != null ? null : "cannot load " + bundleName);
             } else {
-                Instance.StartCoroutine(Instance.FetchThenLoad(bundleName, callback));
+                Loads.StartCoroutine(Instance.FetchThenLoad(bundleName, callback));
             }
         }
 
         IEnumerator FetchThenLoad(string bundleName, Action<AssetBundle, string> callback)
         {
             string error = null;
-            yield return StartCoroutine(Fetch(bundleName, (p) => {}, (e) => error = e));
+            yield return Fetch(bundleName, (p) => {}, (e) => error = e);
             if (error != null) {
                 callback(null, error);
             } else {
